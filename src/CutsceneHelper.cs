@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// It has no members, so attaching it adds no behaviour.
+/// </summary>
+public class CutsceneHelper : MonoBehaviour
+{
+}

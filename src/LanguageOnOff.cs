@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class LanguageOnOff : MonoBehaviour {
+	public bool Japanese = true;
+	public bool English = false;
+
+	void Start () {
+		// The object stays active when Japanese is the chosen language and this item is marked
+		// Japanese, or when this item is marked English whatever the language.
+		bool flag = false;
+		if (SingletonMonoBehaviour<GlobalWork>.Instance.language == GlobalWork.Language.Japanese && Japanese)
+		{
+			flag = true;
+		}
+		if (English)
+		{
+			flag = true;
+		}
+		gameObject.SetActive(flag);
+	}
+	
+	void Update () {
+		
+	}
+}

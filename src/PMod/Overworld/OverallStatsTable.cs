@@ -1,0 +1,18 @@
+using PMod.Category;
+using PMod.RunRecords;
+using PMod.Save;
+using PMod.UI;
+using UnityEngine;
+
+
+namespace PMod.Overworld {
+    /// <summary>
+    /// Has no state or behaviour yet.
+    /// </summary>
+    class OverallStatsTable {
+
+        public OverallStatsTable () {
+        }
+
+    }
+}

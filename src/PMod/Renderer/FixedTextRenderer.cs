@@ -1,0 +1,9 @@
+using OBJECTSTATETable;
+using PMod.Routes;
+using UnityEngine;
+
+namespace PMod.Renderer {
+    class FixedTextRenderer
+    {
+    }
+}
