@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine.Resources, ScriptableObject and TextAsset (the Unity engine is not here):
+// the game's content is not here, so loading gives a blank asset of the asked type.
+using System;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        public static T Load<T>(string path) where T : Object { return (T)UnityStandIn.Placeholders.Blank(typeof(T), System.IO.Path.GetFileName(path)); }
+        public static Object Load(string path) { return Load<Object>(path); }
+        public static Object Load(string path, Type type) { return UnityStandIn.Placeholders.Blank(type, System.IO.Path.GetFileName(path)); }
+        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }
+        public static void UnloadAsset(Object asset) { }
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(true); }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        internal ResourceRequest(Object asset) : base(true) { this.asset = asset; }
+        public Object asset { get; }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(so, null);
+            UnityStandIn.Engine.SendAssetMessage(so, "Awake");
+            UnityStandIn.Engine.SendAssetMessage(so, "OnEnable");
+            return so;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+        public string text { get { return Encoding.UTF8.GetString(data); } }
+        public byte[] bytes { get { return data; } }
+        public override string ToString() { return text; }
+    }
+}
