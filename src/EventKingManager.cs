@@ -156,7 +156,7 @@ public class EventKingManager : MonoBehaviour
 		// Clears the first mission's records and first-time flags before loading mission data, so
 		// every pass through this scene starts gameplay from the same state.
 		gWork.siMission[1].u16ClearCount = 0;
-		gWork.siMission[1].u32FallenStarTime = 0u;
+		gWork.siMission[1].u32FallenStarTime = 0;
 		gWork.playMission = DefineEnum.GAMEINFO_MIS.MAS1;
 		gWork.LoadMissionData();
 		gWork.u8Sw1stMakikomi = 0;

@@ -198,16 +198,16 @@ public class GameDebug : Selector
 			mission.u16ClearCount = 1;
 			mission.u16CatchCount_B = (ushort)Random.Range(10,101);
 			mission.u8Name_A = 468;
-			mission.u32ClearSize = (uint)Random.Range(100, 10000);
-			mission.u32ClearCatchCount = (uint)Random.Range(100, 300);
-			mission.u32ClearTime = (uint)Random.Range(100, 300);
+			mission.u32ClearSize = Random.Range(100, 10000);
+			mission.u32ClearCatchCount = Random.Range(100, 300);
+			mission.u32ClearTime = Random.Range(100, 300);
 			mission.u32CatchRanking[0] = 2;
 			mission.u8Rating = 4;
 			mission.u8SwAppear = 1;
 			mission.u8CatchRankCategory[0] = 3;
 			mission.u8CatchRankCategory[1] = 6;
 			mission.u8CatchRankCategory[2] = 9;
-			mission.u32FallenStarTime = (uint)Random.Range(100, 300);
+			mission.u32FallenStarTime = Random.Range(100, 300);
 			mission.u8FallenStarName = 3;
 			mission.u8FallenStarCount = 1;
 		}

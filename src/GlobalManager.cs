@@ -9,7 +9,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using PMod;
 using PMod.Gameplay;
-using PMod.MonoFixer;
 
 /// <summary>
 /// Single scene-wide manager: loads a mission's scenes, runs the screen fade, switches play areas,
@@ -2775,7 +2774,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
         // unloaded TV materials for memory problem
         gWork.ReleaseTvMaterial();
 
-        PMod.MonoFixer.CollisionHelper.ClearCache();
+        CollisionHelper.ClearCache();
          
         gYm_SoundBgmStop();
         gWork.camGame[Define.PLAYER_1] = null;

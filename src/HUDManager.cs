@@ -1378,7 +1378,7 @@ public class HUDManager : MonoBehaviour {
 		var timerFormatResult = gameplay.TimerFormat();
 		// Any non-default timer format overwrites both texts every frame after the clock logic
 		// above, so the custom text wins over the minute or second digits.
-		if( timerFormatResult != TimerFormatResult.DEFAULT ) {
+		if( timerFormatResult != PMod.TIMER_FORMAT_TAG.DEFAULT ) {
 			string str = gameplay.TimerText();
 			gWork.textTimeTarget[0].text = str;
 			gWork.textTimeTarget[1].text = str;

@@ -23,7 +23,7 @@ public class KatamariPauseController : MonoBehaviour {
 		public string difineName;
 		public string dispName;
 		public int GamePadLoc;
-		public Player plyer;
+		public Rewired.Player plyer;
 	}
 	/// <summary>
 	/// One entry per recognised joystick. PlayerLoc is an index into lstPlayer, or -1 when no
@@ -77,7 +77,7 @@ public class KatamariPauseController : MonoBehaviour {
 	/// This resolves the Rewired player for the player currently shown in the menu, so it changes
 	/// whenever playerIndex flips.
 	/// </summary>
-	private Player player { get { return ReInput.players.GetPlayer(lstPlayer[playerIndex].id); } }
+	private Rewired.Player player { get { return ReInput.players.GetPlayer(lstPlayer[playerIndex].id); } }
 	private int inputTypeIndex = 1;
 	private int playerIndex = 0;
 	/// <summary>

@@ -8,7 +8,7 @@ public class LanguageOnOff : MonoBehaviour {
 		// The object stays active when Japanese is the chosen language and this item is marked
 		// Japanese, or when this item is marked English whatever the language.
 		bool flag = false;
-		if (SingletonMonoBehaviour<GlobalWork>.Instance.language == GlobalWork.Language.Japanese && Japanese)
+		if (SingletonMonoBehaviour<GlobalWork>.Instance.language == DefineEnum.LANGUAGE.JAPANESE && Japanese)
 		{
 			flag = true;
 		}

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using MyGame;
@@ -298,7 +297,7 @@ public class MoonMovieSelector : MonoBehaviour {
 			// Non Japanese languages get the "_en" variant of this movie; only Japanese shows the
 			// artist caption.
 			if(movieName.Equals("op_movie_katamari")) {
-				if(_gWork.language != DefineEnum.Language.JP)
+				if(_gWork.language != DefineEnum.LANGUAGE.JAPANESE)
 				{
 					movieName += "_en";
 				}
@@ -421,7 +420,7 @@ public class MoonMovieSelector : MonoBehaviour {
 		GameObject obj_staf = null;
 		Animator anime = null;
 
-		obj_staf = _gWork.language != DefineEnum.Language.JP ? _obj_staffroll_en : _obj_staffroll ;
+		obj_staf = _gWork.language != DefineEnum.LANGUAGE.JAPANESE ? _obj_staffroll_en : _obj_staffroll ;
 
 		obj_staf.SetActive(true);
 

@@ -109,7 +109,7 @@ public class OujiCameraController : MonoBehaviour
 
         // ゲームオーバー時にはカメラモードを終了する
         // 室王デモ、小人カメラモードで終了
-        if (_gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_GAMEOVER || (_input.IsChancelDown(0, true) && !_isContinueKingDemo) || _gWork.oujiViewMode[0] != OujiViewControl.OUIJI_VIEW_TYPE.CAMERA)
+        if (_gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_GAMEOVER || (_input.IsChancelDown(0, true) && !_isContinueKingDemo) || _gWork.oujiViewMode[0] != (int)OujiViewControl.OUIJI_VIEW_TYPE.CAMERA)
         {
 
             _gWork.player[0].CharacterAnimController.ResumeAnimation(false);

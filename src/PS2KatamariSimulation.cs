@@ -115,7 +115,7 @@ public class PS2KatamariSimulation : MonoBehaviour
         mNativeMethods = gameObject.AddComponent<SimulationNativeMethods>() as SimulationNativeMethods;
         mNativeMethods.Initialise(this);
         // Native Init must run before the buffers are used by DoTick.
-        SimulationNativeMethods.Init(0, myOverrideSize, gWork.playMission);
+        SimulationNativeMethods.Init(0, myOverrideSize, (int)gWork.playMission);
         SimulationNativeMethods.SetDrawCollisionMesh(DrawCollisionMesh);
 
         // The unmanaged buffers match the managed arrays in size: 4000 matrices and 12000 status

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DefineType;
 
 /// <summary>
 /// 　プレイヤー操作オンオフ

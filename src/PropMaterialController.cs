@@ -1,5 +1,4 @@
 using UnityEngine;
-using DefineType;
 
 public class PropMaterialController : MonoBehaviour {
     [SerializeField]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using MyGame;
-using MyGame.UI;
 
 public class SceneInputTest : MonoBehaviour {
 

@@ -225,7 +225,7 @@ public class Title2Manager : MonoBehaviour
 
             // Clears pad input so the press that closed the dialog does not carry into the next
             // dialog or the title screen.
-            MyGame.SingletonMonoBehaviour<MyGame.InputController>.Instance.Pad().RequestClear();
+            SingletonMonoBehaviour<MyGame.InputController>.Instance.Pad().RequestClear();
             yield return null;
         }
 

@@ -73,7 +73,7 @@ public class UIMoviePlayer : MonoBehaviour
 
         // The skip window is started only once per play, two seconds after playback is first seen.
         // PlayMove clears it so the next movie waits again.
-        if (_criUI.player.status == Player.Status.Playing && _coroutien == null)
+        if (_criUI.player.status == CriMana.Player.Status.Playing && _coroutien == null)
             _coroutien = StartCoroutine(ChangeInputMode());
 
         // Skipping also marks the movie as ended at once, instead of waiting for the play-wait
@@ -96,7 +96,7 @@ public class UIMoviePlayer : MonoBehaviour
     public void Stop()
     {
         // Does nothing unless the player reports Playing.
-        if (_criUI.player.status == Player.Status.Playing)
+        if (_criUI.player.status == CriMana.Player.Status.Playing)
         {
             _criUI.Stop();
 
@@ -180,7 +180,7 @@ public class UIMoviePlayer : MonoBehaviour
 
         // On Error, playback is skipped entirely but the movie is still stopped and marked as
         // ended.
-        if (_criUI.player.status != Player.Status.Error)
+        if (_criUI.player.status != CriMana.Player.Status.Error)
         {
             _playing = true;
 
@@ -259,7 +259,7 @@ public class UIMoviePlayer : MonoBehaviour
             }
         }
 
-        return (_criUI.player.status != Player.Status.PlayEnd && _criUI.player.status != Player.Status.Stop);
+        return (_criUI.player.status != CriMana.Player.Status.PlayEnd && _criUI.player.status != CriMana.Player.Status.Stop);
     }
 
     public bool IsEnd()

@@ -32,7 +32,7 @@ namespace PMod
         /// <summary>
         /// KeymapからKeycodeを求める
         /// </summary>
-        public static KeyCode? GetKeyCode(InputStatus.KeyMap km)
+        public static KeyCode? GetKeyCode(this InputStatus.KeyMap km)
         {
             return keymapToKeycode.ContainsKey(km) ? keymapToKeycode[km] : (KeyCode?)null;
         }

@@ -18,6 +18,7 @@ namespace UnityEngine
         bool active = true;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
+        public bool isStatic { get; set; }
 
         public GameObject() : this("New Game Object") { }
 

@@ -35,6 +35,7 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded { get { return sceneName != null && SceneManager.loaded.Contains(sceneName); } }
         public int buildIndex { get { return -1; } }
         public string path { get { return "Assets/Scenes/" + sceneName + ".unity"; } }
+        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
         public GameObject[] GetRootGameObjects()
         {
             string n = sceneName;
@@ -95,6 +96,8 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
+
+        public static bool UnloadScene(string name) { bool was = loaded.Contains(name); Unload(name); return was; }
 
         static void Unload(string name)
         {

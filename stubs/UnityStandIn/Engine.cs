@@ -22,6 +22,8 @@ namespace UnityStandIn
         static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
         static List<Behaviour> deferredWakes;
 
+        static Engine() { GUI.Install(); }
+
         /// <summary>Builds the root objects of a scene by name; set by the host (the Player's scene loader).</summary>
         public static Action<string> SceneBuilder;
 
@@ -304,7 +306,11 @@ namespace UnityStandIn
         internal static void CallOnGUI()
         {
             foreach (var b in Live())
-                if (!b.destroyed && b.isActiveAndEnabled) Call(b, "OnGUI");
+                if (!b.destroyed && b.isActiveAndEnabled && Message(b.GetType(), "OnGUI") != null)
+                {
+                    GUI.BeginCall(b.GetInstanceID());
+                    Call(b, "OnGUI");
+                }
         }
 
         /// <summary>Destroys everything but DontDestroyOnLoad objects, as a Single scene load does.</summary>
@@ -337,6 +343,8 @@ namespace UnityStandIn
     {
         /// <summary>Set by the IMGUI part of the stand-in: queues an input event for OnGUI.</summary>
         internal static Action<KeyCode, char, bool> KeyEvent;
+
+        static HostInput() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Engine).TypeHandle); }
 
         public static void Hold(KeyCode key) { Input.Press(key); KeyEvent?.Invoke(key, '\0', true); }
 

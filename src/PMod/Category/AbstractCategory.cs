@@ -228,8 +228,8 @@ namespace PMod.Category
 			// only while the run is incomplete. Any other run shows the absolute list.
 			if (isLastPlayed)
 			{
-				listData.Add(objectLists.GetRelativeObjectListData(monoNameIdxs, getAccList: true));
-				if (!CheckCompleted()) { listData.Add(objectLists.GetRelativeObjectListData(monoNameIdxs, getAccList: false)); }
+				listData.Add(objectLists.GetRelativeObjectListData(monoNameIdxs, routeOrder: true));
+				if (!CheckCompleted()) { listData.Add(objectLists.GetRelativeObjectListData(monoNameIdxs, routeOrder: false)); }
 			}
 			else { listData.Add(objectLists.GetAbsoluteObjectListData(monoNameIdxs)); }
 

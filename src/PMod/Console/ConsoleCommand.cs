@@ -1,7 +1,6 @@
 using System;
 using UnityEngine.UI;
 using UnityEngine;
-using Rewired.Utils.Classes.Utility;
 using TMPro;
 
 namespace PMod.Console

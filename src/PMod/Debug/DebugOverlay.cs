@@ -236,7 +236,7 @@ namespace PMod.Debug
             var position = ui.GetHUDPosition(0.78f, -0.03f);
             // Two columns, labels right-aligned against left-aligned values; at most 16 rows, so a
             // config longer than that does not fit.
-            textTable = new TextTable(position, text, MAX_TABLE_ROWS, 2, spacingMultiplier: 2, width: itemWidth);
+            textTable = new TextTable(position, text, MAX_TABLE_ROWS, 2, rowHeight: text.fontSize * 2, colWidth: itemWidth);
             textTable.ForEachInColumn(0, t => t.alignment = TextAnchor.UpperRight);
             textTable.ForEachInColumn(1, t => t.alignment = TextAnchor.UpperLeft);
         }

@@ -1,12 +1,10 @@
 using System.Runtime.Serialization.Formatters;
 using UnityEngine;
-using Include;
 using PMod.UI;
 using PMod.Routes;
 using PMod.Score;
 using PMod.Simulation;
 using PMod.Recording;
-using PMod.Main;
 
 namespace PMod.Debug
 {

@@ -14,7 +14,7 @@ namespace PMod.Debug
         public Dictionary<DEBUG_VALUE, object> values = new();
 
         // target for tracking speed
-        private Data.SpeedCalc targetSpeedCalc = new(sampleRate: 60);
+        private Data.SpeedCalc targetSpeedCalc = new(maxSnapshotFrames: 60);
 
         public DebugValues()
         {

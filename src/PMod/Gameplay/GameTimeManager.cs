@@ -1,4 +1,3 @@
-using CTR;
 using PMod.Score;
 
 namespace PMod.Gameplay {

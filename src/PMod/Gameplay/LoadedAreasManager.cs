@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CTR;
 using PMod.Simulation;
 
 namespace PMod.Gameplay {

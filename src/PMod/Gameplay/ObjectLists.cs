@@ -118,7 +118,7 @@ namespace PMod.Gameplay {
         public ScrollableListData GetRelativeObjectListData(IEnumerable<int> requiredObjects, bool routeOrder=true) {
             var data = new ScrollableListData();
             string title = PModStrings.GetLocalString("PMOD_038");
-            data.tag = routeOrder ? LIST_TAG.OBJS_BY_ROUTE : LIST_TAG.OBJS_BY_COLLECTED;
+            data.tag = routeOrder ? LIST_TAG.OBJS_BY_ROUTE : LIST_TAG.OBJS_BY_STATUS;
             if (!routeOrder) {
                 // move all objects you don't have to the end of the list
                 requiredObjects = requiredObjects.OrderBy(

@@ -1,7 +1,5 @@
 using PMod.Category;
-using PMod.Effects;
 using PMod.Guide;
-using PMod.LoadedData;
 using PMod.Overworld;
 using PMod.Save;
 using PMod.SaveState;
@@ -550,7 +548,7 @@ namespace PMod.Gameplay
         public bool ShouldAnimate60SecondCountdown()
         {
             // The countdown animates only with the IGT timer and splits hidden.
-            return TimerFormat() == TIMER_FORMAT_TAG.IGT &&
+            return TimerFormat() == TIMER_FORMAT_TAG.DEFAULT &&
                    !ShouldShowInGameSplits();
         }
 
@@ -563,7 +561,7 @@ namespace PMod.Gameplay
         {
             // Non-IGT formats always show a timer. IGT shows one only where the mission has a
             // clock.
-            return TimerFormat() != TIMER_FORMAT_TAG.IGT || ShouldShowClock(mission);
+            return TimerFormat() != TIMER_FORMAT_TAG.DEFAULT || ShouldShowClock(mission);
         }
 
         public bool ShouldHideCurrentSize()

@@ -78,14 +78,13 @@ namespace PMod.Gameplay {
             int maxShown = 24;
 
             table = new MultiTextTable(
-                    position: dataPosition,
-                    prototype: text,
-                    maxRows: maxShown,
-                    columns: 1,
-                    fontHeight: fontHeight,
-                    lineSpacingMultiplier: 0,
-                    overwriteExcessRows: true,
-                    stickDirection: TextAnchor.MiddleLeft
+                    rootPosition: dataPosition,
+                    entryPrototype: text,
+                    rows: maxShown,
+                    cols: 1,
+                    rowHeight: fontHeight,
+                    colWidth: 0,
+                    forcedTextAlignment: TextAnchor.MiddleLeft
             );
 
             title = ui.CreatePauseMenuText();

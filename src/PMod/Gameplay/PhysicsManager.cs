@@ -1,4 +1,3 @@
-using CTR;
 using PMod.Simulation;
 using UnityEngine;
 

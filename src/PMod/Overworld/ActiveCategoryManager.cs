@@ -1,6 +1,5 @@
 using DefineEnum;
 using PMod.Category;
-using PMod.Performance;
 using PMod.Save;
 using System;
 using System.Collections.Generic;

@@ -32,8 +32,8 @@ namespace PMod.Overworld
 		public EarthMovementTimer()
 		{
 			string id = this.GetType().ToString();
-			eventBus.On(STARTS_MOVER_EVENT.OVERWORLD_START, id, OnOverworldStart);
-			eventBus.On(PLANET_CHANGE_EVENT.OVERWORLD_PLANET_CHANGE, id, OnOverworldPlanetChange);
+			eventBus.On(STARTS_MOVER_EVENT.OVERWORLD_START, id, 0, OnOverworldStart);
+			eventBus.On(PLANET_CHANGE_EVENT.OVERWORLD_PLANET_CHANGE, id, 0, OnOverworldPlanetChange);
 		}
 
 		public bool IsFlyingBeforeTimer()

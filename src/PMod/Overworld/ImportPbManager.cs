@@ -68,10 +68,10 @@ namespace PMod.Overworld
 		public ImportPbManager()
 		{
 			string id = this.GetType().ToString();
-			eventBus.On(STARTS_MOVER_EVENT.OVERWORLD_START, id, OnOverworldStart);
-			eventBus.On(PLANET_CHANGE_EVENT.OVERWORLD_PLANET_CHANGE, id, OnPlanetChange);
-			eventBus.On(RUN_ID_EVENT.OVERWORLD_MISSION_HOVER, id, OnMissionHover);
-			eventBus.On(EARCH_OBJECT_EVENT.OVERWORLD_EARCH_OBJ_EXIT, id, OnEarchObjectExit);
+			eventBus.On(STARTS_MOVER_EVENT.OVERWORLD_START, id, 0, OnOverworldStart);
+			eventBus.On(PLANET_CHANGE_EVENT.OVERWORLD_PLANET_CHANGE, id, 0, OnPlanetChange);
+			eventBus.On(RUN_ID_EVENT.OVERWORLD_MISSION_HOVER, id, 0, OnMissionHover);
+			eventBus.On(EARCH_OBJECT_EVENT.OVERWORLD_EARCH_OBJ_EXIT, id, 0, OnEarchObjectExit);
 		}
 
 		// return true to cancel out other input handling

@@ -14,8 +14,8 @@ namespace PMod.Overworld
 		public MonoTextureManager()
 		{
 			string id = this.GetType().ToString();
-			eventBus.On(RUN_ID_EVENT.OVERWORLD_CATEGORY_CHANGE, id, SetActiveMonoTexture);
-			eventBus.On(RUN_ID_EVENT.OVERWORLD_MISSION_HOVER, id, SetActiveMonoTexture);
+			eventBus.On(RUN_ID_EVENT.OVERWORLD_CATEGORY_CHANGE, id, 0, SetActiveMonoTexture);
+			eventBus.On(RUN_ID_EVENT.OVERWORLD_MISSION_HOVER, id, 0, SetActiveMonoTexture);
 		}
 
 		private void SetActiveMonoTexture(RunID runId)

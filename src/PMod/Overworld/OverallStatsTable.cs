@@ -1,5 +1,4 @@
 using PMod.Category;
-using PMod.RunRecords;
 using PMod.Save;
 using PMod.UI;
 using UnityEngine;

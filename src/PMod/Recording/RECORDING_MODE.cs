@@ -1,17 +1,10 @@
 using PMod.Score;
 using Rewired;
-using pumpkin.events;
-using pumpkin.input;
 using PMod.Recording;
-using pumpkin.compatibility;
 using PMod.Save;
-using PMod.Time;
 using UnityEngine;
 using PMod.Overworld;
-using PMod.Main;
-using Include;
 using PMod.UI;
-using PMod.Richpresence;
 
 namespace PMod.Recording
 {

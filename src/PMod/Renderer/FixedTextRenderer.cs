@@ -1,4 +1,3 @@
-using OBJECTSTATETable;
 using PMod.Routes;
 using UnityEngine;
 

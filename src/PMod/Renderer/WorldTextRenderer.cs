@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 
 using BytesRW = System.Tuple<byte[], int>;
-using PMod.SM.Timeline;
 using PMod.Routes;
 using PMod.Gameplay;
 

@@ -1,4 +1,3 @@
-using PMod.SM.Timeline;
 using System.IO;
 using UnityEngine;
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 
-using PMod.Main;
 using PMod.Routes;
 using UnityEngine.UI;
 using PMod.Category;
 using PMod.Score;
-using PMod.Time;
 using PMod.Recording;
 using Rewired;
 using TMPro;

@@ -6,7 +6,6 @@ using PMod.Gameplay;
 using PMod.Category;
 using PMod.Overworld;
 using PMod.Score;
-using PMod.Sound;
 using PMod.Stats;
 using PMod.Save;
 using PMod.UI;
@@ -39,7 +38,7 @@ namespace PMod.Save {
     /// <summary>
     /// Constructing this seeds empty score histories from the PB history and then prunes every run.
     /// </summary>
-    public class ScoreHistorySave : SingletonMonoBehaviour<PBHistorySave> {
+    public class ScoreHistorySave : SingletonMonoBehaviour<ScoreHistorySave> {
         private const int MAX_RECENT_SCORES = 25;
         private const int MAX_BEST_SCORES = 50;
         protected static PModGameplay gameplay = SingletonMonoBehaviour<PModGameplay>.Instance;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using PMod.Gameplay;
-using PMod.Logger;
-using PMod.Mod;
 using PMod.Recording;
 using PMod.Renderer;
 

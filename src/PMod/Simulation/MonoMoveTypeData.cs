@@ -1,4 +1,3 @@
-using PMod.Main;
 using UnityEngine;
 
 namespace PMod.Simulation

@@ -1,9 +1,4 @@
-using pumpkin.events;
-using pumpkin.physx;
 using UnityEngine;
-using pumpkin.physics;
-using pumpkin.display;
-using PMod.Main;
 
 namespace PMod.Simulation
 {

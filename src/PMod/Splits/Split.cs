@@ -1,8 +1,6 @@
-using pumpkin.events;
 using PMod.Score;
 using PMod.Overworld;
 using PMod.Save;
-using PMod.Category.Templates;
 using PMod.Routes;
 using PMod.Category;
 using PMod.Overworld.UI;

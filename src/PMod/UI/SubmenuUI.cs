@@ -214,13 +214,13 @@ namespace PMod.UI {
 			new BooleanOption(OPTION_TAG.KING_1ST_MSG, "PMOD_036"),
 			new BooleanOption(OPTION_TAG.INGAME_SPLITS, "PMOD_037"),
 			new ModOption(
-				OPTION_TAG.SPLIT_VIS_TYPE,
+				OPTION_TAG.TIMER_FORMAT,
 				"PMOD_023",
 				new Dictionary<int, string> {
-					{ (int)PModConfig.SplitVisType.ALWAYS_HIDDEN, "PMOD_024" },
-          { (int)PModConfig.SplitVisType.ALWAYS_VISIBLE, "PMOD_025" },
-          { (int)PModConfig.SplitVisType.SHOW_ON_CUSTOM_ONLY, "PMOD_026" },
-          { (int)PModConfig.SplitVisType.SHOW_ON_REP_CLR_ONLY, "PMOD_027" },
+					{ (int)TIMER_FORMAT_TAG.DEFAULT, "PMOD_024" },
+          { (int)TIMER_FORMAT_TAG.SECONDS, "PMOD_025" },
+          { (int)TIMER_FORMAT_TAG.TENTHS, "PMOD_026" },
+          { (int)TIMER_FORMAT_TAG.HUNDREDTHS, "PMOD_027" },
 				}
 			),
 			new BgmOption(OPTION_TAG.BGM, "PMOD_060"),

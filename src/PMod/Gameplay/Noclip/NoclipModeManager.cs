@@ -122,7 +122,7 @@ namespace PMod.Gameplay.Noclip {
       if (queueUnlockCursor) {
         queueUnlockCursor = false;
         WindowsCursor.SetCursorPos(lockedCursorPos.Value);
-        Cursor.visible = true;
+        UnityEngine.Cursor.visible = true;
         lockedCursorPos = null;
       }
 
@@ -221,12 +221,12 @@ namespace PMod.Gameplay.Noclip {
         // The position is saved only at the start of a drag, so releasing the button returns the
         // cursor to where the drag began.
         if (!lockedCursorPos.HasValue) {
-          Cursor.visible = false;
+          UnityEngine.Cursor.visible = false;
           lockedCursorPos = WindowsCursor.GetCursorPos();
-          Cursor.lockState = CursorLockMode.Locked;
+          UnityEngine.Cursor.lockState = CursorLockMode.Locked;
         }
       } else if (lockedCursorPos.HasValue) {
-        Cursor.lockState = CursorLockMode.None;
+        UnityEngine.Cursor.lockState = CursorLockMode.None;
         queueUnlockCursor = true;
       }
 

@@ -1,6 +1,4 @@
-using PMod.Main;
 using PMod.Save;
-using pumpkin;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using PMod.Category;
-using PMod.Main;
 using PMod.Routes;
 using PMod.Save;
 using TMPro;

@@ -1,0 +1,79 @@
+// Stand-in for UnityEngine.EventSystems (the Unity engine is not here): the event system keeps the
+// selected object; no pointer or navigation events are sent, since there is no screen to click.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem currentSystem;
+        GameObject selected;
+        public static EventSystem current { get { return currentSystem != null ? currentSystem : (currentSystem = Object.FindObjectOfType<EventSystem>()); } set { currentSystem = value; } }
+        public GameObject currentSelectedGameObject { get { return selected; } }
+        public GameObject firstSelectedGameObject { get; set; }
+        public bool sendNavigationEvents { get; set; } = true;
+        public bool alreadySelecting { get { return false; } }
+        public void SetSelectedGameObject(GameObject go) { selected = go; }
+        public void SetSelectedGameObject(GameObject go, BaseEventData data) { selected = go; }
+        public bool IsPointerOverGameObject() { return false; }
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+        void OnEnable() { if (currentSystem == null) currentSystem = this; }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        public virtual void UpdateModule() { }
+    }
+
+    public class StandaloneInputModule : BaseInputModule
+    {
+        public string horizontalAxis { get; set; } = "Horizontal";
+        public string verticalAxis { get; set; } = "Vertical";
+        public string submitButton { get; set; } = "Submit";
+        public string cancelButton { get; set; } = "Cancel";
+    }
+
+    public abstract class AbstractEventData
+    {
+        public virtual void Use() { used = true; }
+        public virtual bool used { get; private set; }
+    }
+
+    public class BaseEventData : AbstractEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+        public GameObject selectedObject { get; set; }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public InputButton button { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerPress { get; set; }
+        public int clickCount { get; set; }
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+}

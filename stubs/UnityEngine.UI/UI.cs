@@ -1,0 +1,318 @@
+// Stand-in for Unity's UI module (UnityEngine.UI; the Unity engine is not here): the components keep
+// their settings and draw nothing. A Text whose text changes writes the new text to standard output,
+// so that what the screen shows can be read.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        Material mat;
+        public virtual Color color { get; set; } = Color.white;
+        public virtual Material material { get { return mat ?? defaultMaterial; } set { mat = value; } }
+        public virtual Material defaultMaterial { get { return Canvas.defaultGraphicMaterial; } }
+        public virtual Material materialForRendering { get { return material; } }
+        public virtual Texture mainTexture { get { return null; } }
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+        public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
+        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetMaterialDirty() { }
+        public virtual void SetNativeSize() { }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { canvasRenderer.SetColor(targetColor); }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
+    public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
+
+    public class Text : MaskableGraphic
+    {
+        string value = "";
+        public virtual string text
+        {
+            get { return value; }
+            set
+            {
+                value = value ?? "";
+                if (this.value == value) return;
+                this.value = value;
+                if (!string.IsNullOrEmpty(value)) Console.Out.WriteLine("[text " + name + "] " + value);
+            }
+        }
+        public Font font { get; set; }
+        public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public float lineSpacing { get; set; } = 1f;
+        public bool supportRichText { get; set; } = true;
+        public bool resizeTextForBestFit { get; set; }
+        public int resizeTextMinSize { get; set; } = 10;
+        public int resizeTextMaxSize { get; set; } = 40;
+        /// <summary>Lines as laid out at the text's width, characters taken as half as wide as the font size.</summary>
+        public TextGenerator cachedTextGeneratorForLayout { get { return new TextGenerator(value, rectTransform.rect.width, fontSize); } }
+        public HorizontalWrapMode horizontalOverflow { get; set; }
+        public VerticalWrapMode verticalOverflow { get; set; }
+        public float preferredWidth { get { return value.Length * fontSize * 0.5f; } }
+        public float preferredHeight { get { return (value.Split('\n').Length) * fontSize * lineSpacing * 1.15f; } }
+    }
+
+    public class TextGenerator
+    {
+        readonly int lines;
+        public TextGenerator() { }
+        internal TextGenerator(string text, float width, int fontSize)
+        {
+            int perLine = System.Math.Max(1, (int)(width / (fontSize * 0.5f)));
+            foreach (var line in text.Split('\n')) lines += System.Math.Max(1, (line.Length + perLine - 1) / perLine);
+        }
+        public int lineCount { get { return lines; } }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+        public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get; set; }
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; }
+        public float fillAmount { get; set; } = 1f;
+        public int fillOrigin { get; set; }
+        public bool fillClockwise { get; set; } = true;
+        public bool preserveAspect { get; set; }
+        public override Texture mainTexture { get { return sprite?.texture; } }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
+        public override Texture mainTexture { get { return texture; } }
+    }
+
+    [Serializable]
+    public struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color selectedColor { get; set; }
+        public Color disabledColor { get; set; }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public Graphic targetGraphic { get; set; }
+        public ColorBlock colors { get; set; }
+        public virtual void Select()
+        {
+            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        bool on;
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        float current;
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+        public bool wholeNumbers { get; set; }
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float v = Mathf.Clamp(value, minValue, maxValue);
+                if (wholeNumbers) v = Mathf.Round(v);
+                if (current == v) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+        public float normalizedValue { get { return maxValue == minValue ? 0 : Mathf.InverseLerp(minValue, maxValue, value); } set { this.value = Mathf.Lerp(minValue, maxValue, value); } }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public class ScrollEvent : UnityEvent<float> { }
+        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
+        public float value { get; set; }
+        public float size { get; set; } = 0.2f;
+        public int numberOfSteps { get; set; }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public Scrollbar verticalScrollbar { get; set; }
+        public Scrollbar horizontalScrollbar { get; set; }
+        public float verticalNormalizedPosition { get; set; }
+        public float horizontalNormalizedPosition { get; set; }
+        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public float scrollSensitivity { get; set; } = 1f;
+    }
+
+    public class InputField : Selectable
+    {
+        public class SubmitEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { }
+        public enum ContentType { Standard = 0, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Password = 7 }
+        string value = "";
+        public string text { get { return value; } set { value = value ?? ""; if (this.value == value) return; this.value = value; onValueChanged.Invoke(value); } }
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public int characterLimit { get; set; }
+        public ContentType contentType { get; set; }
+        public Text textComponent { get; set; }
+        public Graphic placeholder { get; set; }
+        public bool isFocused { get; private set; }
+        public int caretPosition { get; set; }
+        public void ActivateInputField() { isFocused = true; }
+        public void DeactivateInputField() { isFocused = false; }
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class DropdownEvent : UnityEvent<int> { }
+        public class OptionData
+        {
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+            public string text { get; set; }
+            public Sprite image { get; set; }
+        }
+        int current;
+        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public Text captionText { get; set; }
+        public int value { get { return current; } set { if (current == value) return; current = value; RefreshShownValue(); onValueChanged.Invoke(value); } }
+        public void AddOptions(List<string> texts) { foreach (var t in texts) options.Add(new OptionData(t)); }
+        public void AddOptions(List<OptionData> list) { options.AddRange(list); }
+        public void ClearOptions() { options.Clear(); }
+        public void RefreshShownValue() { if (captionText != null && current >= 0 && current < options.Count) captionText.text = options[current].text; }
+    }
+
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
+        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
+        public ScaleMode uiScaleMode { get; set; }
+        public ScreenMatchMode screenMatchMode { get; set; }
+        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
+        public float matchWidthOrHeight { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+    }
+
+    public abstract class BaseMeshEffect : UIBehaviour { }
+
+    public class Shadow : BaseMeshEffect
+    {
+        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
+        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
+        public bool useGraphicAlpha { get; set; } = true;
+    }
+
+    public class Outline : Shadow { }
+
+    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
+
+    public abstract class LayoutGroup : UIBehaviour { public RectOffset padding { get; set; } = new RectOffset(); }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class ContentSizeFitter : UIBehaviour { }
+
+    public class LayoutElement : UIBehaviour
+    {
+        public float preferredWidth { get; set; } = -1;
+        public float preferredHeight { get; set; } = -1;
+        public float minWidth { get; set; } = -1;
+        public float minHeight { get; set; } = -1;
+    }
+
+    public static class LayoutRebuilder
+    {
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void MarkLayoutForRebuild(RectTransform rect) { }
+    }
+}
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    [RequireComponent(typeof(RectTransform))]
+    public sealed class Canvas : Behaviour
+    {
+        static Material defaultMaterial;
+        public static Material GetDefaultCanvasMaterial() { return defaultGraphicMaterial; }
+        internal static Material defaultGraphicMaterial { get { return defaultMaterial ?? (defaultMaterial = new Material((Shader)null)); } }
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool overrideSorting { get; set; }
+        public float planeDistance { get; set; } = 100f;
+        public float scaleFactor { get; set; } = 1f;
+        public bool pixelPerfect { get; set; }
+        public Canvas rootCanvas { get { Canvas c = this; foreach (var p in GetComponentsInParent<Canvas>()) c = p; return c; } }
+        public static void ForceUpdateCanvases() { }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool ignoreParentGroups { get; set; }
+    }
+
+    public sealed class CanvasRenderer : Component
+    {
+        Color color = Color.white;
+        public float GetAlpha() { return color.a; }
+        public void SetAlpha(float alpha) { color.a = alpha; }
+        public Color GetColor() { return color; }
+        public void SetColor(Color c) { color = c; }
+        public bool cull { get; set; }
+        public void SetMaterial(Material m, Texture t) { }
+        public void Clear() { }
+    }
+}

@@ -1,0 +1,131 @@
+// Stand-in for Unity's particle system (the Unity engine is not here): it keeps its settings and a
+// particle list that Emit fills; nothing moves or is drawn.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
+    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
+
+    public struct ParticleSystemMinMaxGradient
+    {
+        public ParticleSystemMinMaxGradient(Color color) { this.color = color; }
+        public Color color { get; set; }
+        public static implicit operator ParticleSystemMinMaxGradient(Color color) { return new ParticleSystemMinMaxGradient(color); }
+    }
+
+    public struct ParticleSystemMinMaxCurve
+    {
+        public ParticleSystemMinMaxCurve(float constant) { this.constant = constant; }
+        public float constant { get; set; }
+        public static implicit operator ParticleSystemMinMaxCurve(float constant) { return new ParticleSystemMinMaxCurve(constant); }
+    }
+
+    public sealed class ParticleSystemRenderer : Renderer { }
+
+    public sealed class ParticleSystem : Component
+    {
+        readonly List<Particle> particles = new List<Particle>();
+        bool playing;
+        MainModule mainModule;
+
+        public ParticleSystem() { mainModule = new MainModule(this); }
+
+        public struct Particle
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+            public Color32 startColor { get; set; }
+            public float startSize { get; set; }
+            public float remainingLifetime { get; set; }
+            public float startLifetime { get; set; }
+            public Color32 color { get { return startColor; } set { startColor = value; } }
+        }
+
+        public struct EmitParams
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+            public Color32 startColor { get; set; }
+            public float startSize { get; set; }
+            public float startLifetime { get; set; }
+        }
+
+        public sealed class MainModule
+        {
+            internal MainModule(ParticleSystem owner) { }
+            public ParticleSystemMinMaxGradient startColor { get; set; } = Color.white;
+            public ParticleSystemMinMaxCurve startSize { get; set; } = 1f;
+            public ParticleSystemMinMaxCurve startLifetime { get; set; } = 5f;
+            public ParticleSystemMinMaxCurve startSpeed { get; set; } = 5f;
+            public ParticleSystemMinMaxCurve gravityModifier { get; set; }
+            public float simulationSpeed { get; set; } = 1f;
+            public float duration { get; set; } = 5f;
+            public bool loop { get; set; } = true;
+            public bool playOnAwake { get; set; } = true;
+            public bool useUnscaledTime { get; set; }
+            public int maxParticles { get; set; } = 1000;
+            public ParticleSystemScalingMode scalingMode { get; set; }
+            public ParticleSystemSimulationSpace simulationSpace { get; set; }
+        }
+
+        public sealed class EmissionModule
+        {
+            public bool enabled { get; set; } = true;
+            public ParticleSystemMinMaxCurve rateOverTime { get; set; } = 10f;
+        }
+
+        public MainModule main { get { return mainModule; } }
+        public EmissionModule emission { get; } = new EmissionModule();
+        public bool isPlaying { get { return playing; } }
+        public bool isStopped { get { return !playing; } }
+        public bool isPaused { get; private set; }
+        public bool isEmitting { get { return playing; } }
+        public int particleCount { get { return particles.Count; } }
+        public float time { get; set; }
+        public float emissionRate { get { return emission.rateOverTime.constant; } set { emission.rateOverTime = value; } }
+
+        public void Play() { Play(true); }
+        public void Play(bool withChildren) { playing = true; isPaused = false; }
+        public void Stop() { Stop(true); }
+        public void Stop(bool withChildren) { playing = false; }
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { playing = false; if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear) particles.Clear(); }
+        public void Pause() { Pause(true); }
+        public void Pause(bool withChildren) { isPaused = true; }
+        public void Clear() { Clear(true); }
+        public void Clear(bool withChildren) { particles.Clear(); }
+        public void Simulate(float t) { Simulate(t, true, true); }
+        public void Simulate(float t, bool withChildren, bool restart) { time = t; }
+        public bool IsAlive() { return IsAlive(true); }
+        public bool IsAlive(bool withChildren) { return playing || particles.Count > 0; }
+
+        public void Emit(int count)
+        {
+            for (int i = 0; i < count && particles.Count < main.maxParticles; i++)
+                particles.Add(new Particle { position = transform.position, startColor = main.startColor.color, startSize = main.startSize.constant, startLifetime = main.startLifetime.constant, remainingLifetime = main.startLifetime.constant });
+        }
+
+        public void Emit(EmitParams emitParams, int count)
+        {
+            for (int i = 0; i < count && particles.Count < main.maxParticles; i++)
+                particles.Add(new Particle { position = emitParams.position, velocity = emitParams.velocity, startColor = emitParams.startColor, startSize = emitParams.startSize, startLifetime = emitParams.startLifetime, remainingLifetime = emitParams.startLifetime });
+        }
+
+        public int GetParticles(Particle[] buffer)
+        {
+            int n = Math.Min(buffer.Length, particles.Count);
+            particles.CopyTo(0, buffer, 0, n);
+            return n;
+        }
+
+        public void SetParticles(Particle[] buffer, int size)
+        {
+            particles.Clear();
+            for (int i = 0; i < size && i < buffer.Length; i++) particles.Add(buffer[i]);
+        }
+
+        public void SetParticles(Particle[] buffer) { SetParticles(buffer, buffer.Length); }
+    }
+}
