@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using Rewired;
 using Rewired.Data;
-using Rewired.Integration.UnityUI;
 using Steamworks;
 
 namespace MyGame

@@ -148,19 +148,19 @@ namespace MyGame
 			// because of the else-if.
 			if (leftx < -0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeft;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftLeft;
 			}
 			else if (leftx > 0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickRight;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftRight;
 			}
 			if (lefty < -0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickUp;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftUp;
 			}
 			else if (lefty > 0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickDown;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftDown;
 			}
 
 			/// <summary>Rスティックが右or下に倒れている </summary>
@@ -168,19 +168,19 @@ namespace MyGame
 			righty = Input.GetAxis(this.axisName[3]);
 			if (rightx < -0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.RightStickLeft;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickRightLeft;
 			}
 			else if (rightx > 0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.RightStickRight;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickRightRight;
 			}
 			if (righty < -0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.RightStickUp;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickRightUp;
 			}
 			else if (righty > 0.4f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.RightStickDown;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickRightDown;
 			}
 
 			/// <summary>十字キーが右or下に倒れている </summary>
@@ -190,19 +190,19 @@ namespace MyGame
 			// StickLeft/Right/Up/Down.
 			if (crossx < 0)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeft;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftLeft;
 			}
 			else if (crossx > 0)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickRight;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftRight;
 			}
 			if (crossy < 0)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickUp;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftUp;
 			}
 			else if (crossy > 0)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.StickDown;
+				keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftDown;
 			}
 
 			/// <summary>アナログトリガーボタン左右が押されている </summary>
@@ -214,11 +214,11 @@ namespace MyGame
 			// Triggers count as a digital press only above 0.5.
 			if (trigger2L > 0.5f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.Key_L2;
+				keyInput |= 1u << (int)InputStatus.KeyMap.L2;
 			}
 			if (trigger2R > 0.5f)
 			{
-				keyInput |= 1u << (int)InputStatus.KeyMap.Key_R2;
+				keyInput |= 1u << (int)InputStatus.KeyMap.R2;
 			}
 
 			keyInput |= keyboardInput;

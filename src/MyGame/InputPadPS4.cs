@@ -157,19 +157,19 @@ namespace MyGame
             lefty = Input.GetAxis(this.axisName[1]);
             if (leftx < -0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeft;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftLeft;
             }
             else if (leftx > 0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickRight;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftRight;
             }
             if (lefty < -0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickUp;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftUp;
             }
             else if (lefty > 0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickDown;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftDown;
             }
 
             /// <summary>Rスティックが右or下に倒れている </summary>
@@ -177,19 +177,19 @@ namespace MyGame
             righty = Input.GetAxis(this.axisName[3]);
             if (rightx < -0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.RightStickLeft;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickRightLeft;
             }
             else if (rightx > 0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.RightStickRight;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickRightRight;
             }
             if (righty < -0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.RightStickUp;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickRightUp;
             }
             else if (righty > 0.4f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.RightStickDown;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickRightDown;
             }
 
             /// <summary>十字キーが右or下に倒れている </summary>
@@ -200,19 +200,19 @@ namespace MyGame
             crossy = -crossy;
             if (crossx < 0)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeft;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftLeft;
             }
             else if (crossx > 0)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickRight;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftRight;
             }
             if (crossy < 0)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickUp;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftUp;
             }
             else if (crossy > 0)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.StickDown;
+                keyInput |= 1u << (int)InputStatus.KeyMap.StickLeftDown;
             }
 
             /// <summary>アナログトリガーボタン左右が押されている </summary>
@@ -223,11 +223,11 @@ namespace MyGame
             trigger2R = -trigger2R;
             if (trigger2L > 0.5f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.Key_L2;
+                keyInput |= 1u << (int)InputStatus.KeyMap.L2;
             }
             if (trigger2R > 0.5f)
             {
-                keyInput |= 1u << (int)InputStatus.KeyMap.Key_R2;
+                keyInput |= 1u << (int)InputStatus.KeyMap.R2;
             }
 
             /// <summary>スティック、キー情報を保存 </summary>
