@@ -119,6 +119,7 @@ public class GlobalWork : SingletonMonoBehaviour<GlobalWork>
     public int[] u16GroupMsgComboCount;
     public int[] s16GroupMsgTimer;
     public Entity_king_text localKingText;
+    public Entity_king_text jalveNoText;
     public Entity_mononame monoName;
     public Entity_twinsname twinsName;
     public Entity_person personName;
@@ -524,6 +525,7 @@ public class GlobalWork : SingletonMonoBehaviour<GlobalWork>
         };
         
         localKingText = Resources.Load<Entity_king_text>("Localisation/king_text");
+        jalveNoText = Resources.Load<Entity_king_text>("Localisation/jalveno_text");
 
         this.monoName = Resources.Load<Entity_mononame>("mononame");
         this.twinsName = Resources.Load<Entity_twinsname>("twinsname");

@@ -17,6 +17,16 @@ public class SoundController : SingletonMonoBehaviour<SoundController>
     private static readonly float DECIBEL_MAX = 0f;
     private static readonly float DECIBEL_MIN = -80f;
 
+    /// <summary>
+    /// Common bank indices (0 cancel, 1 decide, 2 cursor).
+    /// </summary>
+    public enum eCommonSEId
+    {
+        KYANCEL = 0,
+        KETTEI = 1,
+        CURSOR_MOVE = 2,
+    }
+
     public enum eAudioMixerGroup
     {
         Master = 0,     // Master

@@ -24,6 +24,37 @@ public class SoundData : MonoBehaviour {
         SELECT,
     }
 
+    /// <summary>
+    /// Common bank indices: 0 cancel, 1 decide, 2 cursor. MUSIC_022_OPING_03 is a BGM bank track;
+    /// the bank's data is not here, so it takes the index after the BGM_M tracks.
+    /// </summary>
+    public enum eClip
+    {
+        SE_008_CANCEL = 0,
+        SE_001_DICISION = 1,
+        SE_002_SELECT = 2,
+        MUSIC_022_OPING_03 = DefineEnum.BGM_M.BGM_M_MAX + 2,
+    }
+
+    /// <summary>
+    /// Common bank indices (0 cancel, 1 decide, 2 cursor).
+    /// </summary>
+    public enum CommonID
+    {
+        Cancel = 0,
+        Select = 1,
+        Submit = 1,
+        Colsor = 2,
+    }
+
+    /// <summary>
+    /// SELECT bank indices.
+    /// </summary>
+    public enum ClipKey
+    {
+        SELECT_DEFAULT = 0,
+    }
+
     public AudioClip[] commonBank;
     public AudioClip[] etcBank;
     public AudioClip[] gameBank;

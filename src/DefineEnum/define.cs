@@ -29,7 +29,35 @@ namespace DefineEnum {
 		/// </summary>
 		BGM_M_TUTORIAL2,
 		BGM_M_TUTORIAL3,
-		BGM_M_MAX
+		BGM_M_MAX,
+		/// <summary>
+		/// The overworld's own track when no other is chosen: the mission select music.
+		/// </summary>
+		OVERWORLD_DEFAULT = BGM_M_SELECT
+	}
+
+	/// <summary>
+	/// BGM bank tracks of the star sky (StarSky). The bank's data is not here, so they take the
+	/// indices after the BGM_M tracks.
+	/// </summary>
+	public enum BGMKIND_GAME {
+		MOON_GARDEN = BGM_M.BGM_M_MAX,
+		STAR_HUE
+	}
+
+	/// <summary>
+	/// Sound effects of the star sky: cancel in the common bank (0), the cursor in the select bank.
+	/// </summary>
+	public enum OJISE_COMMON {
+		SE_MENU_CANSEL = 0,
+		SE_CUR_OUJITOP = 2
+	}
+
+	/// <summary>
+	/// Indices into SI_GAME.u8SwMovie: the movie flags come first, this switch after them.
+	/// </summary>
+	public enum GAMEINFO_SWITCH {
+		MOON_CURSOL = 63
 	}
 
 	public enum FADE_TYPE {
@@ -154,7 +182,18 @@ namespace DefineEnum {
 		/// Set explicitly to 28, the same value as TUTORIAL. ToString on 28 may give either name,
 		/// and MAX keeps its value because this entry comes after it.
 		/// </summary>
-		GAMEINFO_MIS_1P_MAX = 28
+		GAMEINFO_MIS_1P_MAX = 28,
+		/// <summary>
+		/// Second names: ETERNAL is the ending (its clear count unlocks the eternal missions and is
+		/// the native endFlag), TRIANGLUM the crab constellation's, D00 to D10 and M11 to M16 the
+		/// ranges of the size and the constellation missions.
+		/// </summary>
+		ETERNAL = ENDING,
+		TRIANGLUM = CANCER,
+		D00 = GAMEINFO_MIS_00,
+		D10 = MTM,
+		M11 = CANCER,
+		M16 = VIRGO
 	}
 
 	/// <summary>

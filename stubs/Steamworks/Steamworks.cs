@@ -39,3 +39,14 @@ public class SteamManager : UnityEngine.MonoBehaviour
 {
     public static bool Initialized { get { return false; } }
 }
+
+namespace Steamworks
+{
+    /// <summary>The user's stats and achievements; with no Steam, they are kept here only.</summary>
+    public static class SteamUserStats
+    {
+        static readonly System.Collections.Generic.HashSet<string> achieved = new System.Collections.Generic.HashSet<string>();
+        public static bool SetAchievement(string name) { return achieved.Add(name) || true; }
+        public static bool StoreStats() { return true; }
+    }
+}
