@@ -27,7 +27,7 @@ namespace MyGame
         bool isRefresh = true;
         bool isKeyboardActive = false;
 
-        private Player player;
+        private Rewired.Player player;
         private InputStatus.IconType activeIconType = InputStatus.IconType.Keybord;
         private bool useDualShock = false;
         private bool connectedOld = false;
