@@ -296,6 +296,21 @@ namespace UnityEngine
         public static void ForceUpdateCanvases() { }
     }
 
+    public static class RectTransformUtility
+    {
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return cam != null ? (Vector2)cam.WorldToScreenPoint(worldPoint) : (Vector2)worldPoint;
+        }
+
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 world = cam != null ? cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 1f)) : (Vector3)screenPoint;
+            localPoint = rect.InverseTransformPoint(world);
+            return true;
+        }
+    }
+
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;

@@ -92,7 +92,7 @@ namespace UnityEngine
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode) { }
         public void AddTorque(Vector3 torque) { }
-        public void AddRelativeTorque(Vector3 torque) { }
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode) { }
         public float maxAngularVelocity { get; set; } = 7f;
         public void Sleep() { }
         public void WakeUp() { }
