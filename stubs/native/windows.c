@@ -26,3 +26,6 @@ EXPORT int32_t EnableWindow(void* hwnd, int32_t enable) { (void)hwnd; (void)enab
 EXPORT int32_t GetKeyboardLayoutName(char* klid) { strcpy(klid, "00000409"); return 1; }
 EXPORT int32_t ReadProcessMemory(void* process, void* address, void* buffer, int32_t size, void** read) { (void)process; (void)address; (void)buffer; (void)size; *read = 0; return 0; }
 EXPORT int32_t WriteProcessMemory(void* process, void* address, const void* buffer, int32_t size, void** written) { (void)process; (void)address; (void)buffer; (void)size; *written = 0; return 0; }
+typedef struct { int32_t x, y; } POINT;
+EXPORT int32_t GetCursorPos(POINT* point) { point->x = 0; point->y = 0; return 0; }
+EXPORT int32_t SetCursorPos(int32_t x, int32_t y) { (void)x; (void)y; return 0; }
