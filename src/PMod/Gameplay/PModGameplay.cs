@@ -590,7 +590,7 @@ namespace PMod.Gameplay
             {
                 return (DefineEnum.BGM_M)currentBgmSongIndex;
             }
-            else if (currentBgmSongIndex == (int)BGM_CHOICE.RANDOM)
+            else if (currentBgmSongIndex == (int)BGM_TAG.RANDOM)
             {
                 return PModAudio.RandomGameplayBgm();
             }
