@@ -85,7 +85,7 @@ namespace MyGame
         {
             get
             {
-                if (IsConnectPad)
+                if (IsConnectPad && player != null)
                 {
                     foreach (var joystick in player.controllers.Joysticks)
                     {

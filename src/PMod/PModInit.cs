@@ -19,6 +19,8 @@ namespace PMod
         {
             _ = SingletonMonoBehaviour<GameOptionsSave>.Instance;
             _ = SingletonMonoBehaviour<ModOptionsSave>.Instance;
+            // The saved options apply as a change does (run in background, a category group).
+            SingletonMonoBehaviour<XmlSaveFile>.Instance.UpdateModOptions();
             _ = SingletonMonoBehaviour<PModGlobalHotkeys>.Instance;
             _ = SingletonMonoBehaviour<DebugGlobalHotkeys>.Instance;
             _ = SingletonMonoBehaviour<DebugOverlay>.Instance;

@@ -69,7 +69,7 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
-        readonly List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
+        internal readonly List<AudioMixerGroup> groups = new List<AudioMixerGroup>();
 
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
 
@@ -77,12 +77,10 @@ namespace UnityEngine.Audio
 
         public bool ClearFloat(string name) { return parameters.Remove(name); }
 
-        /// <summary>Groups are made on first ask, since the mixer asset is not here.</summary>
+        /// <summary>The groups whose path contains subPath; "" matches them all.</summary>
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
         {
-            var g = groups.FirstOrDefault(x => x.name == subPath);
-            if (g == null) groups.Add(g = new AudioMixerGroup { name = subPath, audioMixer = this });
-            return new[] { g };
+            return groups.Where(g => g.name.Contains(subPath)).ToArray();
         }
     }
 

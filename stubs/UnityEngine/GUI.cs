@@ -122,8 +122,8 @@ namespace UnityEngine
 
     public class GUISkin : ScriptableObject
     {
-        public GUIStyle box { get; set; } = new GUIStyle { fontSize = 13 };
-        public GUIStyle label { get; set; } = new GUIStyle { fontSize = 13, wordWrap = true };
+        public GUIStyle box { get; set; } = new GUIStyle { fontSize = 13, richText = true };
+        public GUIStyle label { get; set; } = new GUIStyle { fontSize = 13, wordWrap = true, richText = true };
         public GUIStyle button { get; set; } = new GUIStyle { fontSize = 13 };
         public GUIStyle textField { get; set; } = new GUIStyle { fontSize = 13 };
         public GUIStyle textArea { get; set; } = new GUIStyle { fontSize = 13, wordWrap = true };
@@ -192,9 +192,10 @@ namespace UnityEngine
             return id;
         }
 
-        static void Show(int id, string kind, string text)
+        static void Show(int id, string kind, string text, GUIStyle style)
         {
             if (Event.current.type != EventType.Repaint) return;
+            if (style != null && style.richText) text = System.Text.RegularExpressions.Regex.Replace(text, "</?(color|b|i|size)(=[^>]*)?>", "");
             if (shown.TryGetValue(id, out string old) && old == text) return;
             shown[id] = text;
             Console.Out.WriteLine("[gui " + kind + "] " + text);
@@ -215,12 +216,12 @@ namespace UnityEngine
         }
 
         public static void Label(Rect position, string text) { Label(position, text, skin.label); }
-        public static void Label(Rect position, string text, GUIStyle style) { int id = NextControl(); Show(id, "label", text); }
+        public static void Label(Rect position, string text, GUIStyle style) { int id = NextControl(); Show(id, "label", text, style); }
         public static void Label(Rect position, GUIContent content, GUIStyle style) { Label(position, content.text, style); }
         public static void Label(Rect position, Texture image) { NextControl(); }
 
         public static void Box(Rect position, string text) { Box(position, text, skin.box); }
-        public static void Box(Rect position, string text, GUIStyle style) { int id = NextControl(); if (!string.IsNullOrEmpty(text)) Show(id, "box", text); }
+        public static void Box(Rect position, string text, GUIStyle style) { int id = NextControl(); if (!string.IsNullOrEmpty(text)) Show(id, "box", text, style); }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { Box(position, content.text, style); }
 
         public static void DrawTexture(Rect position, Texture image) { }
@@ -229,14 +230,14 @@ namespace UnityEngine
         public static bool Button(Rect position, string text, GUIStyle style) { NextControl(); return false; }
 
         public static string TextField(Rect position, string text) { return TextField(position, text, skin.textField); }
-        public static string TextField(Rect position, string text, GUIStyle style) { return Edit(NextControl(), text ?? "", false, "text field"); }
+        public static string TextField(Rect position, string text, GUIStyle style) { return Edit(NextControl(), text ?? "", false, "text field", style); }
         public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return TextField(position, text, style); }
 
         public static string TextArea(Rect position, string text) { return TextArea(position, text, skin.textArea); }
-        public static string TextArea(Rect position, string text, GUIStyle style) { return Edit(NextControl(), text ?? "", true, "text area"); }
+        public static string TextArea(Rect position, string text, GUIStyle style) { return Edit(NextControl(), text ?? "", true, "text area", style); }
 
         /// <summary>A text control: the focused one edits its text from the key event, as Unity's editor does.</summary>
-        static string Edit(int id, string text, bool multiline, string kind)
+        static string Edit(int id, string text, bool multiline, string kind, GUIStyle style)
         {
             if (GUIUtility.keyboardControl == id)
             {
@@ -261,7 +262,7 @@ namespace UnityEngine
                     te.text = text;
                 }
             }
-            Show(id, kind, text);
+            Show(id, kind, text, style);
             return text;
         }
 

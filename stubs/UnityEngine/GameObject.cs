@@ -13,6 +13,10 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool dontDestroy;
+        /// <summary>A prefab or loaded asset: not in any scene, never woken; its copies are.</summary>
+        internal bool isAsset;
+        /// <summary>A blank placeholder for missing content: asked for one of Unity's component types, it gets one.</summary>
+        internal bool isPlaceholder;
         internal static string loadingScene;
         internal string sceneName = loadingScene ?? SceneManager.GetActiveScene().name;
         bool active = true;
@@ -44,7 +48,7 @@ namespace UnityEngine
         {
             get
             {
-                if (destroyed || !active) return false;
+                if (destroyed || !active || isAsset) return false;
                 var p = transform.parent;
                 return p == null || p.gameObject.activeInHierarchy;
             }
@@ -112,7 +116,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+        public Component GetComponent(Type type)
+        {
+            var found = components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+            if (found == null && isPlaceholder && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                found = AddComponent(type);
+            return found;
+        }
 
         public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 
@@ -209,7 +219,7 @@ namespace UnityEngine
 
         GameObject CloneInto(Transform parent, Dictionary<object, object> map)
         {
-            var copy = new GameObject(true) { name = name, tag = tag, layer = layer, active = active };
+            var copy = new GameObject(true) { name = name, tag = tag, layer = layer, active = active, isStatic = isStatic, isPlaceholder = isPlaceholder };
             map[this] = copy;
             UnityStandIn.Engine.Register(copy);
             foreach (var c in components.Where(c => !c.destroyed))

@@ -7,9 +7,16 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        public static T Load<T>(string path) where T : Object { return (T)UnityStandIn.Placeholders.Blank(typeof(T), System.IO.Path.GetFileName(path)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load<Object>(path); }
-        public static Object Load(string path, Type type) { return UnityStandIn.Placeholders.Blank(type, System.IO.Path.GetFileName(path)); }
+        /// <summary>A data asset (a ScriptableObject) whose content ships as Resources/PATH.json beside the program; else a blank asset.</summary>
+        public static Object Load(string path, Type type)
+        {
+            string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && System.IO.File.Exists(file))
+                return ScriptableObject.CreateInstance(type, so => JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(file), so));
+            return UnityStandIn.Placeholders.Blank(type, System.IO.Path.GetFileName(path));
+        }
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }
         public static void UnloadAsset(Object asset) { }
@@ -26,10 +33,14 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 
-        public static ScriptableObject CreateInstance(Type type)
+        public static ScriptableObject CreateInstance(Type type) { return CreateInstance(type, null); }
+
+        /// <summary>Creates the asset, lets its content be read in (as Unity deserializes it), then sends Awake and OnEnable.</summary>
+        internal static ScriptableObject CreateInstance(Type type, Action<ScriptableObject> content)
         {
             var so = (ScriptableObject)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(so, null);
+            content?.Invoke(so);
             UnityStandIn.Engine.SendAssetMessage(so, "Awake");
             UnityStandIn.Engine.SendAssetMessage(so, "OnEnable");
             return so;

@@ -38,7 +38,10 @@ namespace UnityStandIn
 
         internal static void Register(Component c) { if (c is Behaviour b) behaviours.Add(b); }
 
-        internal static IEnumerable<GameObject> GameObjects() { return gameObjects.Where(g => !g.destroyed).ToList(); }
+        internal static IEnumerable<GameObject> GameObjects() { return gameObjects.Where(g => !g.destroyed && !g.transform.root.gameObject.isAsset).ToList(); }
+
+        /// <summary>Gives a loaded asset what the code shows it holds (a prefab's components, a mixer's groups); set by the host.</summary>
+        public static Action<string, Object> AssetBuilder;
 
         internal static IEnumerable<GameObject> Roots() { return GameObjects().Where(g => g.transform.parent == null); }
 
@@ -326,10 +329,16 @@ namespace UnityStandIn
             deferredWakes = new List<Behaviour>();
             try { SceneBuilder?.Invoke(name); }
             catch (Exception e) { Debug.LogException(e); }
+            var filled = new HashSet<Component>();
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (var g in gameObjects.Where(g => !before.Contains(g) && !g.destroyed).ToList())
+                    foreach (var c in g.components.ToList())
+                        if (filled.Add(c)) { Placeholders.Fill(c); more = true; }
+            }
             var wakes = deferredWakes;
             deferredWakes = null;
-            foreach (var g in gameObjects.Where(g => !before.Contains(g)).ToList())
-                foreach (var c in g.components) Placeholders.Fill(c);
             foreach (var b in wakes)
                 if (!b.destroyed && b.gameObject.activeInHierarchy) Wake(b);
         }

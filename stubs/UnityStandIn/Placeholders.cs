@@ -3,6 +3,7 @@
 // Unity's own types get blank objects, as the scene file would have set them; arrays stay empty.
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -16,15 +17,28 @@ namespace UnityStandIn
         public static Object Blank(Type type, string name)
         {
             if (type == typeof(Object)) type = typeof(ScriptableObject);
-            if (type == typeof(GameObject)) return new GameObject(name);
-            if (typeof(Component).IsAssignableFrom(type))
-                return type.IsAbstract ? null : new GameObject(name).AddComponent(type == typeof(Transform) ? typeof(Transform) : type);
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                var asset = new GameObject(name) { isAsset = true, isPlaceholder = true };
+                Engine.AssetBuilder?.Invoke(name, asset);
+                var main = type == typeof(GameObject) ? (Object)asset : (asset.GetComponent(type) ?? asset.AddComponent(type));
+                foreach (var c in asset.components.ToArray()) Fill(c, false);
+                return main;
+            }
             if (type.IsAbstract) return null;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) { var so = ScriptableObject.CreateInstance(type); so.name = name; return so; }
             var ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             var o = (Object)(ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(type));
             o.name = name;
+            Engine.AssetBuilder?.Invoke(name, o);
             return o;
+        }
+
+        /// <summary>Gives a mixer the groups its content would hold.</summary>
+        public static void AddMixerGroups(UnityEngine.Audio.AudioMixer mixer, params string[] names)
+        {
+            foreach (var n in names) mixer.groups.Add(new UnityEngine.Audio.AudioMixerGroup { name = n, audioMixer = mixer });
         }
 
         static bool Serialized(FieldInfo f)
@@ -32,8 +46,18 @@ namespace UnityStandIn
             return !f.IsStatic && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), true);
         }
 
-        /// <summary>Fills the null serialized references of a scene component: blank objects of Unity's types, empty arrays.</summary>
-        public static void Fill(Component c)
+        /// <summary>A component of the type in the scene being built: what a scene file's reference would point at.</summary>
+        static Component FindInScene(Type type, Component from)
+        {
+            foreach (var g in Engine.GameObjects())
+                if (g.sceneName == from.gameObject.sceneName && !g.destroyed)
+                    foreach (var comp in g.components)
+                        if (type.IsInstanceOfType(comp) && !comp.destroyed) return comp;
+            return null;
+        }
+
+        /// <summary>Fills the null serialized references of a scene component: the scene's own component of the type, else a blank object; empty arrays.</summary>
+        public static void Fill(Component c, bool inScene = true)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -42,13 +66,19 @@ namespace UnityStandIn
                     Type ft = f.FieldType;
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && typeof(IList).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
-                    else if (typeof(Object).IsAssignableFrom(ft) && ft.Assembly == typeof(Object).Assembly)
+                    else if (inScene && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && FindInScene(ft, c) is Component existing)
+                        f.SetValue(c, existing);
+                    else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
                     {
-                        Object blank = Blank(ft, f.Name);
-                        if (blank is GameObject g) g.transform.SetParent(c.transform, false);
-                        else if (blank is Component bc) bc.transform.SetParent(c.transform, false);
-                        f.SetValue(c, blank);
+                        var child = new GameObject(f.Name) { isPlaceholder = true };
+                        child.transform.SetParent(c.transform, false);
+                        // The game's own component types get an inactive object: their code is not
+                        // started for content that is not here.
+                        if (typeof(MonoBehaviour).IsAssignableFrom(ft)) child.SetActive(false);
+                        f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.AddComponent(ft));
                     }
+                    else if (typeof(Object).IsAssignableFrom(ft))
+                        f.SetValue(c, Blank(ft, f.Name));
                 }
         }
     }
