@@ -14,10 +14,10 @@ namespace UnityStandIn.Player
 
         public static int Main(string[] args)
         {
-            string scene = SceneLoader.BootScene;
+            string scene = SceneContent.BootScene;
             for (int i = 0; i < args.Length - 1; i++)
                 if (args[i] == "--scene") scene = args[i + 1];
-            SceneLoader.Install();
+            SceneContent.Install();
             SceneManager.LoadNow(scene, LoadSceneMode.Single);
             Engine.Step();
             string line;

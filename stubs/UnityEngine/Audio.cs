@@ -38,9 +38,9 @@ namespace UnityEngine
         public bool ignoreListenerVolume { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         /// <summary>A source plays while its clip would last; with no clip data here, a looping source plays until stopped.</summary>
-        public bool isPlaying { get { return playing && !paused && (loop || clip == null || clip.length <= 0 || Time.unscaledTime - started < clip.length); } }
-        float started;
-        public void Play() { playing = true; paused = false; started = Time.unscaledTime; time = 0; }
+        public bool isPlaying { get { return playing && !paused && (loop || clip == null || clip.length <= 0 || Time.unscaledTime - playStart < clip.length); } }
+        float playStart;
+        public void Play() { playing = true; paused = false; playStart = Time.unscaledTime; time = 0; }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { Play(); }
         public void PlayOneShot(AudioClip c) { }

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using UnityEngine.SceneManagement;
+using UnityStandIn.Player;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The one engine world of the test run, driven as the Player drives it: its scene loader, its
+    /// input lines, and the text the screen shows (standard output), captured per test.
+    /// </summary>
+    static class World
+    {
+        static readonly StringWriter screen = new StringWriter();
+        static bool installed;
+
+        /// <summary>Starts a test in its own working directory (the mod's save goes there) with a clear screen log.</summary>
+        public static string Begin()
+        {
+            if (!installed)
+            {
+                SceneContent.Install();
+                Console.SetOut(screen);
+                installed = true;
+            }
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Directory.SetCurrentDirectory(dir);
+            screen.GetStringBuilder().Clear();
+            return dir;
+        }
+
+        public static void Load(string scene)
+        {
+            SceneManager.LoadNow(scene, LoadSceneMode.Single);
+            Run("frames 2");
+        }
+
+        /// <summary>Input lines as the Player reads them.</summary>
+        public static void Run(params string[] lines)
+        {
+            foreach (var line in lines) Program.Run(line);
+        }
+
+        public static string Screen { get { return screen.ToString(); } }
+    }
+}
