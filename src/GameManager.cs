@@ -76,9 +76,14 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			gWork.su8StoreFlag = Define.OFF;
 		}
 
+		// The start message ends the demo; the loading's demo state gives way to play.
 		if (demoStep == _DEMO_STEP._DEMO_STEP_MESSAGE && (sMsgSys == null || sMsgSys.gYm_MessageCheckJob() == Define.OFF))
 		{
 			demoStep = _DEMO_STEP._DEMO_STEP_WAIT;
+			if (gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAYDEMO)
+			{
+				gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAY;
+			}
 		}
 
 		if (simulation == null)
@@ -117,8 +122,20 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 		}
 	}
 
+	/// <summary>
+	/// One physics tick: the game clock (a tick of play time, one less of the time left) and the
+	/// simulation, with the recording's hooks around it.
+	/// </summary>
 	private void Tick()
 	{
+		if (gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAY && gWork.u8SwFreeze == Define.OFF && gWork.u8SwMainTaskStop == Define.OFF && gWork.u8SwMainTaskClr == Define.OFF)
+		{
+			gWork.u32GameTime++;
+			if (gWork.s32RemainTime > 0)
+			{
+				gWork.s32RemainTime--;
+			}
+		}
 		recording.UpdateBeforeSimulationTick();
 		simulation.DoTick(TICK_DELTA);
 		recording.UpdateAfterSimulationTick();

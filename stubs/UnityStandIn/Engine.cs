@@ -24,8 +24,8 @@ namespace UnityStandIn
 
         static Engine() { GUI.Install(); }
 
-        /// <summary>Builds the root objects of a scene by name; set by the host (the Player's scene loader).</summary>
-        public static Action<string> SceneBuilder;
+        /// <summary>Builds the root objects of a scene by name and returns them; set by the host (the Player's scene loader).</summary>
+        public static Func<string, IEnumerable<GameObject>> SceneBuilder;
 
         class Invocation
         {
@@ -325,15 +325,16 @@ namespace UnityStandIn
         /// <summary>Builds a scene: its objects are created first, then woken, as when Unity loads a scene file.</summary>
         internal static void BuildScene(string name)
         {
-            var before = new HashSet<GameObject>(gameObjects);
             deferredWakes = new List<Behaviour>();
-            try { SceneBuilder?.Invoke(name); }
+            var roots = new List<GameObject>();
+            try { roots.AddRange(SceneBuilder?.Invoke(name) ?? new GameObject[0]); }
             catch (Exception e) { Debug.LogException(e); }
+            // Only the scene's own objects are filled: the roots and what filling adds under them.
             var filled = new HashSet<Component>();
             for (bool more = true; more;)
             {
                 more = false;
-                foreach (var g in gameObjects.Where(g => !before.Contains(g) && !g.destroyed).ToList())
+                foreach (var g in roots.SelectMany(r => r.Tree(true)).ToList())
                     foreach (var c in g.components.ToList())
                         if (filled.Add(c)) { Placeholders.Fill(c); more = true; }
             }

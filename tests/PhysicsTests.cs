@@ -1,0 +1,63 @@
+using PMod.Category;
+using PMod.Console;
+using PMod.Gameplay;
+using PMod.Overworld;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PhysicsTests
+    {
+        static PModGameplay gameplay { get { return SingletonMonoBehaviour<PModGameplay>.Instance; } }
+
+        /// <summary>A mission's physics host, loaded as LoadSinglePlayerGame loads it after the mission's init.</summary>
+        static void StartMission(CATEGORY_TAG category)
+        {
+            World.Begin();
+            World.Load("UI_MainMenu");
+            var overworld = SingletonMonoBehaviour<PModOverworld>.Instance;
+            for (int i = 0; i < 20 && overworld.ActiveCategoryTag() != category; i++) overworld.AdvanceActiveCategory();
+            Assert.Equal(category, overworld.ActiveCategoryTag());
+            var gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
+            gWork.playMission = DefineEnum.GAMEINFO_MIS.MAS1;
+            gWork.LoadMissionData();
+            SingletonMonoBehaviour<GlobalManager>.Instance.gYm_GameInit();
+            World.Load("GameMain");
+        }
+
+        [Fact]
+        public void MissionPhysics_TicksEachFrame_FreezeHolds_FrameAdvanceReleasesQueuedTicks()
+        {
+            StartMission(CATEGORY_TAG.ENDLESS);
+            var console = SingletonMonoBehaviour<PModConsole>.Instance;
+            int ticks = gameplay.CurrentPhysicsTicks();
+            int igt = gameplay.CurrentGameTime().igtFrames;
+            World.Run("frames 10");
+            Assert.Equal(ticks + 10, gameplay.CurrentPhysicsTicks());
+            Assert.True(gameplay.CurrentGameTime().igtFrames > igt);
+
+            console.ExecuteString("freeze");
+            ticks = gameplay.CurrentPhysicsTicks();
+            World.Run("frames 10");
+            Assert.Equal(ticks, gameplay.CurrentPhysicsTicks());
+
+            console.ExecuteString("frameadvance 3");
+            World.Run("frames 10");
+            Assert.Equal(ticks + 3, gameplay.CurrentPhysicsTicks());
+            Assert.False(gameplay.CurrentRunState().dq);
+        }
+
+        // Outside an Endless category, a practice command disqualifies the attempt.
+        [Fact]
+        public void ConsoleUse_DisqualifiesTheAttempt_OutsideEndless()
+        {
+            StartMission(CATEGORY_TAG.ANY);
+            World.Run("frames 2");
+            Assert.False(gameplay.CurrentRunState().dq);
+            SingletonMonoBehaviour<PModConsole>.Instance.ExecuteString("freeze");
+            World.Run("frames 2");
+            Assert.True(gameplay.CurrentRunState().dq);
+        }
+    }
+}
