@@ -27,6 +27,10 @@ namespace Game.Tests
             Directory.CreateDirectory(dir);
             Directory.SetCurrentDirectory(dir);
             screen.GetStringBuilder().Clear();
+            // The practice tools a test may leave on: the console open, the physics frozen.
+            var console = SingletonMonoBehaviour<PMod.Console.PModConsole>.Instance;
+            if (console.IsActive()) console.ToggleActive();
+            SingletonMonoBehaviour<PMod.Gameplay.PModGameplay>.Instance.SetPhysicsFreeze(false);
             return dir;
         }
 
