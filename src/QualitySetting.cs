@@ -154,6 +154,8 @@ public class QualitySetting
 		else
 			Application.targetFrameRate = -1;
 
+		// 保存した設定を読み込む
+		Load();
 		Set();
 	}
 
@@ -304,7 +306,7 @@ public class QualitySetting
 			}
 		}
 
-		if (statusNo[0] >= optionNames.Count)
+		if (statusNo[0] >= optionNames[0].Count)
 		{
 			statusNo[0] = 0;
 		}

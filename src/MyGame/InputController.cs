@@ -482,6 +482,8 @@ namespace MyGame
 			keyImage.transform.SetParent(transform);
 			// キーボードレイアウト取得
 			keyboardLayout = KeyboardJudge();
+			// 保存した入力設定を読み込む
+			LoadSetting();
 
 			DontDestroyOnLoad(gameObject);
 		}
@@ -1196,7 +1198,7 @@ namespace MyGame
 			MemoryStream msDecrypt = new MemoryStream(cryptData);
 			// 復号処理
 			CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read);
-			csDecrypt.Read(decryptBytes, 0, decryptBytes.Length);
+			csDecrypt.ReadAtLeast(decryptBytes, decryptBytes.Length, false);
 			string decryptText = Encoding.UTF8.GetString(decryptBytes);
 			return decryptText;
 		}

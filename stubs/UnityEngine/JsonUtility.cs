@@ -83,15 +83,22 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 
+        /// <summary>Like Unity's parser, the text ends at a NUL character.</summary>
+        static JsonNode Parse(string json)
+        {
+            int end = json.IndexOf('\0');
+            return JsonNode.Parse(end < 0 ? json : json.Substring(0, end));
+        }
+
         public static object FromJson(string json, Type type)
         {
             if (string.IsNullOrEmpty(json)) return null;
-            return Read(JsonNode.Parse(json), type, null);
+            return Read(Parse(json), type, null);
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            Read(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
+            Read(Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
         }
     }
 }
