@@ -15,7 +15,7 @@ namespace UnityEngine
         internal bool dontDestroy;
         /// <summary>A prefab or loaded asset: not in any scene, never woken; its copies are.</summary>
         internal bool isAsset;
-        /// <summary>A blank placeholder for missing content: asked for one of Unity's component types, it gets one.</summary>
+        /// <summary>A blank placeholder for missing content: asked for a component it lacks, it gets one.</summary>
         internal bool isPlaceholder;
         internal static string loadingScene;
         internal string sceneName = loadingScene ?? SceneManager.GetActiveScene().name;
@@ -119,7 +119,7 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             var found = components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-            if (found == null && isPlaceholder && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (found == null && isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 found = AddComponent(type);
             return found;
         }

@@ -80,8 +80,16 @@ namespace UnityEngine
             Transform t = this;
             foreach (var part in n.Split('/'))
             {
-                t = t.children.FirstOrDefault(c => c.gameObject.name == part);
-                if (t == null) return null;
+                var child = t.children.FirstOrDefault(c => c.gameObject.name == part);
+                // A blank placeholder has whatever child the code looks for, blank too.
+                if (child == null && t.gameObject.isPlaceholder)
+                {
+                    var blank = new GameObject(part) { isPlaceholder = true };
+                    blank.transform.SetParent(t, false);
+                    child = blank.transform;
+                }
+                if (child == null) return null;
+                t = child;
             }
             return t;
         }

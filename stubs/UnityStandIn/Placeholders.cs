@@ -56,7 +56,7 @@ namespace UnityStandIn
             return null;
         }
 
-        /// <summary>Fills the null serialized references of a scene component: the scene's own component of the type, else a blank object; empty arrays.</summary>
+        /// <summary>Fills the null serialized references of a scene component: the scene's own component of a game type, else a blank object; empty arrays.</summary>
         public static void Fill(Component c, bool inScene = true)
         {
             for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
@@ -66,7 +66,7 @@ namespace UnityStandIn
                     Type ft = f.FieldType;
                     if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && typeof(IList).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
-                    else if (inScene && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && FindInScene(ft, c) is Component existing)
+                    else if (inScene && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && FindInScene(ft, c) is Component existing)
                         f.SetValue(c, existing);
                     else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
                     {
