@@ -11,14 +11,15 @@ namespace Game.Tests
     {
         static PModGameplay gameplay { get { return SingletonMonoBehaviour<PModGameplay>.Instance; } }
 
-        /// <summary>A mission's physics host, loaded as LoadSinglePlayerGame loads it after the mission's init.</summary>
-        static void StartMission(CATEGORY_TAG category)
+        /// <summary>A mission chosen in the overworld, and its physics host loaded as LoadSinglePlayerGame loads it after the mission's init.</summary>
+        public static void StartMission(CATEGORY_TAG category)
         {
             World.Begin();
             World.Load("UI_MainMenu");
             var overworld = SingletonMonoBehaviour<PModOverworld>.Instance;
             for (int i = 0; i < 20 && overworld.ActiveCategoryTag() != category; i++) overworld.AdvanceActiveCategory();
             Assert.Equal(category, overworld.ActiveCategoryTag());
+            overworld.ConfirmMission(DefineEnum.GAMEINFO_MIS.MAS1);
             var gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
             gWork.playMission = DefineEnum.GAMEINFO_MIS.MAS1;
             gWork.LoadMissionData();

@@ -269,6 +269,9 @@ namespace PMod.Overworld {
             activeCategoryManager.OnMissionConfirm(mission);
             // Stored here so that the next overworld start can emphasise this run.
             lastPlayedRun = ActiveRunID();
+            // The attempt's overall stats are kept by the loadout it is played with.
+            SingletonMonoBehaviour<PMod.Gameplay.PModGameplay>.Instance.SetLoadout(
+                (Save.KATAMARI_MODEL_TAG)(ActiveKatamariModel() ?? (int)Save.KATAMARI_MODEL_TAG.DEFAULT), (Save.COUSIN_TAG)ActiveCousin(), ActivePresents());
             eventBus.Emit(RUN_ID_EVENT.OVERWORLD_MISSION_CONFIRM, lastPlayedRun);
         }
 
