@@ -154,10 +154,12 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	}
 
 	/// <summary>
-	/// Puts the player's katamari where the simulation has it.
+	/// Takes the player's katamari from the simulation: its size (mm, and cm) and where it is.
 	/// </summary>
 	public void SyncKatamariToSimulation(int player)
 	{
+		gWork.katamariDiameterInt[player] = (int)SimulationNativeMethods.GetKatamariDiameterInt(player);
+		gWork.katamariDiameter[player] = gWork.katamariDiameterInt[player] / 10f;
 		Player pl = gWork.player[player];
 		if (pl == null || pl.katamari == null)
 		{

@@ -55,10 +55,12 @@ namespace PMod
         };
 
         /// <summary>
-        /// The sizes (cm) of each mission's swirl splits. The first commit shows none, so no
-        /// mission has swirl splits.
+        /// The sizes (cm) of each mission's swirl splits: the first commit shows no swirl sizes, so
+        /// they are the sizes where the mission's pickups change scale (SizeCalc.DECAY_CONSTANTS,
+        /// pairs of size and scale), but the first.
         /// </summary>
-        public static readonly Dictionary<DefineEnum.GAMEINFO_MIS, IEnumerable<float>> SWIRL_SIZES = new Dictionary<DefineEnum.GAMEINFO_MIS, IEnumerable<float>>();
+        public static readonly Dictionary<DefineEnum.GAMEINFO_MIS, IEnumerable<float>> SWIRL_SIZES =
+            Data.SizeCalc.DECAY_CONSTANTS.ToDictionary(entry => entry.Key, entry => (IEnumerable<float>)entry.Value.Where((_, i) => i % 2 == 0).Skip(1).ToArray());
 
         /// <summary>
         /// The volume each object adds when picked up, by its name index: what the props registered
