@@ -259,11 +259,13 @@ namespace UnityStandIn
 
         // The frame
 
+        /// <summary>Behaviours that get messages: alive, active, awake, and not about to be destroyed.</summary>
         static IEnumerable<Behaviour> Live()
         {
+            var dying = new HashSet<Object>(pendingDestroys.Where(d => d.at <= Time.time + 1e-5f).Select(d => d.obj));
             return behaviours.ToList()
                 .OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0)
-                .Where(b => !b.destroyed && b.isActiveAndEnabled && b.awoken);
+                .Where(b => !b.destroyed && b.isActiveAndEnabled && b.awoken && !dying.Contains(b) && !dying.Contains(b.gameObject.transform.root.gameObject) && !dying.Contains(b.gameObject));
         }
 
         static void ForEachLive(string message)
@@ -291,12 +293,12 @@ namespace UnityStandIn
             ForEachLive("LateUpdate");
             Gui?.Invoke();
             StepCoroutines(true);
+            SceneManager.FinishLoads();
             foreach (var d in pendingDestroys.Where(d => Time.time >= d.at - 1e-5f).ToList())
             {
                 pendingDestroys.Remove(d);
                 DestroyNow(d.obj);
             }
-            SceneManager.FinishLoads();
             Input.EndFrame();
         }
 
