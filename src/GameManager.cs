@@ -40,6 +40,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	private PModGameplay gameplay;
 	private RecordingManager recording;
 	private PS2KatamariSimulation simulation;
+	private ResultController result;
 	private _DEMO_STEP demoStep = _DEMO_STEP._DEMO_STEP_MESSAGE;
 	private bool isSimulationStarted;
 	private float tickBudget;
@@ -84,6 +85,22 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			{
 				gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAY;
 			}
+		}
+
+		// A cleared mission's exit state is the result screen: set up once, then run each frame.
+		if (gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_EXIT)
+		{
+			if (result == null)
+			{
+				result = FindObjectOfType<ResultController>();
+				if (result == null)
+				{
+					return;
+				}
+				result.Setup();
+			}
+			result.UpdateStar();
+			return;
 		}
 
 		if (simulation == null)
