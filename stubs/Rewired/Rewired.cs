@@ -60,7 +60,6 @@ namespace Rewired
         {
             readonly List<Player> all = new List<Player> { new Player(0, "Player0"), new Player(1, "Player1") };
             public int allPlayerCount { get { return all.Count + 1; } }
-            public int playerCount { get { return all.Count; } }
             public Player GetPlayer(int playerId) { return all.FirstOrDefault(p => p.id == playerId); }
             public Player GetPlayer(string name) { return all.FirstOrDefault(p => p.name == name); }
             public int[] GetPlayerIds(bool includeSystemPlayer) { return all.Select(p => p.id).ToArray(); }

@@ -24,7 +24,6 @@ namespace TMPro
         }
         public float fontSize { get; set; } = 36f;
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
-        public bool enableWordWrapping { get; set; } = true;
         public bool richText { get; set; } = true;
         public float preferredWidth { get { return value.Length * fontSize * 0.5f; } }
         public float preferredHeight { get { return value.Split('\n').Length * fontSize * 1.15f; } }
@@ -36,5 +35,4 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TextMeshPro : TMP_Text { }
 }

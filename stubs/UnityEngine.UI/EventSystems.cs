@@ -16,8 +16,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get { return currentSystem != null ? currentSystem : (currentSystem = Object.FindObjectOfType<EventSystem>()); } set { currentSystem = value; } }
         public GameObject currentSelectedGameObject { get { return selected; } }
         public GameObject firstSelectedGameObject { get; set; }
-        public bool sendNavigationEvents { get; set; } = true;
-        public bool alreadySelecting { get { return false; } }
         public void SetSelectedGameObject(GameObject go) { selected = go; }
         public void SetSelectedGameObject(GameObject go, BaseEventData data) { selected = go; }
         public bool IsPointerOverGameObject() { return false; }
@@ -37,8 +35,6 @@ namespace UnityEngine.EventSystems
 
     public class StandaloneInputModule : BaseInputModule
     {
-        public string horizontalAxis { get; set; } = "Horizontal";
-        public string verticalAxis { get; set; } = "Vertical";
         public string submitButton { get; set; } = "Submit";
         public string cancelButton { get; set; } = "Cancel";
     }
@@ -52,7 +48,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData : AbstractEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -62,9 +57,7 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public InputButton button { get; set; }
-        public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; }
     }
 
     public interface IEventSystemHandler { }

@@ -17,21 +17,13 @@ namespace UnityEngine.UI
         public virtual Material defaultMaterial { get { return Canvas.defaultGraphicMaterial; } }
         public virtual Material materialForRendering { get { return material; } }
         public virtual Texture mainTexture { get { return null; } }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { canvasRenderer.SetColor(targetColor); }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
@@ -56,10 +48,8 @@ namespace UnityEngine.UI
         public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
         public float lineSpacing { get; set; } = 1f;
-        public bool supportRichText { get; set; } = true;
         public bool resizeTextForBestFit { get; set; }
         public int resizeTextMinSize { get; set; } = 10;
-        public int resizeTextMaxSize { get; set; } = 40;
         /// <summary>Lines as laid out at the text's width, characters taken as half as wide as the font size.</summary>
         public TextGenerator cachedTextGeneratorForLayout { get { return new TextGenerator(value, rectTransform.rect.width, fontSize); } }
         public HorizontalWrapMode horizontalOverflow { get; set; }
@@ -85,13 +75,7 @@ namespace UnityEngine.UI
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
         public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get; set; }
         public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public float fillAmount { get; set; } = 1f;
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
         public override Texture mainTexture { get { return sprite?.texture; } }
     }
 
@@ -105,17 +89,11 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor { get; set; }
-        public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
-        public Color selectedColor { get; set; }
-        public Color disabledColor { get; set; }
     }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
         public ColorBlock colors { get; set; }
         public virtual void Select()
         {
@@ -157,7 +135,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get { return maxValue == minValue ? 0 : Mathf.InverseLerp(minValue, maxValue, value); } set { this.value = Mathf.Lerp(minValue, maxValue, value); } }
     }
 
     public class Scrollbar : Selectable
@@ -166,7 +143,6 @@ namespace UnityEngine.UI
         public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
         public float value { get; set; }
         public float size { get; set; } = 0.2f;
-        public int numberOfSteps { get; set; }
     }
 
     public class ScrollRect : UIBehaviour
@@ -180,9 +156,7 @@ namespace UnityEngine.UI
         public Scrollbar horizontalScrollbar { get; set; }
         public float verticalNormalizedPosition { get; set; }
         public float horizontalNormalizedPosition { get; set; }
-        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-        public float scrollSensitivity { get; set; } = 1f;
     }
 
     public class InputField : Selectable
@@ -194,14 +168,10 @@ namespace UnityEngine.UI
         public string text { get { return value; } set { value = value ?? ""; if (this.value == value) return; this.value = value; onValueChanged.Invoke(value); } }
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public int characterLimit { get; set; }
-        public ContentType contentType { get; set; }
         public Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
         public bool isFocused { get; private set; }
-        public int caretPosition { get; set; }
         public void ActivateInputField() { isFocused = true; }
-        public void DeactivateInputField() { isFocused = false; }
     }
 
     public class Dropdown : Selectable
@@ -221,7 +191,6 @@ namespace UnityEngine.UI
         public int value { get { return current; } set { if (current == value) return; current = value; RefreshShownValue(); onValueChanged.Invoke(value); } }
         public void AddOptions(List<string> texts) { foreach (var t in texts) options.Add(new OptionData(t)); }
         public void AddOptions(List<OptionData> list) { options.AddRange(list); }
-        public void ClearOptions() { options.Clear(); }
         public void RefreshShownValue() { if (captionText != null && current >= 0 && current < options.Count) captionText.text = options[current].text; }
     }
 
@@ -229,9 +198,6 @@ namespace UnityEngine.UI
     {
         public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
         public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
-        public ScaleMode uiScaleMode { get; set; }
-        public ScreenMatchMode screenMatchMode { get; set; }
-        public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
         public float matchWidthOrHeight { get; set; }
         public float scaleFactor { get; set; } = 1f;
     }
@@ -242,36 +208,12 @@ namespace UnityEngine.UI
     {
         public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
         public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
-        public bool useGraphicAlpha { get; set; } = true;
     }
-
-    public class Outline : Shadow { }
-
-    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
 
     public abstract class LayoutGroup : UIBehaviour { public RectOffset padding { get; set; } = new RectOffset(); }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
 
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class ContentSizeFitter : UIBehaviour { }
-
-    public class LayoutElement : UIBehaviour
-    {
-        public float preferredWidth { get; set; } = -1;
-        public float preferredHeight { get; set; } = -1;
-        public float minWidth { get; set; } = -1;
-        public float minHeight { get; set; } = -1;
-    }
-
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
-    }
 }
 
 namespace UnityEngine
@@ -282,18 +224,11 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         static Material defaultMaterial;
-        public static Material GetDefaultCanvasMaterial() { return defaultGraphicMaterial; }
         internal static Material defaultGraphicMaterial { get { return defaultMaterial ?? (defaultMaterial = new Material((Shader)null)); } }
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public bool overrideSorting { get; set; }
         public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
-        public bool pixelPerfect { get; set; }
-        public Canvas rootCanvas { get { Canvas c = this; foreach (var p in GetComponentsInParent<Canvas>()) c = p; return c; } }
-        public static void ForceUpdateCanvases() { }
     }
 
     public static class RectTransformUtility
@@ -316,7 +251,6 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
     public sealed class CanvasRenderer : Component
@@ -326,8 +260,6 @@ namespace UnityEngine
         public void SetAlpha(float alpha) { color.a = alpha; }
         public Color GetColor() { return color; }
         public void SetColor(Color c) { color = c; }
-        public bool cull { get; set; }
-        public void SetMaterial(Material m, Texture t) { }
         public void Clear() { }
     }
 }

@@ -15,18 +15,13 @@ namespace UnityEngine
         internal float time;
         public float normalizedTime { get { return time; } }
         public int shortNameHash { get { return hash; } }
-        public int fullPathHash { get { return hash; } }
-        public int nameHash { get { return hash; } }
         public float length { get { return 1f; } }
         public float speed { get { return 1f; } }
         public bool loop { get { return false; } }
-        public bool IsName(string name) { return Animator.StringToHash(name) == hash; }
-        public bool IsTag(string tag) { return false; }
     }
 
     public class RuntimeAnimatorController : Object
     {
-        public AnimationClip[] animationClips { get { return new AnimationClip[0]; } }
     }
 
     public sealed class AnimationClip : Object
@@ -43,10 +38,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public bool applyRootMotion { get; set; }
-        public int layerCount { get { return 1; } }
-        public bool isInitialized { get { return true; } }
 
         public static int StringToHash(string name)
         {
@@ -67,8 +58,6 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { Advance(); return new AnimatorStateInfo { hash = state, time = stateTime }; }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
-        public bool IsInTransition(int layerIndex) { return false; }
         public void Play(string stateName) { Play(StringToHash(stateName), -1, 0f); }
         public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime) { Play(StringToHash(stateName), layer, normalizedTime); }
@@ -80,14 +69,11 @@ namespace UnityEngine
             state = stateNameHash;
             stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
         }
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0f) { Play(stateName, layer, fixedTime); }
         public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
         public void CrossFade(int stateHash, float normalizedTransitionDuration, int layer, float normalizedTime) { Play(stateHash, layer, normalizedTime); }
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) { Play(stateName); }
         public void Update(float deltaTime) { Advance(); stateTime += deltaTime * speed; }
-        public void Rebind() { state = 0; stateTime = 0; parameters.Clear(); }
         public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
         public void SetTrigger(int id) { parameters[id] = true; }
         public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
@@ -105,8 +91,6 @@ namespace UnityEngine
         public void SetInteger(int id, int value) { parameters[id] = value; }
         public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0; }
         public int GetInteger(int id) { return parameters.TryGetValue(id, out var v) && v is int i ? i : 0; }
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public float GetLayerWeight(int layerIndex) { return 1f; }
     }
 
     public sealed class Animation : Behaviour

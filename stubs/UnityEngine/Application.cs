@@ -23,9 +23,6 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get { return "1.0"; } }
-        public static string productName { get { return "Game"; } }
-        public static string companyName { get { return "DefaultCompany"; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 
         /// <summary>Set when the scripts ask to quit; the host ends its loop.</summary>
         public static bool quitRequested { get; private set; }
@@ -49,10 +46,8 @@ namespace UnityEngine
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; }
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.Windowed;
-        public static float dpi { get { return 96f; } }
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-        public static int sleepTimeout { get; set; }
 
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }

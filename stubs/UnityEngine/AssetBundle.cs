@@ -7,16 +7,12 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         public static AssetBundle LoadFromFile(string path) { return new AssetBundle { name = System.IO.Path.GetFileName(path) }; }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
         public T LoadAsset<T>(string assetName) where T : Object { return (T)LoadAsset(assetName, typeof(T)); }
         public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
         public Object LoadAsset(string assetName, Type type) { return UnityStandIn.Placeholders.Blank(type, assetName); }
         public AssetBundleRequest LoadAssetAsync<T>(string assetName) where T : Object { return new AssetBundleRequest(LoadAsset<T>(assetName)); }
         public bool Contains(string assetName) { return true; }
-        public string[] GetAllAssetNames() { return new string[0]; }
-        public string[] GetAllScenePaths() { return new string[0]; }
         public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation

@@ -27,15 +27,10 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
         public float spatialBlend { get; set; }
-        public float panStereo { get; set; }
         public float time { get; set; }
-        public int timeSamples { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
         /// <summary>A source plays while its clip would last; with no clip data here, a looping source plays until stopped.</summary>
         public bool isPlaying { get { return playing && !paused && (loop || clip == null || clip.length <= 0 || Time.unscaledTime - playStart < clip.length); } }
@@ -48,7 +43,6 @@ namespace UnityEngine
         public void Stop() { playing = false; paused = false; }
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 position) { }
     }
 
     public sealed class AudioListener : Behaviour
@@ -57,11 +51,6 @@ namespace UnityEngine
         public static bool pause { get; set; }
     }
 
-    public static class AudioSettings
-    {
-        public static double dspTime { get { return Time.unscaledTime; } }
-        public static int outputSampleRate { get { return 48000; } }
-    }
 }
 
 namespace UnityEngine.Audio
@@ -74,8 +63,6 @@ namespace UnityEngine.Audio
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
 
         public bool GetFloat(string name, out float value) { return parameters.TryGetValue(name, out value); }
-
-        public bool ClearFloat(string name) { return parameters.Remove(name); }
 
         /// <summary>The groups whose path contains subPath; "" matches them all.</summary>
         public AudioMixerGroup[] FindMatchingGroups(string subPath)

@@ -28,8 +28,6 @@ namespace UnityEngine
         public EventModifiers modifiers { get; set; }
         public bool control { get { return (modifiers & EventModifiers.Control) != 0; } }
         public bool shift { get { return (modifiers & EventModifiers.Shift) != 0; } }
-        public bool alt { get { return (modifiers & EventModifiers.Alt) != 0; } }
-        public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
         public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag || type == EventType.MouseMove; } }
         public void Use() { type = EventType.Used; }
     }
@@ -78,11 +76,6 @@ namespace UnityEngine
         public TextAnchor alignment { get; set; }
         public bool wordWrap { get; set; }
         public bool richText { get; set; }
-        public TextClipping clipping { get; set; }
-        public float fixedWidth { get; set; }
-        public float fixedHeight { get; set; }
-        public bool stretchWidth { get; set; }
-        public bool stretchHeight { get; set; }
 
         /// <summary>Line height of the font size; characters are taken as half as wide as a line is high.</summary>
         public float lineHeight { get { return (fontSize > 0 ? fontSize : 13) * 1.15f; } }
@@ -98,14 +91,6 @@ namespace UnityEngine
             return lines * lineHeight + padding.vertical;
         }
 
-        public Vector2 CalcSize(GUIContent content)
-        {
-            float charWidth = (fontSize > 0 ? fontSize : 13) * 0.5f;
-            string[] lines = (content.text ?? "").Split('\n');
-            int longest = 0;
-            foreach (var l in lines) longest = Math.Max(longest, l.Length);
-            return new Vector2(longest * charWidth + padding.horizontal, lines.Length * lineHeight + padding.vertical);
-        }
     }
 
     public class GUIContent
@@ -139,7 +124,6 @@ namespace UnityEngine
         public int selectIndex { get; set; }
         public void MoveTextEnd() { cursorIndex = selectIndex = text.Length; }
         public void MoveTextStart() { cursorIndex = selectIndex = 0; }
-        public void SelectAll() { selectIndex = 0; cursorIndex = text.Length; }
         public void Copy() { GUIUtility.systemCopyBuffer = text; }
     }
 
@@ -147,7 +131,6 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<int, object> states = new Dictionary<int, object>();
         public static int keyboardControl { get; set; }
-        public static int hotControl { get; set; }
         public static string systemCopyBuffer { get; set; } = "";
 
         public static object GetStateObject(Type t, int controlID)
@@ -156,7 +139,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static int GetControlID(FocusType focus) { return GUI.NextControl(); }
     }
 
     public enum FocusType { Passive = 2, Keyboard = 1 }
@@ -173,7 +155,6 @@ namespace UnityEngine
         public static int depth { get; set; }
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
         public static bool changed { get; set; }
 

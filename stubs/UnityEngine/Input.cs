@@ -17,11 +17,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static Vector2 mouseScrollDelta { get; internal set; }
         public static string inputString { get { return typed; } }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static string compositionString { get { return ""; } }
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static bool mousePresent { get { return true; } }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -36,9 +32,7 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) { return false; }
         public static bool GetButtonUp(string name) { return false; }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
         public static string[] GetJoystickNames() { return new string[0]; }
-        public static void ResetInputAxes() { held.Clear(); axes.Clear(); }
 
         static KeyCode? Parse(string name)
         {

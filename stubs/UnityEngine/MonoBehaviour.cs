@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -41,8 +40,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { UnityStandIn.Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { UnityStandIn.Engine.Invoke(this, FindMethod(methodName), time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { UnityStandIn.Engine.Invoke(this, FindMethod(methodName), time, repeatRate); }
 
         public void CancelInvoke() { UnityStandIn.Engine.CancelInvoke(this, null); }
 
@@ -100,8 +97,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {

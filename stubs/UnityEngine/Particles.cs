@@ -23,8 +23,6 @@ namespace UnityEngine
         public static implicit operator ParticleSystemMinMaxCurve(float constant) { return new ParticleSystemMinMaxCurve(constant); }
     }
 
-    public sealed class ParticleSystemRenderer : Renderer { }
-
     public sealed class ParticleSystem : Component
     {
         readonly List<Particle> particles = new List<Particle>();
@@ -59,16 +57,12 @@ namespace UnityEngine
             public ParticleSystemMinMaxGradient startColor { get; set; } = Color.white;
             public ParticleSystemMinMaxCurve startSize { get; set; } = 1f;
             public ParticleSystemMinMaxCurve startLifetime { get; set; } = 5f;
-            public ParticleSystemMinMaxCurve startSpeed { get; set; } = 5f;
-            public ParticleSystemMinMaxCurve gravityModifier { get; set; }
-            public float simulationSpeed { get; set; } = 1f;
             public float duration { get; set; } = 5f;
             public bool loop { get; set; } = true;
             public bool playOnAwake { get; set; } = true;
             public bool useUnscaledTime { get; set; }
             public int maxParticles { get; set; } = 1000;
             public ParticleSystemScalingMode scalingMode { get; set; }
-            public ParticleSystemSimulationSpace simulationSpace { get; set; }
         }
 
         public sealed class EmissionModule
@@ -80,10 +74,7 @@ namespace UnityEngine
         public MainModule main { get { return mainModule; } }
         public EmissionModule emission { get; } = new EmissionModule();
         public bool isPlaying { get { return playing; } }
-        public bool isStopped { get { return !playing; } }
         public bool isPaused { get; private set; }
-        public bool isEmitting { get { return playing; } }
-        public int particleCount { get { return particles.Count; } }
         public float time { get; set; }
         public float emissionRate { get { return emission.rateOverTime.constant; } set { emission.rateOverTime = value; } }
 

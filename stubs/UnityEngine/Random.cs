@@ -23,8 +23,6 @@ namespace UnityEngine
         public static float Range(float min, float max) { return min + (float)Next() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : min + (int)(Next() * (max - min)); }
         public static Vector3 insideUnitSphere { get { Vector3 v; do { v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f); return v; } }
-        public static Vector2 insideUnitCircle { get { Vector2 v; do { v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f); return v; } }
-        public static Vector3 onUnitSphere { get { return insideUnitSphere.normalized; } }
         public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
     }
 }

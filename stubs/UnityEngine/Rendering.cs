@@ -14,7 +14,6 @@ namespace UnityEngine
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
     public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
     public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
-    public enum SpriteMeshType { FullRect = 0, Tight = 1 }
 
     public class Texture : Object
     {
@@ -36,11 +35,8 @@ namespace UnityEngine
         }
         public Texture2D() : this(1, 1) { }
         public TextureFormat format { get; private set; }
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.white)); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.SetPixels(Fill(16, Color.black)); return t; } }
         static Color[] Fill(int n, Color c) { var a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
         public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -49,8 +45,6 @@ namespace UnityEngine
             return block;
         }
         public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-        public Color32[] GetPixels32() { return Array.ConvertAll(pixels, c => (Color32)c); }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < Math.Min(colors.Length, pixels.Length); i++) pixels[i] = colors[i]; }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void ReadPixels(Rect source, int destX, int destY) { }
@@ -102,14 +96,11 @@ namespace UnityEngine
         public RenderBuffer colorBuffer { get { return new RenderBuffer(); } }
         public RenderBuffer depthBuffer { get { return new RenderBuffer(); } }
         public static RenderTexture active { get; set; }
-        public bool IsCreated() { return created; }
         bool created;
         public bool Create() { created = true; return true; }
         public void Release() { created = false; }
-        public void DiscardContents() { }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public struct RenderBuffer { }
@@ -137,12 +128,6 @@ namespace UnityEngine
         public static void SetGlobalVector(int id, Vector4 value) { globals[id] = value; }
         public static void SetGlobalFloat(string name, float value) { globals[PropertyToID(name)] = value; }
         public static void SetGlobalFloat(int id, float value) { globals[id] = value; }
-        public static void SetGlobalColor(string name, Color value) { globals[PropertyToID(name)] = value; }
-        public static void SetGlobalTexture(string name, Texture value) { globals[PropertyToID(name)] = value; }
-        public static void SetGlobalMatrix(string name, Matrix4x4 value) { globals[PropertyToID(name)] = value; }
-        public static void SetGlobalInt(string name, int value) { globals[PropertyToID(name)] = value; }
-        public static Vector4 GetGlobalVector(string name) { return globals.TryGetValue(PropertyToID(name), out var v) && v is Vector4 x ? x : Vector4.zero; }
-        public static float GetGlobalFloat(string name) { return globals.TryGetValue(PropertyToID(name), out var v) && v is float x ? x : 0f; }
         public static void EnableKeyword(string keyword) { }
         public static void DisableKeyword(string keyword) { }
     }
@@ -173,8 +158,6 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
-        public string[] shaderKeywords { get { return new List<string>(keywords).ToArray(); } set { keywords.Clear(); keywords.UnionWith(value); } }
         public bool HasProperty(string name) { return props.values.ContainsKey(Shader.PropertyToID(name)); }
         public bool HasProperty(int id) { return props.values.ContainsKey(id); }
         public void SetColor(string name, Color c) { props.Set(Shader.PropertyToID(name), c); }
@@ -186,12 +169,10 @@ namespace UnityEngine
         public float GetFloat(string name) { return props.Get(Shader.PropertyToID(name), 0f); }
         public float GetFloat(int id) { return props.Get(id, 0f); }
         public void SetInt(string name, int v) { props.Set(Shader.PropertyToID(name), (float)v); }
-        public int GetInt(string name) { return (int)props.Get(Shader.PropertyToID(name), 0f); }
         public void SetVector(string name, Vector4 v) { props.Set(Shader.PropertyToID(name), v); }
         public void SetVector(int id, Vector4 v) { props.Set(id, v); }
         public Vector4 GetVector(string name) { return props.Get(Shader.PropertyToID(name), Vector4.zero); }
         public Vector4 GetVector(int id) { return props.Get(id, Vector4.zero); }
-        public void SetMatrix(string name, Matrix4x4 m) { props.Set(Shader.PropertyToID(name), m); }
         public void SetTexture(string name, Texture t) { props.Set(Shader.PropertyToID(name), t); }
         public void SetTexture(int id, Texture t) { props.Set(id, t); }
         public Texture GetTexture(string name) { return props.Get<Texture>(Shader.PropertyToID(name), null); }
@@ -202,12 +183,9 @@ namespace UnityEngine
         public Vector2 GetTextureScale(string name) { return props.Get(Shader.PropertyToID(name + "_ST_scale"), Vector2.one); }
         public void EnableKeyword(string k) { keywords.Add(k); }
         public void DisableKeyword(string k) { keywords.Remove(k); }
-        public bool IsKeywordEnabled(string k) { return keywords.Contains(k); }
         public void SetPass(int pass) { }
         readonly Dictionary<string, string> tags = new Dictionary<string, string>();
         public void SetOverrideTag(string tag, string val) { tags[tag] = val; }
-        public string GetTag(string tag, bool searchFallbacks) { return tags.TryGetValue(tag, out var v) ? v : ""; }
-        public void CopyPropertiesFromMaterial(Material m) { foreach (var p in m.props.values) props.values[p.Key] = p.Value; }
     }
 
     public sealed class MaterialPropertyBlock
@@ -224,7 +202,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture t) { props.Set(Shader.PropertyToID(name), t); }
         public void SetTexture(int id, Texture t) { props.Set(id, t); }
         public void Clear() { props.values.Clear(); }
-        public bool isEmpty { get { return props.values.Count == 0; } }
     }
 
     public sealed class Font : Object
@@ -241,7 +218,6 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
         public float aspect { get; set; } = 16f / 9f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
@@ -276,30 +252,17 @@ namespace UnityEngine
             Rect r = pixelRect;
             return new Vector3(r.x + (clip.x / w + 1) / 2 * r.width, r.y + (clip.y / w + 1) / 2 * r.height, -local.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 s = WorldToScreenPoint(p);
-            Rect r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
-        }
         public Vector3 ViewportToWorldPoint(Vector3 p)
         {
             float h = 2f * p.z * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f), w = h * aspect;
             return transform.TransformPoint(new Vector3((p.x - 0.5f) * w, (p.y - 0.5f) * h, p.z));
         }
         public Vector3 ScreenToWorldPoint(Vector3 p) { Rect r = pixelRect; return ViewportToWorldPoint(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z)); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
         public Ray ScreenPointToRay(Vector3 p) { Vector3 o = transform.position; return new Ray(o, ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)) - o); }
-        public Ray ViewportPointToRay(Vector3 p) { Vector3 o = transform.position; return new Ray(o, ViewportToWorldPoint(new Vector3(p.x, p.y, 1f)) - o); }
         public void Render() { }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
         public bool allowDynamicResolution { get; set; }
         public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer) { }
-        public void ResetProjectionMatrix() { }
-        public void ResetAspect() { aspect = (float)Screen.width / Screen.height; }
-        public void SetReplacementShader(Shader shader, string replacementTag) { }
-        public void ResetReplacementShader() { }
     }
 
     public sealed class Light : Behaviour
@@ -308,9 +271,7 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
         public LightShadows shadows { get; set; }
-        public float shadowStrength { get; set; } = 1f;
         public int cullingMask { get; set; } = -1;
     }
 
@@ -319,7 +280,6 @@ namespace UnityEngine
         Material[] mats = new Material[0];
         bool isEnabled = true;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
-        public bool isVisible { get { return false; } }
         public Material sharedMaterial { get { return mats.Length > 0 ? mats[0] : null; } set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
         public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
@@ -327,14 +287,10 @@ namespace UnityEngine
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public bool receiveShadows { get; set; } = true;
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public int renderingLayerMask { get; set; } = 1;
         MaterialPropertyBlock block;
         public void SetPropertyBlock(MaterialPropertyBlock properties) { block = properties; }
-        public void GetPropertyBlock(MaterialPropertyBlock dest) { }
-        public bool HasPropertyBlock() { return block != null; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -343,34 +299,26 @@ namespace UnityEngine
     {
         public Mesh sharedMesh { get; set; }
         public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
-        public bool updateWhenOffscreen { get; set; }
-        public void BakeMesh(Mesh mesh) { }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         public Vector2 size { get; set; } = Vector2.one;
     }
 
     public sealed class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[0];
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public bool useWorldSpace { get; set; } = true;
         public bool loop { get; set; }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
         public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
     }
 
     public sealed class TrailRenderer : Renderer
@@ -394,7 +342,6 @@ namespace UnityEngine
         public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-        public void RecalculateNormals() { }
         public void RecalculateBounds()
         {
             if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -424,7 +371,6 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -437,16 +383,11 @@ namespace UnityEngine
     public static class GL
     {
         public const int LINES = 1, LINE_STRIP = 2, TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7;
-        public const int TRIANGLE = TRIANGLES;
         public static void PushMatrix() { }
         public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void LoadIdentity() { }
-        public static void MultMatrix(Matrix4x4 m) { }
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Vertex(Vector3 v) { }
-        public static void Vertex3(float x, float y, float z) { }
         public static void Color(Color c) { }
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
     }
@@ -457,7 +398,6 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
         public static void DrawTexture(Rect screenRect, Texture texture) { }
-        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
     }
 
     public static class QualitySettings
@@ -466,11 +406,8 @@ namespace UnityEngine
         public static int antiAliasing { get; set; }
         public static int masterTextureLimit { get; set; }
         public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
-        public static int pixelLightCount { get; set; } = 4;
-        public static float shadowDistance { get; set; } = 150f;
         public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-        public static int GetQualityLevel() { return level; }
         static int level;
     }
 
@@ -488,12 +425,6 @@ namespace UnityEngine
             return l < 32 ? l : -1;
         }
         static readonly Dictionary<string, int> extra = new Dictionary<string, int>();
-        public static string LayerToName(int layer)
-        {
-            if (layer >= 0 && layer < names.Length) return names[layer];
-            foreach (var p in extra) if (p.Value == layer) return p.Key;
-            return "";
-        }
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -511,6 +442,4 @@ namespace UnityEngine.Rendering
     public enum BlendMode { Zero = 0, One = 1, DstColor = 2, SrcColor = 3, OneMinusDstColor = 4, SrcAlpha = 5, OneMinusSrcColor = 6, DstAlpha = 7, OneMinusDstAlpha = 8, SrcAlphaSaturate = 9, OneMinusSrcAlpha = 10 }
     public enum CompareFunction { Disabled = 0, Never = 1, Less = 2, Equal = 3, LessEqual = 4, Greater = 5, NotEqual = 6, GreaterEqual = 7, Always = 8 }
     public enum CullMode { Off = 0, Front = 1, Back = 2 }
-    public enum StencilOp { Keep = 0, Zero = 1, Replace = 2, IncrementSaturate = 3, DecrementSaturate = 4, Invert = 5, IncrementWrap = 6, DecrementWrap = 7 }
-    public enum ColorWriteMask { Alpha = 1, Blue = 2, Green = 4, Red = 8, All = 15 }
 }

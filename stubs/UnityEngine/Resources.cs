@@ -19,7 +19,6 @@ namespace UnityEngine
         }
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load<T>(path)); }
-        public static void UnloadAsset(Object asset) { }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(true); }
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public AsyncOperation() { }
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : 0.9f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { done = true; completed?.Invoke(this); }
@@ -33,7 +32,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return sceneName; } }
         public bool IsValid() { return sceneName != null; }
         public bool isLoaded { get { return sceneName != null && SceneManager.loaded.Contains(sceneName); } }
-        public int buildIndex { get { return -1; } }
         public string path { get { return "Assets/Scenes/" + sceneName + ".unity"; } }
         public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
         public GameObject[] GetRootGameObjects()

@@ -379,6 +379,5 @@ namespace UnityStandIn
 
         public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
 
-        public static void SetMousePosition(Vector2 position) { Input.mousePosition = position; }
     }
 }

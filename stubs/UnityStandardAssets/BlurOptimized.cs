@@ -6,8 +6,5 @@ namespace UnityStandardAssets.ImageEffects
 {
     public class BlurOptimized : MonoBehaviour
     {
-        public int downsample = 1;
-        public float blurSize = 3f;
-        public int blurIterations = 2;
     }
 }
