@@ -60,6 +60,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
 	void Start()
 	{
+		// The mission's props, in the prop scenes loaded before this one, go to the simulation
+		// that LoadSinglePlayerGame's MonoInitStart began.
+		SimulationNativeMethods.MonoInitUnityPlacements(gWork.playArea);
 		if (sMsgSys != null && !string.IsNullOrEmpty(gWork.msgMissionStart))
 		{
 			sMsgSys.gYm_MessageRequest(gWork.msgMissionStart);

@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         static PModGameplay gameplay { get { return SingletonMonoBehaviour<PModGameplay>.Instance; } }
 
-        /// <summary>A mission chosen in the overworld, and its physics host loaded as LoadSinglePlayerGame loads it after the mission's init.</summary>
+        /// <summary>A mission chosen in the overworld, and its prop scene and physics host loaded as LoadSinglePlayerGame loads them after the mission's init.</summary>
         public static void StartMission(CATEGORY_TAG category)
         {
             World.Begin();
@@ -24,7 +24,8 @@ namespace Game.Tests
             gWork.playMission = DefineEnum.GAMEINFO_MIS.MAS1;
             gWork.LoadMissionData();
             SingletonMonoBehaviour<GlobalManager>.Instance.gYm_GameInit();
-            World.Load("GameMain");
+            World.Load(gWork.missionPropSceneName[0]);
+            World.Load("GameMain", UnityEngine.SceneManagement.LoadSceneMode.Additive);
         }
 
         [Fact]
@@ -59,6 +60,20 @@ namespace Game.Tests
             SingletonMonoBehaviour<PModConsole>.Instance.ExecuteString("freeze");
             World.Run("frames 2");
             Assert.True(gameplay.CurrentRunState().dq);
+        }
+
+        // The simulation's memory can't be read here (its module is not PS2KatamariSimulation.dll),
+        // so savestate and loadstate answer with their failures and no rerecord is counted.
+        [Fact]
+        public void SaveState_WithNothingReadable_SaveAndLoadFail_AndCountNoRerecord()
+        {
+            StartMission(CATEGORY_TAG.ENDLESS);
+            World.Run("key BackQuote", "type savestate", "key Return", "type loadstate x", "key Return", "type loadstate 500", "key Return", "frames 1");
+            Assert.Contains("Failed saving active state", World.Screen);
+            Assert.Contains("Failed parsing freeze time: x", World.Screen);
+            Assert.Contains("Failed loading active state.", World.Screen);
+            Assert.Equal(0, gameplay.CurrentAttemptRerecords());
+            Assert.False(gameplay.IsFreezeEnabled());
         }
     }
 }

@@ -34,9 +34,9 @@ namespace Game.Tests
             return dir;
         }
 
-        public static void Load(string scene)
+        public static void Load(string scene, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            SceneManager.LoadNow(scene, LoadSceneMode.Single);
+            SceneManager.LoadNow(scene, mode);
             Run("frames 2");
         }
 
