@@ -11,20 +11,22 @@ namespace Game.Tests
     {
         static PModGameplay gameplay { get { return SingletonMonoBehaviour<PModGameplay>.Instance; } }
 
-        /// <summary>A mission chosen in the overworld, and its prop scene and physics host loaded as LoadSinglePlayerGame loads them after the mission's init.</summary>
-        public static void StartMission(CATEGORY_TAG category)
+        /// <summary>A mission chosen in the overworld, and its prop scene, physics host and HUD loaded as LoadSinglePlayerGame loads them after the mission's init.</summary>
+        public static void StartMission(CATEGORY_TAG category, DefineEnum.GAMEINFO_MIS mission = DefineEnum.GAMEINFO_MIS.MAS1)
         {
             World.Begin();
             World.Load("UI_MainMenu");
             var overworld = SingletonMonoBehaviour<PModOverworld>.Instance;
             for (int i = 0; i < 20 && overworld.ActiveCategoryTag() != category; i++) overworld.AdvanceActiveCategory();
             Assert.Equal(category, overworld.ActiveCategoryTag());
-            overworld.ConfirmMission(DefineEnum.GAMEINFO_MIS.MAS1);
+            overworld.ConfirmMission(mission);
             var gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
-            gWork.playMission = DefineEnum.GAMEINFO_MIS.MAS1;
+            gWork.playMission = mission;
             gWork.LoadMissionData();
             SingletonMonoBehaviour<GlobalManager>.Instance.gYm_GameInit();
             World.Load(gWork.missionPropSceneName[0]);
+            // The HUD is up by the first tick (the mod's splits start with it).
+            UnityEngine.SceneManagement.SceneManager.LoadNow("UI_HUD", UnityEngine.SceneManagement.LoadSceneMode.Additive);
             World.Load("GameMain", UnityEngine.SceneManagement.LoadSceneMode.Additive);
         }
 

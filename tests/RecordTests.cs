@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using PMod;
 using PMod.Category;
 using PMod.Gameplay;
@@ -32,6 +33,30 @@ namespace Game.Tests
             var pb = reread.saveData.pbs.ilStats.Find(stat => stat.id.Equals(runId));
             Assert.Equal(0, score.CompareTo(pb.pbScore));
             Assert.Contains(reread.saveData.pbHistory.entries, entry => entry.id.Equals(runId));
+        }
+
+        // An attempt whose katamari reaches the goal completes; recorded, its time is the PB, in
+        // the PB and score histories, and the overall stats count it.
+        [Fact]
+        public void FinishedAttempt_IsRecordedAsThePb_InTheHistories_AndOverallStats()
+        {
+            PhysicsTests.StartMission(CATEGORY_TAG.ANY, DefineEnum.GAMEINFO_MIS.MAS2);
+            World.Run("frames 30");
+            SimulationNativeMethods.AddKatamariRadius(0, SingletonMonoBehaviour<GlobalWork>.Instance.f32ClearDiameter);
+            World.Run("frames 4");
+            var gameplay = SingletonMonoBehaviour<PModGameplay>.Instance;
+            var state = gameplay.CurrentRunState();
+            Assert.True(state.IsValidCompletion());
+            int attempts = SingletonMonoBehaviour<XmlSaveFile>.Instance.saveData.overallStats.attemptsByCousin.Sum();
+
+            Assert.True(gameplay.RecordCurrentRun());
+            var runId = gameplay.ActiveRunID();
+            Assert.Equal(0, state.score.CompareTo(SingletonMonoBehaviour<ILStatsSave>.Instance.FindILStat(runId).pbScore));
+            var reread = new GameObject("reread").AddComponent<XmlSaveFile>().saveData;
+            Assert.Equal(1, reread.pbs.ilStats.Find(stat => stat.id.Equals(runId)).completions);
+            Assert.Contains(reread.pbHistory.entries, entry => entry.id.Equals(runId));
+            Assert.Contains(reread.scoreHistory.runHistories, history => history.runId.Equals(runId));
+            Assert.Equal(attempts + 1, reread.overallStats.attemptsByCousin.Sum());
         }
 
         // An attempt that did not reach the goal still counts as an attempt, with no PB.

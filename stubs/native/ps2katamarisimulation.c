@@ -2,6 +2,7 @@
  * Stand-in for the game's native physics library (PS2KatamariSimulation; not here). It exports every
  * function that src/SimulationNativeMethods.cs and src/RandomPlacement.cs import, and simulates
  * nothing: MonoInitAddProp hands out prop indices 0..3999 and keeps each prop's pose as given;
+ * the katamari grows only by AddKatamariRadius (cm), and its diameter is read back in mm;
  * GetPropMatrices and GetPropAttached echo those poses with status "shown" (flag 0x10, alpha 0xFF);
  * the placement name is a real string; callbacks are stored, never called; other outputs are zeros.
  */
@@ -21,12 +22,14 @@ typedef struct { float pos[3], rot[4], scl[3]; uint16_t nameIdx; } Prop;
 
 static Prop props[MAX_PROPS];
 static int propCount;
+static float katamariRadius[2];
 static char nameBuffer[64];
 
 EXPORT void Init(int32_t playerIndex, float overRideSize, int32_t mission)
 {
     (void)playerIndex; (void)overRideSize; (void)mission;
     propCount = 0;
+    katamariRadius[0] = katamariRadius[1] = 0;
 }
 
 EXPORT void MonoInitStart(void* monoData, int32_t mission, int32_t area, int32_t stage, int32_t kadaiFlag, int32_t clearFlag, int32_t endFlag)
@@ -121,8 +124,7 @@ static void* callbacks[CB_COUNT];
 
 EXPORT void AddKatamariRadius(int32_t player, float add)
 {
-    (void)player;
-    (void)add;
+    katamariRadius[player & 1] += add;
 }
 
 EXPORT void ApplyBrake(void)
@@ -207,8 +209,7 @@ EXPORT int32_t GetKatamariCatchCountB(void)
 
 EXPORT uint32_t GetKatamariDiameterInt(int32_t player)
 {
-    (void)player;
-    return 0;
+    return (uint32_t)(katamariRadius[player & 1] * 20);
 }
 
 EXPORT float GetKatamariDisplayRadius(int32_t player)
