@@ -8,12 +8,12 @@ namespace Game.Tests
     {
         static SplitTimer timer { get { return SingletonMonoBehaviour<SplitTimer>.Instance; } }
 
-        /// <summary>An attempt whose katamari grows past the goal and every size split (200 cm) after the given frames.</summary>
-        static void RunToTheGoal(int framesBefore)
+        /// <summary>An attempt whose katamari grows past the goal and every size split (6 m) after the given frames.</summary>
+        static void RunToTheGoal(int framesBefore, DefineEnum.GAMEINFO_MIS mission = DefineEnum.GAMEINFO_MIS.MAS4)
         {
-            PhysicsTests.StartMission(CATEGORY_TAG.ANY, DefineEnum.GAMEINFO_MIS.MAS4);
+            PhysicsTests.StartMission(CATEGORY_TAG.ANY, mission);
             World.Run("frames " + framesBefore);
-            SimulationNativeMethods.AddKatamariRadius(0, 100f);
+            SimulationNativeMethods.AddKatamariRadius(0, 300f);
             World.Run("frames 10");
         }
 
@@ -32,6 +32,20 @@ namespace Game.Tests
             Assert.Equal(first.FinalTime().igtFrames, timer.comparison.FinalTime().igtFrames);
             // Ten frames slower: a third of a second behind at the first split.
             Assert.Matches(@"\[text DeltaText\] .*\+0\.33", World.Screen);
+        }
+
+        // Back in the overworld, the run played last shows its split times in the splits table.
+        [Fact]
+        public void SplitsTable_ShowsTheLastRunsSplitTimes()
+        {
+            RunToTheGoal(10, DefineEnum.GAMEINFO_MIS.MAS5);
+            var splits = timer.active;
+            World.Load("UI_MainMenu");
+            var overworld = SingletonMonoBehaviour<PMod.Overworld.PModOverworld>.Instance;
+            do overworld.AdvanceActiveCategory(); while (overworld.ActiveCategoryTag() != CATEGORY_TAG.ANY);
+            World.Run("frames 1");
+            var last = splits.splits[splits.splits.Count - 1];
+            Assert.Contains("] " + last.id + "\n[text New Game Object] " + last.time.IGTString() + "\n", World.Screen.Replace("\r", ""));
         }
     }
 }

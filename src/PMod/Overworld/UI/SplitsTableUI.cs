@@ -32,7 +32,7 @@ namespace PMod.Overworld.UI {
                 Hide();
                 return;
             }
-            splitsTable.SetEntryValues(splits.splits.Take(MAX_ROWS).SelectMany(split => new[] { split.id, split.time.ToString() }).ToArray());
+            splitsTable.SetEntryValues(splits.splits.Take(MAX_ROWS).SelectMany(split => new[] { split.id, split.time.IGTString() }).ToArray());
             splitsTable.SetVisibility(true);
         }
 
