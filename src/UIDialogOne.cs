@@ -14,16 +14,24 @@ public class UIDialogOne : MonoBehaviour
 
 	void Update()
 	{
+		Answer(this, _eventYes, _eventCancel);
+	}
+
+	/// <summary>
+	/// One frame of a one-button dialog's input, for this dialog and UIDialogOne2.
+	/// </summary>
+	internal static void Answer(MonoBehaviour dialog, UnityEvent eventYes, UnityEvent eventCancel)
+	{
 		InputController input = SingletonMonoBehaviour<InputController>.Instance;
 		if (input.IsSelectDown(0))
 		{
-			gameObject.SetActive(false);
-			_eventYes.Invoke();
+			dialog.gameObject.SetActive(false);
+			eventYes.Invoke();
 		}
 		else if (input.IsChancelDown(0))
 		{
-			gameObject.SetActive(false);
-			_eventCancel.Invoke();
+			dialog.gameObject.SetActive(false);
+			eventCancel.Invoke();
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using MyGame;
 
 /// <summary>
 /// 確認ダイアログ (uGUI Text; decide answers yes, cancel answers cancel; either closes it)
@@ -14,16 +13,6 @@ public class UIDialogOne2 : MonoBehaviour
 
 	void Update()
 	{
-		InputController input = SingletonMonoBehaviour<InputController>.Instance;
-		if (input.IsSelectDown(0))
-		{
-			gameObject.SetActive(false);
-			eventYes.Invoke();
-		}
-		else if (input.IsChancelDown(0))
-		{
-			gameObject.SetActive(false);
-			eventCancel.Invoke();
-		}
+		UIDialogOne.Answer(this, eventYes, eventCancel);
 	}
 }

@@ -26,6 +26,14 @@ public class UIDialogYesNo : MonoBehaviour
 
 	void Update()
 	{
+		Answer(this, ref selectedYes, _eventYes, _eventNo, _eventCancel);
+	}
+
+	/// <summary>
+	/// One frame of a yes/no dialog's input, for this dialog and UIDialogYesNo2.
+	/// </summary>
+	internal static void Answer(MonoBehaviour dialog, ref bool selectedYes, UnityEvent eventYes, UnityEvent eventNo, UnityEvent eventCancel)
+	{
 		InputController input = SingletonMonoBehaviour<InputController>.Instance;
 		if (input.Pad(0).IsDown(InputStatus.KeyMap.Left) || input.Pad(0).IsDown(InputStatus.KeyMap.Right))
 		{
@@ -33,13 +41,13 @@ public class UIDialogYesNo : MonoBehaviour
 		}
 		if (input.IsSelectDown(0))
 		{
-			gameObject.SetActive(false);
-			(selectedYes ? _eventYes : _eventNo).Invoke();
+			dialog.gameObject.SetActive(false);
+			(selectedYes ? eventYes : eventNo).Invoke();
 		}
 		else if (input.IsChancelDown(0))
 		{
-			gameObject.SetActive(false);
-			_eventCancel.Invoke();
+			dialog.gameObject.SetActive(false);
+			eventCancel.Invoke();
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using MyGame;
 
 /// <summary>
 /// はい・いいえダイアログ (uGUI Text; the caller sets the first choice with selectedYes)
@@ -16,20 +15,6 @@ public class UIDialogYesNo2 : MonoBehaviour
 
 	void Update()
 	{
-		InputController input = SingletonMonoBehaviour<InputController>.Instance;
-		if (input.Pad(0).IsDown(InputStatus.KeyMap.Left) || input.Pad(0).IsDown(InputStatus.KeyMap.Right))
-		{
-			selectedYes = !selectedYes;
-		}
-		if (input.IsSelectDown(0))
-		{
-			gameObject.SetActive(false);
-			(selectedYes ? eventYes : eventNo).Invoke();
-		}
-		else if (input.IsChancelDown(0))
-		{
-			gameObject.SetActive(false);
-			eventCancel.Invoke();
-		}
+		UIDialogYesNo.Answer(this, ref selectedYes, eventYes, eventNo, eventCancel);
 	}
 }
