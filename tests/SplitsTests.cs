@@ -34,9 +34,10 @@ namespace Game.Tests
             Assert.Matches(@"\[text DeltaText\] .*\+0\.33", World.Screen);
         }
 
-        // Back in the overworld, the run played last shows its split times in the splits table.
+        // Back in the overworld, the run played last shows its split times in the splits table,
+        // and `copy splits` puts its saved splits on the clipboard.
         [Fact]
-        public void SplitsTable_ShowsTheLastRunsSplitTimes()
+        public void SplitsTable_ShowsTheLastRunsSplitTimes_AndCopySplitsCopiesThem()
         {
             RunToTheGoal(10, DefineEnum.GAMEINFO_MIS.MAS5);
             var splits = timer.active;
@@ -46,6 +47,9 @@ namespace Game.Tests
             World.Run("frames 1");
             var last = splits.splits[splits.splits.Count - 1];
             Assert.Contains("] " + last.id + "\n[text New Game Object] " + last.time.IGTString() + "\n", World.Screen.Replace("\r", ""));
+
+            SingletonMonoBehaviour<PMod.Console.PModConsole>.Instance.ExecuteString("copy splits");
+            Assert.EndsWith(last.id + "\t" + PMod.PModStrings.ConvertFramesToSpreadsheetString(last.time.igtFrames) + "\n", UnityEngine.GUIUtility.systemCopyBuffer);
         }
     }
 }
