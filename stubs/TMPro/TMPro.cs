@@ -1,6 +1,5 @@
 // Stand-in for TextMesh Pro (TMPro; not here): the text components keep their text and settings and
 // draw nothing. A text that changes writes the new text to standard output, as UI Text does.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,17 +10,7 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         string value = "";
-        public virtual string text
-        {
-            get { return value; }
-            set
-            {
-                value = value ?? "";
-                if (this.value == value) return;
-                this.value = value;
-                if (value.Length > 0) Console.Out.WriteLine("[text " + name + "] " + value);
-            }
-        }
+        public virtual string text { get { return value; } set { SetShownText(ref this.value, value); } }
         public float fontSize { get; set; } = 36f;
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
         public bool richText { get; set; } = true;

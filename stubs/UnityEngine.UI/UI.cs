@@ -24,6 +24,14 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
+        /// <summary>Keeps a text component's new text and writes it, when it changes, to standard output.</summary>
+        internal void SetShownText(ref string field, string value)
+        {
+            value = value ?? "";
+            if (field == value) return;
+            field = value;
+            if (value.Length > 0) Console.Out.WriteLine("[text " + name + "] " + value);
+        }
     }
 
     public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
@@ -32,17 +40,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         string value = "";
-        public virtual string text
-        {
-            get { return value; }
-            set
-            {
-                value = value ?? "";
-                if (this.value == value) return;
-                this.value = value;
-                if (!string.IsNullOrEmpty(value)) Console.Out.WriteLine("[text " + name + "] " + value);
-            }
-        }
+        public virtual string text { get { return value; } set { SetShownText(ref this.value, value); } }
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
