@@ -20,6 +20,7 @@ namespace Game.Tests
             if (!installed)
             {
                 SceneContent.Install();
+                SceneContent.PrepareAsBoot();
                 Console.SetOut(screen);
                 installed = true;
             }

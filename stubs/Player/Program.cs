@@ -18,6 +18,9 @@ namespace UnityStandIn.Player
             for (int i = 0; i < args.Length - 1; i++)
                 if (args[i] == "--scene") scene = args[i + 1];
             SceneContent.Install();
+            // A scene started directly gets first what the boot scenes prepare: the asset bundles
+            // and the planet characters (the splash), the king's message object (the title).
+            if (scene != SceneContent.BootScene) SceneContent.PrepareAsBoot();
             SceneManager.LoadNow(scene, LoadSceneMode.Single);
             Engine.Step();
             string line;

@@ -17,6 +17,9 @@ namespace UnityEngine
         internal bool isAsset;
         /// <summary>A blank placeholder for missing content: asked for a component it lacks, it gets one.</summary>
         internal bool isPlaceholder;
+        /// <summary>Made by a component's constructor (a singleton in a field initializer), not by the scene file: woken at once, also while a scene is built.</summary>
+        internal readonly bool byCode = constructing > 0;
+        internal static int constructing;
         internal static string loadingScene;
         internal string sceneName = loadingScene ?? SceneManager.GetActiveScene().name;
         bool active = true;
@@ -88,8 +91,12 @@ namespace UnityEngine
                 foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (r != null && GetComponent(r) == null && !r.IsAbstract) AddComponent(r);
             var ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            constructing++;
             try { ctor?.Invoke(c, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            finally { constructing--; }
+            // Added to a blank placeholder, a component gets its references filled as in a scene.
+            if (isPlaceholder && UnityStandIn.Placeholders.filling == 0) UnityStandIn.Placeholders.Fill(c);
             if (activeInHierarchy) UnityStandIn.Engine.Wake(c);
             return c;
         }
@@ -182,7 +189,8 @@ namespace UnityEngine
             if (name.Contains("/"))
             {
                 var parts = name.Trim('/').Split('/');
-                foreach (var root in UnityStandIn.Engine.Roots().Where(g => g.activeInHierarchy && g.name == parts[0]))
+                // The path may start at any object, roots first.
+                foreach (var root in UnityStandIn.Engine.GameObjects().OrderBy(g => g.transform.parent != null).Where(g => g.activeInHierarchy && g.name == parts[0]))
                 {
                     Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
                     if (parts.Length == 1) return root;

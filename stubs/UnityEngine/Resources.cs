@@ -8,7 +8,8 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load<Object>(path); }
+        /// <summary>Untyped: the type the content table names for the asset (the code casts it), else a blank object.</summary>
+        public static Object Load(string path) { return Load(path, UnityStandIn.Engine.AssetTypes.TryGetValue(path, out Type type) ? type : typeof(Object)); }
         /// <summary>A data asset (a ScriptableObject) whose content ships as Resources/PATH.json beside the program; else a blank asset.</summary>
         public static Object Load(string path, Type type)
         {

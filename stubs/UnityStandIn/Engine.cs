@@ -43,6 +43,9 @@ namespace UnityStandIn
         /// <summary>Gives a loaded asset what the code shows it holds (a prefab's components, a mixer's groups); set by the host.</summary>
         public static Action<string, Object> AssetBuilder;
 
+        /// <summary>The type of each asset that the code loads untyped and casts; set by the host.</summary>
+        public static readonly Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>();
+
         internal static IEnumerable<GameObject> Roots() { return GameObjects().Where(g => g.transform.parent == null); }
 
         internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
@@ -106,7 +109,8 @@ namespace UnityStandIn
         internal static void Wake(Component c)
         {
             if (!(c is Behaviour b) || c.destroyed) return;
-            if (deferredWakes != null) { deferredWakes.Add(b); return; }
+            // A scene's own objects wake once it is built; what code adds meanwhile wakes at once, as in Unity.
+            if (deferredWakes != null && !b.gameObject.transform.root.gameObject.byCode) { deferredWakes.Add(b); return; }
             if (!b.awoken)
             {
                 b.awoken = true;

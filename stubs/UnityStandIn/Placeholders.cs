@@ -41,6 +41,12 @@ namespace UnityStandIn
             foreach (var n in names) mixer.groups.Add(new UnityEngine.Audio.AudioMixerGroup { name = n, audioMixer = mixer });
         }
 
+        /// <summary>The serialized references ("Type.field") that the scene files leave empty; set by the host.</summary>
+        public static readonly System.Collections.Generic.HashSet<string> LeftNull = new System.Collections.Generic.HashSet<string>();
+
+        /// <summary>Above zero while Fill runs: the components it adds to blank objects are filled by its caller's pass, not at once.</summary>
+        internal static int filling;
+
         static bool Serialized(FieldInfo f)
         {
             return !f.IsStatic && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), true);
@@ -59,27 +65,38 @@ namespace UnityStandIn
         /// <summary>Fills the null serialized references of a scene component: the scene's own component of a game type, else a blank object; empty arrays.</summary>
         public static void Fill(Component c, bool inScene = true)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!Serialized(f) || f.GetValue(c) != null) continue;
-                    Type ft = f.FieldType;
-                    if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && typeof(IList).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
-                    else if (inScene && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && FindInScene(ft, c) is Component existing)
-                        f.SetValue(c, existing);
-                    else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+            filling++;
+            try
+            {
+                for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        var child = new GameObject(f.Name) { isPlaceholder = true };
-                        child.transform.SetParent(c.transform, false);
-                        // The game's own component types get an inactive object: their code is not
-                        // started for content that is not here.
-                        if (typeof(MonoBehaviour).IsAssignableFrom(ft)) child.SetActive(false);
-                        f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.AddComponent(ft));
+                        if (!Serialized(f) || f.GetValue(c) != null || LeftNull.Contains(t.Name + "." + f.Name)) continue;
+                        Type ft = f.FieldType;
+                        if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (ft.IsGenericType && typeof(IList).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (inScene && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && FindInScene(ft, c) is Component existing)
+                            f.SetValue(c, existing);
+                        else if (typeof(Object).IsAssignableFrom(ft) || ft == typeof(string)) f.SetValue(c, BlankEntry(c, ft, f.Name)); // a scene's strings are empty, never null
                     }
-                    else if (typeof(Object).IsAssignableFrom(ft))
-                        f.SetValue(c, Blank(ft, f.Name));
-                }
+            }
+            finally { filling--; }
+        }
+
+        /// <summary>A blank object of a serialized field's type: a child object under the component for a GameObject or a component, else a blank asset.</summary>
+        public static object BlankEntry(Component c, Type ft, string name)
+        {
+            if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+            {
+                var child = new GameObject(name) { isPlaceholder = true };
+                child.transform.SetParent(c.transform, false);
+                // The game's own component types get an inactive object: their code is not
+                // started for content that is not here.
+                if (typeof(MonoBehaviour).IsAssignableFrom(ft)) child.SetActive(false);
+                return ft == typeof(GameObject) ? (object)child : child.AddComponent(ft);
+            }
+            if (typeof(Object).IsAssignableFrom(ft)) return Blank(ft, name);
+            return ft == typeof(string) ? "" : null;
         }
     }
 }
