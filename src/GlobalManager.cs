@@ -2764,6 +2764,8 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
         }
 
         isLoadingScene = true;
+        // The mod is set up for every mission, also one loaded without passing the overworld.
+        SingletonMonoBehaviour<PModInit>.Instance.InitModObjects();
         int num = 0;
         // The PLAYDEMO state blocks input while the scenes load.
         gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAYDEMO; // 画面読込み前に入力を受け付けないようポーズ状態にしておく
