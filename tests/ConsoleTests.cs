@@ -43,7 +43,7 @@ namespace Game.Tests
         }
 
         // help lists the commands; Up recalls the last command; Ctrl+= makes the font bigger; an
-        // unknown command and a bad argument answer with their errors.
+        // unknown command and a bad argument answer with their errors; `copy ils` copies unplayed runs.
         [Fact]
         public void Console_Help_History_FontSize_AndErrors()
         {
@@ -51,6 +51,10 @@ namespace Game.Tests
             World.Run("type help", "key Return");
             Assert.Contains("frameadvance [n]: Queues [n] frame advances.", World.Screen);
             Assert.Contains("macro [key] [command]", World.Screen);
+            Assert.Contains("deletemacro [key]", World.Screen);
+            // A group whose runs were never played copies as empty rows.
+            World.Run("type copy ils any", "key Return");
+            Assert.Contains("IL table copied to clipboard.", World.Screen);
 
             World.Run("type area 0", "key Return", "type nosuchcommand", "key Return");
             Assert.Contains("Error: invalid delta", World.Screen);

@@ -76,6 +76,46 @@ namespace Game.Tests
             Assert.Contains("<attempts>1</attempts>", File.ReadAllText(XmlSaveFile.SAVE_FILE_PATH));
         }
 
+        // An old text save (no XML save yet) is carried into the XML save at the start: its IL PB
+        // and PB history line.
+        [Fact]
+        public void LegacySave_IsImportedIntoTheXmlSave()
+        {
+            World.Begin();
+            World.Load("UI_MainMenu");
+            File.Delete(XmlSaveFile.SAVE_FILE_PATH);
+            var runId = new RunID(DefineEnum.GAMEINFO_MIS.MAS2, CATEGORY_TAG.ANY);
+            string id = (int)runId.mission + "\t" + (int)runId.category;
+            File.WriteAllLines(LegacySaveFile.SAVE_FILE_PATH, new[] {
+                "[IL_STATS]", ILStat.HeaderRowString(), id + "\tMAS2\tAny%\t-\t5400\t3\t1\t9000",
+                "[PB_HISTORY]", "2020-01-02T03:04:05+00:00\t-\t-\t-\t" + id + "\t5400\t3",
+            });
+
+            var imported = new GameObject("imported").AddComponent<XmlSaveFile>();
+            var pb = imported.saveData.pbs.ilStats.Find(stat => stat.id.Equals(runId));
+            Assert.Equal(0, new TimeScore(5400).CompareTo(pb.pbScore));
+            Assert.Equal(3, pb.attempts);
+            Assert.Contains(imported.saveData.pbHistory.entries, entry => entry.id.Equals(runId));
+            Assert.Contains("<attempts>3</attempts>", File.ReadAllText(XmlSaveFile.SAVE_FILE_PATH));
+        }
+
+        // RouteLoader writes the default routes where there are none, and reads an edited route
+        // file back at its start.
+        [Fact]
+        public void RouteFiles_AreWrittenWhenMissing_AndReadBackWhenEdited()
+        {
+            World.Begin();
+            var written = new GameObject("routes").AddComponent<RouteLoader>();
+            Assert.True(File.Exists("routes/1438.txt"));
+            var edited = new RouteRBA();
+            edited.GetRunRoute(RUN.RUN_UMBRELLA)[DefineEnum.GAMEINFO_MIS.TAURUS] = new[] { 7 };
+            File.WriteAllText("routes/rba.txt", edited.Serialize());
+
+            var read = new GameObject("routes").AddComponent<RouteLoader>();
+            Assert.Equal(edited.Serialize(), read.routeRba.Serialize());
+            Assert.NotEqual(written.routeRba.Serialize(), read.routeRba.Serialize());
+        }
+
         // A route's text form reads back to the same route (what RouteLoader writes and reads).
         [Fact]
         public void Route_SerializedText_LoadsBackToTheSameRoute()

@@ -15,7 +15,9 @@ namespace PMod.Routes {
 
 
         public RouteLoader() {
-            
+            Directory.CreateDirectory(ROUTE_DIR);
+            LoadRoute(route1438, PATH_1438);
+            LoadRoute(routeRba, PATH_RBA);
         }
 
         /// <summary>

@@ -48,12 +48,12 @@ namespace PMod.Console.Commands
                 // The cast is safe here because HasValue was checked above.
                 RunGroup group = RunGroupHelper.GetInstance((RUN_GROUP_TAG)maybeGroup);
                 var pastedTableBuilder = "";
-                // One row per run in the group's order. Runs without a PB get an empty row, so the
+                // One row per run in the group's order. Runs without a PB (or never played) get an empty row, so the
                 // row count always equals the run count and positions stay fixed.
                 foreach (var runID in group.Runs())
                 {
                     var stat = ilStatsSave.FindILStat(runID);
-                    var ilString = stat.HasPB() ? stat.pbScore.ToSpreadsheetString() : "";
+                    var ilString = stat != null && stat.HasPB() ? stat.pbScore.ToSpreadsheetString() : "";
                     pastedTableBuilder += $"{ilString}\n";
                 }
                 // Every row ends with a newline, the last one included.

@@ -20,7 +20,7 @@ namespace PMod.Console.Commands
 
         private static readonly string HELP =
             string.Join("\n", new string[] {
-                $"{C.Hi("macrodelete [key]")}: Deletes the macro temporarily bound to the hotkey [key] if one exists. If not, deletes the macro saved to [key] if one exists."
+                $"{C.Hi("deletemacro [key]")}: Deletes the macro temporarily bound to the hotkey [key] if one exists. If not, deletes the macro saved to [key] if one exists."
             });
 
         public string GetName()
