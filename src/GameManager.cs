@@ -174,12 +174,14 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 	}
 
 	/// <summary>
-	/// Takes the player's katamari from the simulation: its size (mm, and cm) and where it is.
+	/// Takes the player's katamari from the simulation: its size (mm, cm, and as shown) and where it is.
 	/// </summary>
 	public void SyncKatamariToSimulation(int player)
 	{
 		gWork.katamariDiameterInt[player] = (int)SimulationNativeMethods.GetKatamariDiameterInt(player);
 		gWork.katamariDiameter[player] = gWork.katamariDiameterInt[player] / 10f;
+		// The size the HUD, the size mark and the props read (cm).
+		gWork.katamariRadius[player] = SimulationNativeMethods.GetKatamariDisplayRadius(player);
 		Player pl = gWork.player[player];
 		if (pl == null || pl.katamari == null)
 		{

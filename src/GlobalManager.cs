@@ -2979,6 +2979,8 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
 
         // Cleared only at the end, so a second call during any yield exits early.
         isLoadingScene = false;
+        // The game state's init ends with the load: the HUD starts drawing.
+        gWork.isInitGameState = false;
 
         yield break;
     }

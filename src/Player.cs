@@ -90,6 +90,9 @@ public class Player : MonoBehaviour
 		{
 			Anim = GetComponentInChildren<Animator>();
 		}
+		// The prince's Animator is the one its animation controller plays; the follow camera is the player's game camera.
+		CharacterAnimController.Animator = Anim;
+		gWork.camGame[playerNo] = mFollowCamera.GetComponent<Camera>();
 		mpb = new MaterialPropertyBlock();
 		gWork.player[playerNo] = this;
 	}

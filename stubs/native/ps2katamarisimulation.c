@@ -212,10 +212,10 @@ EXPORT uint32_t GetKatamariDiameterInt(int32_t player)
     return (uint32_t)(katamariRadius[player & 1] * 20);
 }
 
+/* The size shown on the HUD, in cm: the katamari's diameter. */
 EXPORT float GetKatamariDisplayRadius(int32_t player)
 {
-    (void)player;
-    return 0;
+    return katamariRadius[player & 1] * 2;
 }
 
 EXPORT void GetKatamariMatrix(int32_t player, float* xx, float* xy, float* xz, float* yx, float* yy, float* yz, float* zx, float* zy, float* zz)
@@ -234,8 +234,7 @@ EXPORT void GetKatamariMatrix(int32_t player, float* xx, float* xy, float* xz, f
 
 EXPORT float GetKatamariRadius(int32_t player)
 {
-    (void)player;
-    return 0;
+    return katamariRadius[player & 1];
 }
 
 EXPORT void GetKatamariTranslation(int32_t player, float* x, float* y, float* z, float* sx, float* sy, float* sz)
