@@ -42,5 +42,20 @@ namespace Game.Tests
             quality.Load();
             Assert.False(quality.IsSsao);
         }
+
+        // The quality screen started as its scene: QualityManager on its named root shows each row
+        // it finds by name, and Escape saves the settings and unloads the screen.
+        [Fact]
+        public void QualityScene_ShowsItsRows_AndEscapeSavesAndLeaves()
+        {
+            World.Begin();
+            World.Load("Quality");
+            Assert.NotNull(UnityEngine.GameObject.Find("Manager/Canvas/MainMenu/TextItemExp7"));
+            Assert.Contains("[text TextItemExp7] ", World.Screen);
+
+            World.Run("key Escape", "frames 2");
+            Assert.Null(UnityEngine.GameObject.Find("Manager"));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "Saved/SaveTemporary/1/Setting/quality.setting")));
+        }
     }
 }
