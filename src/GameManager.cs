@@ -140,6 +140,34 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			tickBudget -= 1f;
 			Tick();
 		}
+		EndMission();
+	}
+
+	/// <summary>
+	/// The end of a mission in play, when its clock runs out: a clear-size mission whose katamari
+	/// reached the clear size is cleared, and leaves as the pause menu's quit does (the mod skips the
+	/// result, src/PauseMenu.cs:745-747); otherwise it is a game over, rated (the fail or star dust
+	/// level, src/GlobalManager.cs:2420-2429), recorded, with GameOverManager's screen over the
+	/// mission, which goes on to the overworld.
+	/// </summary>
+	private void EndMission()
+	{
+		if (gWork.u8State != DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAY || gWork.s32RemainTime > 0)
+		{
+			return;
+		}
+		if (gWork.u8GameType == DefineEnum.GI_GAMETYPE.CLEAR_SIZE && gWork.katamariDiameter[Define.PLAYER_1] >= gWork.f32ClearDiameter)
+		{
+			gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_GAMECLEAR;
+			gWork.u8GameInfoResult = DefineEnum.GAMEINFO_RESULT.GAMEINFO_RESULT_CLEAR;
+			gameplay.FastGameplayExit();
+			return;
+		}
+		gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_GAMEOVER;
+		gWork.u8GameInfoResult = DefineEnum.GAMEINFO_RESULT.GAMEINFO_RESULT_GAMEOVER;
+		gMan.gYm_GameClearRating(Define.OFF);
+		gameplay.RecordCurrentRun();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("GameOver", UnityEngine.SceneManagement.LoadSceneMode.Additive);
 	}
 
 	/// <summary>

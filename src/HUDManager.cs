@@ -783,6 +783,8 @@ public class HUDManager : MonoBehaviour {
 				gWork.camUI = HUDCamera;
 				gWork.camUITop = hud.topCamera;
 				gWork.feedBackEffect = hud.topCamera.gameObject.GetComponent<FeedbackEffect>();
+				// The simulation shows the collected prop and the game over on this HUD (HUDManager[0]).
+				FindObjectOfType<PS2KatamariSimulation>().HUDManager = new[] { this };
 
 				objUIGameTimer = hud.transUIGameTimer.gameObject;
 				SetupKatamariTimerElement( hud.transUIGameTimer, gameplay.ShouldShowClock( missionId ) );

@@ -65,7 +65,8 @@ public class MsgSys : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Queues a message: "@ID" is a king text ID, anything else is shown as it is.
+	/// Queues a message: "@ID" is a king text ID, anything else is shown as it is. A request shows
+	/// the message object (with the king) again where a screen had hidden it (GameOverManager.Start).
 	/// </summary>
 	public void gYm_MessageRequest(string message)
 	{
@@ -73,6 +74,7 @@ public class MsgSys : MonoBehaviour
 		{
 			return;
 		}
+		gameObject.SetActive(true);
 		reqQue.Add(message);
 		u8ReqCount = reqQue.Count;
 		u8SwReq = Define.ON;

@@ -14,7 +14,8 @@ namespace Game.Tests
         {
             World.Begin();
             World.Load("UI_MainMenu");
-            World.Run("frames 30", "key X", "frames 200");
+            // Y first: the next category, so that this attempt is counted apart from the other tests'.
+            World.Run("frames 30", "key Y", "frames 5", "key X", "frames 200");
             Assert.Contains("[scene] GameMain", World.Screen);
             Assert.Contains("[text mKatamariSizeText] ", World.Screen);
             World.Run("key Return", "frames 30", "key Return", "frames 30", "key Return", "frames 30", "key Return", "frames 30");
@@ -33,6 +34,44 @@ namespace Game.Tests
             int screenBefore = World.Screen.Length;
             World.Run("key Tab", "frames 30", "key Y", "frames 10", "key Return", "frames 300");
             Assert.Contains("[scene] UI_MainMenu", World.Screen.Substring(screenBefore));
+        }
+
+        // When the clock runs out with the katamari at the clear size the mission is cleared: the
+        // attempt is recorded as the PB and the mod leaves through the game break.
+        [Fact]
+        public void ClockRunsOut_AtTheClearSize_ClearsAndRecordsThePb()
+        {
+            PhysicsTests.StartMission(PMod.Category.CATEGORY_TAG.ANY, DefineEnum.GAMEINFO_MIS.MAS7);
+            var gameplay = SingletonMonoBehaviour<PMod.Gameplay.PModGameplay>.Instance;
+            var runId = gameplay.ActiveRunID();
+            World.Run("frames 10");
+            SimulationNativeMethods.AddKatamariRadius(0, gWork.f32ClearDiameter);
+            World.Run("frames 4");
+            gWork.s32RemainTime = 2;
+            World.Run("frames 5");
+            Assert.Equal(DefineEnum.GAMEINFO_RESULT.GAMEINFO_RESULT_CLEAR, gWork.u8GameInfoResult);
+            Assert.NotNull(SingletonMonoBehaviour<PMod.Save.ILStatsSave>.Instance.FindILStat(runId).pbScore);
+            Assert.Contains("[scene] UI_GameBreak", World.Screen);
+        }
+
+        // When the clock runs out short of the clear size it is a game over: the attempt is
+        // recorded, the king's game over screen plays over the mission and goes on to the overworld.
+        [Fact]
+        public void ClockRunsOut_ShortOfTheClearSize_IsAGameOver_ThenTheOverworld()
+        {
+            PhysicsTests.StartMission(PMod.Category.CATEGORY_TAG.ANY, DefineEnum.GAMEINFO_MIS.MAS6);
+            var runId = SingletonMonoBehaviour<PMod.Gameplay.PModGameplay>.Instance.ActiveRunID();
+            World.Run("frames 10");
+            gWork.s32RemainTime = 2;
+            World.Run("frames 5");
+            Assert.Equal(DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_GAMEOVER, gWork.u8State);
+            Assert.Equal(DefineEnum.GI_CLEVEL.GI_CLEVEL_FAIL, gWork.u8CurrentClearLevel);
+            Assert.Equal(1, SingletonMonoBehaviour<PMod.Save.ILStatsSave>.Instance.FindILStat(runId).attempts);
+            int gameOver = World.Screen.IndexOf("[scene] GameOver (additive)");
+            Assert.True(gameOver >= 0);
+
+            World.Run("key Return", "frames 60", "key Return", "frames 300");
+            Assert.Contains("[scene] UI_MainMenu", World.Screen.Substring(gameOver));
         }
     }
 }

@@ -24,6 +24,8 @@ namespace Game.Tests
             gWork.playMission = mission;
             gWork.LoadMissionData();
             SingletonMonoBehaviour<GlobalManager>.Instance.gYm_GameInit();
+            // The loading's state, as LoadSinglePlayerGame sets it; the start demo gives way to play.
+            gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAYDEMO;
             World.Load(gWork.missionPropSceneName[0]);
             // The HUD is up by the first tick (the mod's splits start with it).
             UnityEngine.SceneManagement.SceneManager.LoadNow("UI_HUD", UnityEngine.SceneManagement.LoadSceneMode.Additive);
