@@ -5,8 +5,10 @@ using MyGame;
 
 /// <summary>
 /// 王子の星のセーブ画面のダイアログ
+/// Show opens the save screen: the slot selector beside it, to save into (Show(true)). Its dialogs:
 /// ShowDialog asks decide or cancel; ShowDialogBranch asks yes or no (left and right choose).
-/// The answer hides the dialog and then calls its action, which may show the next one.
+/// The answer hides the dialog and then calls its action, which may show the next one; Hide closes
+/// the screen and hands control back to the caller's menu.
 /// </summary>
 public class UIOujiStarSave : MonoBehaviour
 {
@@ -20,11 +22,17 @@ public class UIOujiStarSave : MonoBehaviour
 	private bool selectedYes;
 	private bool isShowing;
 	private bool isProcessOnly;
+	private bool isOpen;
+	private OujiStarCharacter caller;
 
-	public void Show(MonoBehaviour caller)
+	public void Show(OujiStarCharacter caller)
 	{
-		isShowing = true;
+		this.caller = caller;
+		isOpen = true;
 		gameObject.SetActive(true);
+		SaveSlotSelector selector = GetComponent<SaveSlotSelector>();
+		selector.LoadSaveData();
+		selector.Show(true);
 	}
 
 	public void Hide()
@@ -35,6 +43,11 @@ public class UIOujiStarSave : MonoBehaviour
 		if (go_dialog != null)
 		{
 			go_dialog.SetActive(false);
+		}
+		if (isOpen)
+		{
+			isOpen = false;
+			caller.EnableMainMenu();
 		}
 	}
 
@@ -57,7 +70,7 @@ public class UIOujiStarSave : MonoBehaviour
 
 	public bool Showing()
 	{
-		return isShowing;
+		return isOpen;
 	}
 
 	public bool ShowingDialog()

@@ -28,6 +28,7 @@ namespace UnityStandIn
             }
             if (type.IsAbstract) return null;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) { var so = ScriptableObject.CreateInstance(type); so.name = name; return so; }
+            if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             var ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             var o = (Object)(ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(type));
             o.name = name;
@@ -68,6 +69,8 @@ namespace UnityStandIn
             filling++;
             try
             {
+                // A scene's renderer has its material.
+                if (c is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material((Shader)null) { name = "material" };
                 for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
