@@ -95,8 +95,9 @@ namespace UnityEngine
             try { ctor?.Invoke(c, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             finally { constructing--; }
-            // Added to a blank placeholder, a component gets its references filled as in a scene.
-            if (isPlaceholder && UnityStandIn.Placeholders.filling == 0) UnityStandIn.Placeholders.Fill(c);
+            // Added to a blank placeholder, a component gets its arrays and strings as in a scene;
+            // no new parts (the code's look-ups over them would make more without end).
+            if (isPlaceholder && UnityStandIn.Placeholders.filling == 0) UnityStandIn.Placeholders.Fill(c, true, false);
             if (activeInHierarchy) UnityStandIn.Engine.Wake(c);
             return c;
         }

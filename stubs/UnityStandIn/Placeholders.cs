@@ -63,8 +63,8 @@ namespace UnityStandIn
             return null;
         }
 
-        /// <summary>Fills the null serialized references of a scene component: the scene's own component of a game type, else a blank object; empty arrays.</summary>
-        public static void Fill(Component c, bool inScene = true)
+        /// <summary>Fills the null serialized references of a scene component: the scene's own component of a game type, else a blank object; empty arrays and strings (without references, only these).</summary>
+        public static void Fill(Component c, bool inScene = true, bool references = true)
         {
             filling++;
             try
@@ -78,9 +78,11 @@ namespace UnityStandIn
                         Type ft = f.FieldType;
                         if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (ft.IsGenericType && typeof(IList).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft == typeof(string)) f.SetValue(c, ""); // a scene's strings are empty, never null
+                        else if (!references) continue;
                         else if (inScene && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && FindInScene(ft, c) is Component existing)
                             f.SetValue(c, existing);
-                        else if (typeof(Object).IsAssignableFrom(ft) || ft == typeof(string)) f.SetValue(c, BlankEntry(c, ft, f.Name)); // a scene's strings are empty, never null
+                        else if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, BlankEntry(c, ft, f.Name));
                     }
             }
             finally { filling--; }
