@@ -17,6 +17,8 @@ namespace UnityEngine
         internal bool isAsset;
         /// <summary>A blank placeholder for missing content: asked for a component it lacks, it gets one.</summary>
         internal bool isPlaceholder;
+        /// <summary>A blank part made for a component that code added to a blank placeholder.</summary>
+        internal bool isAddedPart;
         /// <summary>Made by a component's constructor (a singleton in a field initializer), not by the scene file: woken at once, also while a scene is built.</summary>
         internal readonly bool byCode = constructing > 0;
         internal static int constructing;
@@ -95,9 +97,14 @@ namespace UnityEngine
             try { ctor?.Invoke(c, null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             finally { constructing--; }
-            // Added to a blank placeholder, a component gets its arrays and strings as in a scene;
-            // no new parts (the code's look-ups over them would make more without end).
-            if (isPlaceholder && UnityStandIn.Placeholders.filling == 0) UnityStandIn.Placeholders.Fill(c, true, false);
+            // Added to a blank placeholder, a component is filled as in a scene; the parts this
+            // makes fill nothing when code adds to them (look-ups over them would go on without end).
+            if (isPlaceholder && !isAddedPart && UnityStandIn.Placeholders.filling == 0)
+            {
+                UnityStandIn.Placeholders.fillingAdded = true;
+                try { UnityStandIn.Placeholders.Fill(c); }
+                finally { UnityStandIn.Placeholders.fillingAdded = false; }
+            }
             if (activeInHierarchy) UnityStandIn.Engine.Wake(c);
             return c;
         }
@@ -226,7 +233,7 @@ namespace UnityEngine
 
         GameObject CloneInto(Transform parent, Dictionary<object, object> map)
         {
-            var copy = new GameObject(true) { name = name, tag = tag, layer = layer, active = active, isStatic = isStatic, isPlaceholder = isPlaceholder };
+            var copy = new GameObject(true) { name = name, tag = tag, layer = layer, active = active, isStatic = isStatic, isPlaceholder = isPlaceholder, isAddedPart = isAddedPart };
             map[this] = copy;
             UnityStandIn.Engine.Register(copy);
             foreach (var c in components.Where(c => !c.destroyed))

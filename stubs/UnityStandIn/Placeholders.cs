@@ -48,6 +48,9 @@ namespace UnityStandIn
         /// <summary>Above zero while Fill runs: the components it adds to blank objects are filled by its caller's pass, not at once.</summary>
         internal static int filling;
 
+        /// <summary>True while a component that code added to a blank placeholder is filled: the parts it gets fill nothing more.</summary>
+        internal static bool fillingAdded;
+
         static bool Serialized(FieldInfo f)
         {
             return !f.IsStatic && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), true);
@@ -63,8 +66,8 @@ namespace UnityStandIn
             return null;
         }
 
-        /// <summary>Fills the null serialized references of a scene component: the scene's own component of a game type, else a blank object; empty arrays and strings (without references, only these).</summary>
-        public static void Fill(Component c, bool inScene = true, bool references = true)
+        /// <summary>Fills the null serialized references of a scene component: the scene's own component of a game type, else a blank object; empty arrays and strings.</summary>
+        public static void Fill(Component c, bool inScene = true)
         {
             filling++;
             try
@@ -79,7 +82,6 @@ namespace UnityStandIn
                         if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                         else if (ft.IsGenericType && typeof(IList).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
                         else if (ft == typeof(string)) f.SetValue(c, ""); // a scene's strings are empty, never null
-                        else if (!references) continue;
                         else if (inScene && typeof(MonoBehaviour).IsAssignableFrom(ft) && ft.Assembly != typeof(Object).Assembly && FindInScene(ft, c) is Component existing)
                             f.SetValue(c, existing);
                         else if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, BlankEntry(c, ft, f.Name));
@@ -93,7 +95,7 @@ namespace UnityStandIn
         {
             if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
             {
-                var child = new GameObject(name) { isPlaceholder = true };
+                var child = new GameObject(name) { isPlaceholder = true, isAddedPart = fillingAdded };
                 child.transform.SetParent(c.transform, false);
                 // The game's own component types get an inactive object: their code is not
                 // started for content that is not here.
