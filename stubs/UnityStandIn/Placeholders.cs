@@ -102,8 +102,7 @@ namespace UnityStandIn
                 if (typeof(MonoBehaviour).IsAssignableFrom(ft)) child.SetActive(false);
                 return ft == typeof(GameObject) ? (object)child : child.AddComponent(ft);
             }
-            if (typeof(Object).IsAssignableFrom(ft)) return Blank(ft, name);
-            return ft == typeof(string) ? "" : null;
+            return typeof(Object).IsAssignableFrom(ft) ? Blank(ft, name) : null;
         }
     }
 }
