@@ -54,7 +54,7 @@ namespace MyGame
                 {
                     // With a joystick present, a DualShock name gives PS4 icons and anything else
                     // gives PC icons; slot 0 with no joystick falls back to keyboard icons.
-                    if (player.controllers.joystickCount > 0)
+                    if (player != null && player.controllers.joystickCount > 0)
                     {
                         foreach (var joystick in player.controllers.Joysticks)
                         {

@@ -74,6 +74,8 @@ namespace UnityStandIn
             {
                 // A scene's renderer has its material.
                 if (c is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material((Shader)null) { name = "material" };
+                // An image that code asks of a blank object shows a blank sprite, as its art would.
+                if (c is UnityEngine.UI.Image image && image.sprite == null && fillingAdded) image.sprite = Sprite.Create(null, new Rect(), Vector2.zero);
                 for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
