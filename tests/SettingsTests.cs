@@ -25,6 +25,15 @@ namespace Game.Tests
             input.SetKeyboardMap(slot, before);
         }
 
+        // Pad 0 with no Rewired player (no controllers) shows the keyboard's key icons before any key.
+        [Fact]
+        public void PadZero_WithNoController_ShowsKeyboardIcons()
+        {
+            World.Begin();
+            var pad = new GameObject("pad").AddComponent<InputPadRewired>();
+            Assert.Equal(MyGame.InputStatus.IconType.Keybord, pad.IconType);
+        }
+
         // Quality settings saved by QualitySetting are restored when it starts.
         [Fact]
         public void QualitySettings_AreWrittenAndRestored()
