@@ -30,8 +30,6 @@ namespace Rewired
         public string name { get; }
         public ControllerHelper controllers { get; }
         public bool GetButton(string actionName) { return false; }
-        public bool GetButtonDown(string actionName) { return false; }
-        public bool GetButtonUp(string actionName) { return false; }
         public float GetAxis(string actionName) { return 0f; }
 
         public class ControllerHelper

@@ -28,10 +28,10 @@ namespace Steamworks
         public static string GetCurrentGameLanguage() { return "english"; }
     }
 
-    public struct ControllerHandle_t { public ulong m_ControllerHandle; }
-    public struct ControllerActionSetHandle_t { public ulong m_ControllerActionSetHandle; }
-    public struct ControllerAnalogActionHandle_t { public ulong m_ControllerAnalogActionHandle; }
-    public struct ControllerDigitalActionHandle_t { public ulong m_ControllerDigitalActionHandle; }
+    public struct ControllerHandle_t { }
+    public struct ControllerActionSetHandle_t { }
+    public struct ControllerAnalogActionHandle_t { }
+    public struct ControllerDigitalActionHandle_t { }
 }
 
 /// <summary>The helper script that Steamworks.NET games copy in: it starts the Steam API.</summary>

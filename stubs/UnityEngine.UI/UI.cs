@@ -71,7 +71,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-        public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
         public Sprite sprite { get; set; }
         public Type type { get; set; }
         public override Texture mainTexture { get { return sprite?.texture; } }
@@ -84,15 +83,8 @@ namespace UnityEngine.UI
         public override Texture mainTexture { get { return texture; } }
     }
 
-    [Serializable]
-    public struct ColorBlock
-    {
-    }
-
     public class Selectable : UIBehaviour
     {
-        public bool interactable { get; set; } = true;
-        public ColorBlock colors { get; set; }
         public virtual void Select()
         {
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
@@ -147,13 +139,11 @@ namespace UnityEngine.UI
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content { get; set; }
-        public RectTransform viewport { get; set; }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public Scrollbar verticalScrollbar { get; set; }
         public Scrollbar horizontalScrollbar { get; set; }
         public float verticalNormalizedPosition { get; set; }
-        public float horizontalNormalizedPosition { get; set; }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
     }
 
@@ -161,43 +151,23 @@ namespace UnityEngine.UI
     {
         public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
-        public enum ContentType { Standard = 0, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Password = 7 }
         string value = "";
         public string text { get { return value; } set { value = value ?? ""; if (this.value == value) return; this.value = value; onValueChanged.Invoke(value); } }
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
         public bool isFocused { get; private set; }
         public void ActivateInputField() { isFocused = true; }
     }
 
     public class Dropdown : Selectable
     {
-        public class DropdownEvent : UnityEvent<int> { }
-        public class OptionData
-        {
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
-            public string text { get; set; }
-            public Sprite image { get; set; }
-        }
-        int current;
-        public List<OptionData> options { get; set; } = new List<OptionData>();
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public Text captionText { get; set; }
-        public int value { get { return current; } set { if (current == value) return; current = value; RefreshShownValue(); onValueChanged.Invoke(value); } }
-        public void AddOptions(List<string> texts) { foreach (var t in texts) options.Add(new OptionData(t)); }
-        public void AddOptions(List<OptionData> list) { options.AddRange(list); }
-        public void RefreshShownValue() { if (captionText != null && current >= 0 && current < options.Count) captionText.text = options[current].text; }
+        public int value { get; set; }
+        public void RefreshShownValue() { }
     }
 
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
-        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
         public float matchWidthOrHeight { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public abstract class BaseMeshEffect : UIBehaviour { }
@@ -208,25 +178,17 @@ namespace UnityEngine.UI
         public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
     }
 
-    public abstract class LayoutGroup : UIBehaviour { public RectOffset padding { get; set; } = new RectOffset(); }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
-
 }
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         static Material defaultMaterial;
         internal static Material defaultGraphicMaterial { get { return defaultMaterial ?? (defaultMaterial = new Material((Shader)null)); } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public float planeDistance { get; set; } = 100f;
-        public float scaleFactor { get; set; } = 1f;
     }
 
     public static class RectTransformUtility
@@ -247,7 +209,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
     }
 

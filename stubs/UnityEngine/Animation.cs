@@ -7,7 +7,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
 
     public struct AnimatorStateInfo
     {
@@ -22,11 +21,6 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
-    }
-
-    public sealed class AnimationClip : Object
-    {
-        public float length { get; set; } = 1f;
     }
 
     public class Animator : Behaviour
@@ -69,28 +63,11 @@ namespace UnityEngine
             state = stateNameHash;
             stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
         }
-        public void CrossFade(string stateName, float normalizedTransitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) { Play(stateName, layer); }
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTime) { Play(stateName, layer, normalizedTime); }
-        public void CrossFade(int stateHash, float normalizedTransitionDuration, int layer, float normalizedTime) { Play(stateHash, layer, normalizedTime); }
-        public void Update(float deltaTime) { Advance(); stateTime += deltaTime * speed; }
-        public void SetTrigger(string name) { parameters[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { parameters[id] = true; }
-        public void ResetTrigger(string name) { parameters[StringToHash(name)] = false; }
-        public void ResetTrigger(int id) { parameters[id] = false; }
-        public void SetBool(string name, bool value) { parameters[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { parameters[id] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is bool b && b; }
-        public bool GetBool(int id) { return parameters.TryGetValue(id, out var v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { parameters[id] = value; }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
         public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is float f ? f : 0f; }
         public float GetFloat(int id) { return parameters.TryGetValue(id, out var v) && v is float f ? f : 0f; }
-        public void SetInteger(string name, int value) { parameters[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { parameters[id] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0; }
-        public int GetInteger(int id) { return parameters.TryGetValue(id, out var v) && v is int i ? i : 0; }
     }
 
     public sealed class Animation : Behaviour

@@ -15,12 +15,6 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
     }
 
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundleCreateRequest(AssetBundle bundle) : base(true) { assetBundle = bundle; }
-        public AssetBundle assetBundle { get; }
-    }
-
     public class AssetBundleRequest : AsyncOperation
     {
         internal AssetBundleRequest(Object asset) : base(true) { this.asset = asset; }

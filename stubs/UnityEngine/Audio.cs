@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
 
     public sealed class AudioClip : Object
     {
@@ -14,8 +13,7 @@ namespace UnityEngine
         public int samples { get; set; }
         public int frequency { get; set; } = 44100;
         public int channels { get; set; } = 2;
-        public AudioDataLoadState loadState { get; private set; } = AudioDataLoadState.Loaded;
-        public bool LoadAudioData() { loadState = AudioDataLoadState.Loaded; return true; }
+        public bool LoadAudioData() { return true; }
         public bool UnloadAudioData() { return true; }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency }; }
     }
@@ -28,7 +26,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public int priority { get; set; } = 128;
         public float spatialBlend { get; set; }
         public float time { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
@@ -38,8 +35,6 @@ namespace UnityEngine
         public void Play() { playing = true; paused = false; playStart = Time.unscaledTime; time = 0; }
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { Play(); }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { playing = false; paused = false; }
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }
@@ -48,7 +43,6 @@ namespace UnityEngine
     public sealed class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
 }

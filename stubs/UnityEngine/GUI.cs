@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
-    public enum TextClipping { Overflow = 0, Clip = 1 }
 
     public class Event
     {
@@ -64,12 +63,8 @@ namespace UnityEngine
 
         public static GUIStyle none { get { return new GUIStyle(); } }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
-        public GUIStyleState hover { get; set; } = new GUIStyleState();
         public GUIStyleState active { get; set; } = new GUIStyleState();
-        public GUIStyleState focused { get; set; } = new GUIStyleState();
         public RectOffset padding { get; set; } = new RectOffset();
-        public RectOffset margin { get; set; } = new RectOffset();
-        public RectOffset border { get; set; } = new RectOffset();
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
         public Font font { get; set; }
@@ -101,7 +96,6 @@ namespace UnityEngine
         public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
         public string text { get; set; } = "";
         public Texture image { get; set; }
-        public string tooltip { get; set; } = "";
         public static GUIContent none { get { return new GUIContent(""); } }
     }
 
@@ -109,7 +103,6 @@ namespace UnityEngine
     {
         public GUIStyle box { get; set; } = new GUIStyle { fontSize = 13, richText = true };
         public GUIStyle label { get; set; } = new GUIStyle { fontSize = 13, wordWrap = true, richText = true };
-        public GUIStyle button { get; set; } = new GUIStyle { fontSize = 13 };
         public GUIStyle textField { get; set; } = new GUIStyle { fontSize = 13 };
         public GUIStyle textArea { get; set; } = new GUIStyle { fontSize = 13, wordWrap = true };
         public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
@@ -124,7 +117,6 @@ namespace UnityEngine
         public int selectIndex { get; set; }
         public void MoveTextEnd() { cursorIndex = selectIndex = text.Length; }
         public void MoveTextStart() { cursorIndex = selectIndex = 0; }
-        public void Copy() { GUIUtility.systemCopyBuffer = text; }
     }
 
     public static class GUIUtility
@@ -141,7 +133,6 @@ namespace UnityEngine
 
     }
 
-    public enum FocusType { Passive = 2, Keyboard = 1 }
 
     public static class GUI
     {
@@ -205,7 +196,6 @@ namespace UnityEngine
         public static void Box(Rect position, string text, GUIStyle style) { int id = NextControl(); if (!string.IsNullOrEmpty(text)) Show(id, "box", text, style); }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { Box(position, content.text, style); }
 
-        public static void DrawTexture(Rect position, Texture image) { }
 
         public static bool Button(Rect position, string text) { NextControl(); return false; }
         public static bool Button(Rect position, string text, GUIStyle style) { NextControl(); return false; }

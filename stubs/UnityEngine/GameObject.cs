@@ -159,7 +159,6 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
-        public Component GetComponentInChildren(Type type) { return Tree(false).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null); }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -185,7 +184,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         public void SendMessage(string methodName, object value)
         {
@@ -207,13 +205,6 @@ namespace UnityEngine
                 return null;
             }
             return UnityStandIn.Engine.GameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return UnityStandIn.Engine.GameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
 
         /// <summary>Copies this tree for Instantiate; references between its own objects point at the copies.</summary>

@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
         public static Vector2 mouseScrollDelta { get; internal set; }
-        public static string inputString { get { return typed; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
@@ -29,8 +28,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static bool GetButton(string name) { return false; }
-        public static bool GetButtonDown(string name) { return false; }
-        public static bool GetButtonUp(string name) { return false; }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
         public static string[] GetJoystickNames() { return new string[0]; }
 
@@ -55,5 +52,4 @@ namespace UnityEngine
         }
     }
 
-    public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
 }

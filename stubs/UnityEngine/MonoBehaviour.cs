@@ -41,11 +41,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { UnityStandIn.Engine.Invoke(this, FindMethod(methodName), time, -1f); }
 
-        public void CancelInvoke() { UnityStandIn.Engine.CancelInvoke(this, null); }
 
-        public void CancelInvoke(string methodName) { UnityStandIn.Engine.CancelInvoke(this, methodName); }
 
-        public bool IsInvoking(string methodName) { return UnityStandIn.Engine.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
 

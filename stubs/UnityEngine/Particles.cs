@@ -1,5 +1,5 @@
 // Stand-in for Unity's particle system (the Unity engine is not here): it keeps its settings and a
-// particle list that Emit fills; nothing moves or is drawn.
+// particle list that SetParticles fills; nothing moves or is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum ParticleSystemScalingMode { Hierarchy = 0, Local = 1, Shape = 2 }
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
-    public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
 
     public struct ParticleSystemMinMaxGradient
     {
@@ -36,28 +35,13 @@ namespace UnityEngine
             public Vector3 position { get; set; }
             public Vector3 velocity { get; set; }
             public Color32 startColor { get; set; }
-            public float startSize { get; set; }
-            public float remainingLifetime { get; set; }
-            public float startLifetime { get; set; }
             public Color32 color { get { return startColor; } set { startColor = value; } }
-        }
-
-        public struct EmitParams
-        {
-            public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-            public Color32 startColor { get; set; }
-            public float startSize { get; set; }
-            public float startLifetime { get; set; }
         }
 
         public sealed class MainModule
         {
             internal MainModule(ParticleSystem owner) { }
             public ParticleSystemMinMaxGradient startColor { get; set; } = Color.white;
-            public ParticleSystemMinMaxCurve startSize { get; set; } = 1f;
-            public ParticleSystemMinMaxCurve startLifetime { get; set; } = 5f;
-            public float duration { get; set; } = 5f;
             public bool loop { get; set; } = true;
             public bool playOnAwake { get; set; } = true;
             public bool useUnscaledTime { get; set; }
@@ -87,22 +71,8 @@ namespace UnityEngine
         public void Pause(bool withChildren) { isPaused = true; }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { particles.Clear(); }
-        public void Simulate(float t) { Simulate(t, true, true); }
-        public void Simulate(float t, bool withChildren, bool restart) { time = t; }
         public bool IsAlive() { return IsAlive(true); }
         public bool IsAlive(bool withChildren) { return playing || particles.Count > 0; }
-
-        public void Emit(int count)
-        {
-            for (int i = 0; i < count && particles.Count < main.maxParticles; i++)
-                particles.Add(new Particle { position = transform.position, startColor = main.startColor.color, startSize = main.startSize.constant, startLifetime = main.startLifetime.constant, remainingLifetime = main.startLifetime.constant });
-        }
-
-        public void Emit(EmitParams emitParams, int count)
-        {
-            for (int i = 0; i < count && particles.Count < main.maxParticles; i++)
-                particles.Add(new Particle { position = emitParams.position, velocity = emitParams.velocity, startColor = emitParams.startColor, startSize = emitParams.startSize, startLifetime = emitParams.startLifetime, remainingLifetime = emitParams.startLifetime });
-        }
 
         public int GetParticles(Particle[] buffer)
         {
@@ -116,7 +86,5 @@ namespace UnityEngine
             particles.Clear();
             for (int i = 0; i < size && i < buffer.Length; i++) particles.Add(buffer[i]);
         }
-
-        public void SetParticles(Particle[] buffer) { SetParticles(buffer, buffer.Length); }
     }
 }

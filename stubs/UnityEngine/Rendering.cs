@@ -12,7 +12,6 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
     public enum AnisotropicFiltering { Disable = 0, Enable = 1, ForceEnable = 2 }
 
     public class Texture : Object
@@ -37,7 +36,6 @@ namespace UnityEngine
         public TextureFormat format { get; private set; }
         static Color[] Fill(int n, Color c) { var a = new Color[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
         public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             var block = new Color[blockWidth * blockHeight];
@@ -50,7 +48,6 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
-        public byte[] EncodeToPNG() { return ImageConversion.EncodeToPNG(this); }
         public byte[] EncodeToJPG() { return ImageConversion.EncodeToPNG(this); }
         public bool LoadImage(byte[] data) { return ImageConversion.LoadImage(this, data); }
         public byte[] GetRawTextureData() { var b = new byte[pixels.Length * 4]; for (int i = 0; i < pixels.Length; i++) { Color32 c = pixels[i]; b[i * 4] = c.r; b[i * 4 + 1] = c.g; b[i * 4 + 2] = c.b; b[i * 4 + 3] = c.a; } return b; }
@@ -99,8 +96,6 @@ namespace UnityEngine
         bool created;
         public bool Create() { created = true; return true; }
         public void Release() { created = false; }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
     }
 
     public struct RenderBuffer { }
@@ -126,8 +121,6 @@ namespace UnityEngine
         public static int PropertyToID(string name) { if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1; return id; }
         public static void SetGlobalVector(string name, Vector4 value) { globals[PropertyToID(name)] = value; }
         public static void SetGlobalVector(int id, Vector4 value) { globals[id] = value; }
-        public static void SetGlobalFloat(string name, float value) { globals[PropertyToID(name)] = value; }
-        public static void SetGlobalFloat(int id, float value) { globals[id] = value; }
         public static void EnableKeyword(string keyword) { }
         public static void DisableKeyword(string keyword) { }
     }
@@ -169,18 +162,12 @@ namespace UnityEngine
         public float GetFloat(string name) { return props.Get(Shader.PropertyToID(name), 0f); }
         public float GetFloat(int id) { return props.Get(id, 0f); }
         public void SetInt(string name, int v) { props.Set(Shader.PropertyToID(name), (float)v); }
-        public void SetVector(string name, Vector4 v) { props.Set(Shader.PropertyToID(name), v); }
-        public void SetVector(int id, Vector4 v) { props.Set(id, v); }
-        public Vector4 GetVector(string name) { return props.Get(Shader.PropertyToID(name), Vector4.zero); }
-        public Vector4 GetVector(int id) { return props.Get(id, Vector4.zero); }
         public void SetTexture(string name, Texture t) { props.Set(Shader.PropertyToID(name), t); }
         public void SetTexture(int id, Texture t) { props.Set(id, t); }
         public Texture GetTexture(string name) { return props.Get<Texture>(Shader.PropertyToID(name), null); }
         public Texture GetTexture(int id) { return props.Get<Texture>(id, null); }
         public void SetTextureOffset(string name, Vector2 v) { props.Set(Shader.PropertyToID(name + "_ST_offset"), v); }
         public Vector2 GetTextureOffset(string name) { return props.Get(Shader.PropertyToID(name + "_ST_offset"), Vector2.zero); }
-        public void SetTextureScale(string name, Vector2 v) { props.Set(Shader.PropertyToID(name + "_ST_scale"), v); }
-        public Vector2 GetTextureScale(string name) { return props.Get(Shader.PropertyToID(name + "_ST_scale"), Vector2.one); }
         public void EnableKeyword(string k) { keywords.Add(k); }
         public void DisableKeyword(string k) { keywords.Remove(k); }
         public void SetPass(int pass) { }
@@ -197,8 +184,6 @@ namespace UnityEngine
         public void SetFloat(string name, float v) { props.Set(Shader.PropertyToID(name), v); }
         public void SetFloat(int id, float v) { props.Set(id, v); }
         public float GetFloat(string name) { return props.Get(Shader.PropertyToID(name), 0f); }
-        public void SetVector(string name, Vector4 v) { props.Set(Shader.PropertyToID(name), v); }
-        public void SetVector(int id, Vector4 v) { props.Set(id, v); }
         public void SetTexture(string name, Texture t) { props.Set(Shader.PropertyToID(name), t); }
         public void SetTexture(int id, Texture t) { props.Set(id, t); }
         public void Clear() { props.values.Clear(); }
@@ -217,7 +202,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float orthographicSize { get; set; } = 5f;
         public float aspect { get; set; } = 16f / 9f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
@@ -259,7 +243,6 @@ namespace UnityEngine
         }
         public Vector3 ScreenToWorldPoint(Vector3 p) { Rect r = pixelRect; return ViewportToWorldPoint(new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z)); }
         public Ray ScreenPointToRay(Vector3 p) { Vector3 o = transform.position; return new Ray(o, ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)) - o); }
-        public void Render() { }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
         public bool allowDynamicResolution { get; set; }
         public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer) { }
@@ -270,8 +253,6 @@ namespace UnityEngine
         public LightType type { get; set; } = LightType.Directional;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
-        public LightShadows shadows { get; set; }
         public int cullingMask { get; set; } = -1;
     }
 
@@ -285,8 +266,6 @@ namespace UnityEngine
         public Material[] sharedMaterials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
         public Material[] materials { get { return (Material[])mats.Clone(); } set { mats = (Material[])value.Clone(); } }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public bool receiveShadows { get; set; } = true;
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         MaterialPropertyBlock block;
@@ -298,7 +277,6 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -318,13 +296,11 @@ namespace UnityEngine
         public Color endColor { get; set; } = Color.white;
         public bool loop { get; set; }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
         public float widthMultiplier { get; set; } = 1f;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
@@ -339,7 +315,6 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
         public int vertexCount { get { return vertices.Length; } }
-        public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
         public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
         public void RecalculateBounds()
@@ -363,7 +338,6 @@ namespace UnityEngine
                 uvs.AddRange(ci.mesh.uv);
             }
             vertices = verts.ToArray(); triangles = tris.ToArray(); uv = uvs.ToArray();
-            subMeshCount = mergeSubMeshes ? 1 : combine.Length;
             RecalculateBounds();
         }
     }
@@ -397,7 +371,6 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-        public static void DrawTexture(Rect screenRect, Texture texture) { }
     }
 
     public static class QualitySettings
@@ -406,8 +379,6 @@ namespace UnityEngine
         public static int antiAliasing { get; set; }
         public static int masterTextureLimit { get; set; }
         public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
-        public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
         static int level;
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         public AsyncOperation() { }
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : 0.9f; } }
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { done = true; completed?.Invoke(this); }
     }
@@ -51,7 +50,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> queued = new List<(string, LoadSceneMode, AsyncOperation)>();
         static string active = "";
 
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
@@ -122,7 +120,6 @@ namespace UnityEngine.SceneManagement
             GameObject.loadingScene = name;
             try { UnityStandIn.Engine.BuildScene(name); }
             finally { GameObject.loadingScene = previous; }
-            sceneLoaded?.Invoke(new Scene(name), mode);
             if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(old, GetActiveScene());
         }
 

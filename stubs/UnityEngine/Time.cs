@@ -9,11 +9,9 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get { return FrameSeconds * timeScale; } }
         public static float unscaledDeltaTime { get { return FrameSeconds; } }
-        public static float fixedDeltaTime { get; set; } = FrameSeconds;
         public static float time { get { return scaledTime; } }
         public static float unscaledTime { get { return unscaled; } }
         public static float realtimeSinceStartup { get { return unscaled; } }
-        public static float fixedTime { get { return scaledTime; } }
         public static int frameCount { get; private set; }
         internal static float levelLoadTime;
 

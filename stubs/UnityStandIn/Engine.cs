@@ -251,16 +251,6 @@ namespace UnityStandIn
             invocations.Add(new Invocation { target = target, method = m, at = Time.time + time, repeat = repeat });
         }
 
-        internal static void CancelInvoke(MonoBehaviour target, string name)
-        {
-            invocations.RemoveAll(i => i.target == target && (name == null || i.method.Name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string name)
-        {
-            return invocations.Any(i => i.target == target && i.method.Name == name);
-        }
-
         // The frame
 
         /// <summary>Behaviours that get messages: alive, active, awake, and not about to be destroyed.</summary>

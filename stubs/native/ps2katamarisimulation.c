@@ -27,14 +27,12 @@ static char nameBuffer[64];
 
 EXPORT void Init(int32_t playerIndex, float overRideSize, int32_t mission)
 {
-    (void)playerIndex; (void)overRideSize; (void)mission;
     propCount = 0;
     katamariRadius[0] = katamariRadius[1] = 0;
 }
 
 EXPORT void MonoInitStart(void* monoData, int32_t mission, int32_t area, int32_t stage, int32_t kadaiFlag, int32_t clearFlag, int32_t endFlag)
 {
-    (void)monoData; (void)mission; (void)area; (void)stage; (void)kadaiFlag; (void)clearFlag; (void)endFlag;
     propCount = 0;
 }
 
@@ -43,9 +41,6 @@ EXPORT int32_t MonoInitAddProp(float posX, float posY, float posZ, float rotX, f
     uint16_t u8MonoLinkActNo, uint16_t u8MonoExActTypeNo, uint16_t u8MonoIdNameNo, int16_t s8MonoDispOffAreaNo, uint16_t u8VsMonoDropFlag,
     int16_t s8MonoCommentNo, int16_t s8MonoCommentGroupNo, int16_t s8MonoTwinsNo, uint16_t u8MonoShakeOffFlag)
 {
-    (void)u8LocPosType; (void)s8RandomLocGroupNo; (void)s16MonoMoveTypeNo; (void)s8MonoHitOnAreaNo; (void)u8MonoLinkActNo;
-    (void)u8MonoExActTypeNo; (void)u8MonoIdNameNo; (void)s8MonoDispOffAreaNo; (void)u8VsMonoDropFlag; (void)s8MonoCommentNo;
-    (void)s8MonoCommentGroupNo; (void)s8MonoTwinsNo; (void)u8MonoShakeOffFlag;
     if (propCount >= MAX_PROPS) return -1;
     Prop* p = &props[propCount];
     p->pos[0] = posX; p->pos[1] = posY; p->pos[2] = posZ;
@@ -127,66 +122,28 @@ EXPORT void AddKatamariRadius(int32_t player, float add)
     katamariRadius[player & 1] += add;
 }
 
-EXPORT void ApplyBrake(void)
-{
+EXPORT void ApplyBrake(void) { }
 
-}
+EXPORT void AutoPilotEnd(void) { }
 
-EXPORT void AutoPilotEnd(void)
-{
+EXPORT void AutoPilotStart(float x, float y, float z) { }
 
-}
+EXPORT void AutoPilotUpdate(float x, float y, float z, int32_t clearMatrix) { }
 
-EXPORT void AutoPilotStart(float x, float y, float z)
-{
-    (void)x;
-    (void)y;
-    (void)z;
-}
+EXPORT int32_t CanBeCollected(int32_t monoControlIndex) { return 0; }
 
-EXPORT void AutoPilotUpdate(float x, float y, float z, int32_t clearMatrix)
-{
-    (void)x;
-    (void)y;
-    (void)z;
-    (void)clearMatrix;
-}
+EXPORT void CancelSpinDash(void) { }
 
-EXPORT int32_t CanBeCollected(int32_t monoControlIndex)
-{
-    (void)monoControlIndex;
-    return 0;
-}
+EXPORT void ChangeNextArea(void) { }
 
-EXPORT void CancelSpinDash(void)
-{
+EXPORT void DoPropPlacementFinalisation(void) { }
 
-}
+EXPORT void DropNProps(int32_t player, int32_t count) { }
 
-EXPORT void ChangeNextArea(void)
-{
-
-}
-
-EXPORT void DoPropPlacementFinalisation(void)
-{
-
-}
-
-EXPORT void DropNProps(int32_t player, int32_t count)
-{
-    (void)player;
-    (void)count;
-}
-
-EXPORT void DumpAllProps(int32_t player)
-{
-    (void)player;
-}
+EXPORT void DumpAllProps(int32_t player) { }
 
 EXPORT void GetCamera(int32_t player, float* xx, float* xy, float* xz, float* yx, float* yy, float* yz, float* zx, float* zy, float* zz, float* tx, float* ty, float* tz, float* offs)
 {
-    (void)player;
     *xx = 0;
     *xy = 0;
     *xz = 0;
@@ -202,10 +159,7 @@ EXPORT void GetCamera(int32_t player, float* xx, float* xy, float* xz, float* yx
     *offs = 0;
 }
 
-EXPORT int32_t GetKatamariCatchCountB(void)
-{
-    return 0;
-}
+EXPORT int32_t GetKatamariCatchCountB(void) { return 0; }
 
 EXPORT uint32_t GetKatamariDiameterInt(int32_t player)
 {
@@ -213,14 +167,10 @@ EXPORT uint32_t GetKatamariDiameterInt(int32_t player)
 }
 
 /* The size shown on the HUD, in cm: the katamari's diameter. */
-EXPORT float GetKatamariDisplayRadius(int32_t player)
-{
-    return katamariRadius[player & 1] * 2;
-}
+EXPORT float GetKatamariDisplayRadius(int32_t player) { return katamariRadius[player & 1] * 2; }
 
 EXPORT void GetKatamariMatrix(int32_t player, float* xx, float* xy, float* xz, float* yx, float* yy, float* yz, float* zx, float* zy, float* zz)
 {
-    (void)player;
     *xx = 0;
     *xy = 0;
     *xz = 0;
@@ -232,14 +182,10 @@ EXPORT void GetKatamariMatrix(int32_t player, float* xx, float* xy, float* xz, f
     *zz = 0;
 }
 
-EXPORT float GetKatamariRadius(int32_t player)
-{
-    return katamariRadius[player & 1];
-}
+EXPORT float GetKatamariRadius(int32_t player) { return katamariRadius[player & 1]; }
 
 EXPORT void GetKatamariTranslation(int32_t player, float* x, float* y, float* z, float* sx, float* sy, float* sz)
 {
-    (void)player;
     *x = 0;
     *y = 0;
     *z = 0;
@@ -248,11 +194,7 @@ EXPORT void GetKatamariTranslation(int32_t player, float* x, float* y, float* z,
     *sz = 0;
 }
 
-EXPORT float GetKatamariVolume(int32_t player)
-{
-    (void)player;
-    return 0;
-}
+EXPORT float GetKatamariVolume(int32_t player) { return 0; }
 
 EXPORT void GetMapRollMatrix(float* xx, float* xy, float* xz, float* yx, float* yy, float* yz, float* zx, float* zy, float* zz)
 {
@@ -267,22 +209,12 @@ EXPORT void GetMapRollMatrix(float* xx, float* xy, float* xz, float* yx, float* 
     *zz = 0;
 }
 
-EXPORT int32_t GetMonoDataConstParent(int32_t u16MonoNameIdx)
-{
-    (void)u16MonoNameIdx;
-    return 0;
-}
+EXPORT int32_t GetMonoDataConstParent(int32_t u16MonoNameIdx) { return 0; }
 
-EXPORT int32_t GetMonoDataConstScreamSeType(int32_t u16MonoNameIdx)
-{
-    (void)u16MonoNameIdx;
-    return 0;
-}
+EXPORT int32_t GetMonoDataConstScreamSeType(int32_t u16MonoNameIdx) { return 0; }
 
 EXPORT void GetMonoDataOffset(int32_t u16MonoNameIdx, int32_t objNo, float* px, float* py, float* pz, float* rx, float* ry, float* rz, float* rw)
 {
-    (void)u16MonoNameIdx;
-    (void)objNo;
     *px = 0;
     *py = 0;
     *pz = 0;
@@ -292,20 +224,12 @@ EXPORT void GetMonoDataOffset(int32_t u16MonoNameIdx, int32_t objNo, float* px, 
     *rw = 0;
 }
 
-EXPORT int32_t GetMonoDataOffsetExist(int32_t u16MonoNameIdx)
-{
-    (void)u16MonoNameIdx;
-    return 0;
-}
+EXPORT int32_t GetMonoDataOffsetExist(int32_t u16MonoNameIdx) { return 0; }
 
-EXPORT float GetPreclearAlpha(void)
-{
-    return 0;
-}
+EXPORT float GetPreclearAlpha(void) { return 0; }
 
 EXPORT int32_t GetPrince(int32_t player, float* xx, float* xy, float* xz, float* yx, float* yy, float* yz, float* zx, float* zy, float* zz, float* tx, float* ty, float* tz, int32_t* viewMode, int32_t* faceMode, int32_t* alMode, int32_t* alType, int32_t* hitWater, float* mapLoopRate)
 {
-    (void)player;
     *xx = 0;
     *xy = 0;
     *xz = 0;
@@ -331,42 +255,26 @@ EXPORT int32_t GetPrince(int32_t player, float* xx, float* xy, float* xz, float*
 
 /* GetPropMatrices: hand-written below */
 
-EXPORT void GetPropMatrix(int32_t monoControlIndex, void* matrixData)
-{
-    (void)monoControlIndex;
-    (void)matrixData;
-}
+EXPORT void GetPropMatrix(int32_t monoControlIndex, void* matrixData) { }
 
 EXPORT void GetPropSize(int32_t monoControlIndex, float* size)
 {
-    (void)monoControlIndex;
     *size = 0;
 }
 
-EXPORT float GetRadiusTargetPercent(int32_t player)
-{
-    (void)player;
-    return 0;
-}
+EXPORT float GetRadiusTargetPercent(int32_t player) { return 0; }
 
 EXPORT void GetSpeed(int32_t player, float* x, float* y, float* z)
 {
-    (void)player;
     *x = 0;
     *y = 0;
     *z = 0;
 }
 
-EXPORT int32_t GetSubObjectCount(int32_t monoControlIndex)
-{
-    (void)monoControlIndex;
-    return 0;
-}
+EXPORT int32_t GetSubObjectCount(int32_t monoControlIndex) { return 0; }
 
 EXPORT void GetSubObjectPosition(int32_t monoControlIndex, int32_t subObjectIndex, float* posX, float* posY, float* posZ, float* rotX, float* rotY, float* rotZ)
 {
-    (void)monoControlIndex;
-    (void)subObjectIndex;
     *posX = 0;
     *posY = 0;
     *posZ = 0;
@@ -377,48 +285,20 @@ EXPORT void GetSubObjectPosition(int32_t monoControlIndex, int32_t subObjectInde
 
 /* Init: hand-written below */
 
-EXPORT int32_t IsAttached(int32_t monoControlIndex)
-{
-    (void)monoControlIndex;
-    return 0;
-}
+EXPORT int32_t IsAttached(int32_t monoControlIndex) { return 0; }
 
-EXPORT int32_t KataVsGet_AttackCount(int32_t _pl)
-{
-    (void)_pl;
-    return 0;
-}
+EXPORT int32_t KataVsGet_AttackCount(int32_t _pl) { return 0; }
 
-EXPORT int32_t KataVsGet_CatchCount(int32_t _pl)
-{
-    (void)_pl;
-    return 0;
-}
+EXPORT int32_t KataVsGet_CatchCount(int32_t _pl) { return 0; }
 
-EXPORT float MonoGetHitOffsetGround(int32_t placementIndex)
-{
-    (void)placementIndex;
-    return 0;
-}
+EXPORT float MonoGetHitOffsetGround(int32_t placementIndex) { return 0; }
 
-EXPORT int32_t MonoGetPlacementData(int32_t placementIndex, int32_t dataType)
-{
-    (void)placementIndex;
-    (void)dataType;
-    return 0;
-}
+EXPORT int32_t MonoGetPlacementData(int32_t placementIndex, int32_t dataType) { return 0; }
 
-EXPORT float MonoGetPlacementDataFloat(int32_t placementIndex, int32_t dataType)
-{
-    (void)placementIndex;
-    (void)dataType;
-    return 0;
-}
+EXPORT float MonoGetPlacementDataFloat(int32_t placementIndex, int32_t dataType) { return 0; }
 
 EXPORT void MonoGetPlacementDataLocation(int32_t placementIndex, int32_t dataType, float* x, float* y, float* z, float* w)
 {
-    (void)placementIndex;
-    (void)dataType;
     *x = 0;
     *y = 0;
     *z = 0;
@@ -429,262 +309,87 @@ EXPORT void MonoGetPlacementDataLocation(int32_t placementIndex, int32_t dataTyp
 
 EXPORT void MonoGetVolume(int32_t pracementindex, float* volume, float* catchDiameter)
 {
-    (void)pracementindex;
     *volume = 0;
     *catchDiameter = 0;
 }
 
 /* MonoInitAddProp: hand-written below */
 
-EXPORT void MonoInitAddPropSetParent(int32_t placementIndex, int32_t parentPlacementIndex)
-{
-    (void)placementIndex;
-    (void)parentPlacementIndex;
-}
+EXPORT void MonoInitAddPropSetParent(int32_t placementIndex, int32_t parentPlacementIndex) { }
 
-EXPORT void MonoInitEnd(void)
-{
-
-}
+EXPORT void MonoInitEnd(void) { }
 
 /* MonoInitStart: hand-written below */
 
-EXPORT void ProcMonoCtrl(int32_t ctrlIndex, int32_t nameIndex, int32_t subObjNum, int32_t isInit)
-{
-    (void)ctrlIndex;
-    (void)nameIndex;
-    (void)subObjNum;
-    (void)isInit;
-}
+EXPORT void ProcMonoCtrl(int32_t ctrlIndex, int32_t nameIndex, int32_t subObjNum, int32_t isInit) { }
 
-EXPORT void PullObjectsToPoint1(int32_t type, float speed, float attractionPointSize, float x1, float y1, float z1)
-{
-    (void)type;
-    (void)speed;
-    (void)attractionPointSize;
-    (void)x1;
-    (void)y1;
-    (void)z1;
-}
+EXPORT void PullObjectsToPoint1(int32_t type, float speed, float attractionPointSize, float x1, float y1, float z1) { }
 
-EXPORT void PullObjectsToPoint2(int32_t type, float speed, float attractionPointSize, float x1, float y1, float z1, float x2, float y2, float z2)
-{
-    (void)type;
-    (void)speed;
-    (void)attractionPointSize;
-    (void)x1;
-    (void)y1;
-    (void)z1;
-    (void)x2;
-    (void)y2;
-    (void)z2;
-}
+EXPORT void PullObjectsToPoint2(int32_t type, float speed, float attractionPointSize, float x1, float y1, float z1, float x2, float y2, float z2) { }
 
-EXPORT void SetAreaChange(int32_t player)
-{
-    (void)player;
-}
+EXPORT void SetAreaChange(int32_t player) { }
 
-EXPORT void SetCameraCheckScaleUp(int32_t player, int32_t flag)
-{
-    (void)player;
-    (void)flag;
-}
+EXPORT void SetCameraCheckScaleUp(int32_t player, int32_t flag) { }
 
-EXPORT void SetCameraMode(int32_t player, int32_t mode)
-{
-    (void)player;
-    (void)mode;
-}
+EXPORT void SetCameraMode(int32_t player, int32_t mode) { }
 
-EXPORT void SetCameraSideVector(float x, float y, float z)
-{
-    (void)x;
-    (void)y;
-    (void)z;
-}
+EXPORT void SetCameraSideVector(float x, float y, float z) { }
 
-EXPORT void SetDrawCollisionMesh(int32_t enabled)
-{
-    (void)enabled;
-}
+EXPORT void SetDrawCollisionMesh(int32_t enabled) { }
 
-EXPORT void SetGameMode(int32_t mode)
-{
-    (void)mode;
-}
+EXPORT void SetGameMode(int32_t mode) { }
 
-EXPORT void SetGameStart(int32_t player, int32_t area)
-{
-    (void)player;
-    (void)area;
-}
+EXPORT void SetGameStart(int32_t player, int32_t area) { }
 
-EXPORT void SetGameTime(int32_t gameTime, int32_t remainTime, int32_t freeze, int32_t camEff1P)
-{
-    (void)gameTime;
-    (void)remainTime;
-    (void)freeze;
-    (void)camEff1P;
-}
+EXPORT void SetGameTime(int32_t gameTime, int32_t remainTime, int32_t freeze, int32_t camEff1P) { }
 
-EXPORT void SetGravity(float x, float y, float z)
-{
-    (void)x;
-    (void)y;
-    (void)z;
-}
+EXPORT void SetGravity(float x, float y, float z) { }
 
-EXPORT void SetKatamariMatrix(float xx, float xy, float xz, float yx, float yy, float yz, float zx, float zy, float zz)
-{
-    (void)xx;
-    (void)xy;
-    (void)xz;
-    (void)yx;
-    (void)yy;
-    (void)yz;
-    (void)zx;
-    (void)zy;
-    (void)zz;
-}
+EXPORT void SetKatamariMatrix(float xx, float xy, float xz, float yx, float yy, float yz, float zx, float zy, float zz) { }
 
-EXPORT void SetKatamariSpeed(float spF, float spB, float spS, float spD, float acF, float acB, float acS, float acD, float rot, float yLimit, float delayX, float delayY, float delayZ)
-{
-    (void)spF;
-    (void)spB;
-    (void)spS;
-    (void)spD;
-    (void)acF;
-    (void)acB;
-    (void)acS;
-    (void)acD;
-    (void)rot;
-    (void)yLimit;
-    (void)delayX;
-    (void)delayY;
-    (void)delayZ;
-}
+EXPORT void SetKatamariSpeed(float spF, float spB, float spS, float spD, float acF, float acB, float acS, float acD, float rot, float yLimit, float delayX, float delayY, float delayZ) { }
 
-EXPORT void SetKatamariTranslation(int32_t player, float x, float y, float z)
-{
-    (void)player;
-    (void)x;
-    (void)y;
-    (void)z;
-}
+EXPORT void SetKatamariTranslation(int32_t player, float x, float y, float z) { }
 
-EXPORT void SetMapChangeMode(int32_t mode)
-{
-    (void)mode;
-}
+EXPORT void SetMapChangeMode(int32_t mode) { }
 
-EXPORT void SetPreclearMode(int32_t mode)
-{
-    (void)mode;
-}
+EXPORT void SetPreclearMode(int32_t mode) { }
 
-EXPORT void SetPropMatrix(int32_t monoControlIndex, void* matrix)
-{
-    (void)monoControlIndex;
-    (void)matrix;
-}
+EXPORT void SetPropMatrix(int32_t monoControlIndex, void* matrix) { }
 
-EXPORT void SetPropStopFlag(int32_t index, int32_t flag)
-{
-    (void)index;
-    (void)flag;
-}
+EXPORT void SetPropStopFlag(int32_t index, int32_t flag) { }
 
-EXPORT void SetShootingMode(int32_t player, int32_t fg, int32_t reset)
-{
-    (void)player;
-    (void)fg;
-    (void)reset;
-}
+EXPORT void SetShootingMode(int32_t player, int32_t fg, int32_t reset) { }
 
-EXPORT void SetStickState(int32_t player, float leftStickX, float leftStickY, float rightStickX, float rightStickY, int32_t leftStickClickDown, int32_t rightStickClickDown, int32_t leftStickClickIsDown, int32_t rightStickClickIsDown)
-{
-    (void)player;
-    (void)leftStickX;
-    (void)leftStickY;
-    (void)rightStickX;
-    (void)rightStickY;
-    (void)leftStickClickDown;
-    (void)rightStickClickDown;
-    (void)leftStickClickIsDown;
-    (void)rightStickClickIsDown;
-}
+EXPORT void SetStickState(int32_t player, float leftStickX, float leftStickY, float rightStickX, float rightStickY, int32_t leftStickClickDown, int32_t rightStickClickDown, int32_t leftStickClickIsDown, int32_t rightStickClickIsDown) { }
 
-EXPORT void SetStoreFlag(int32_t flag)
-{
-    (void)flag;
-}
+EXPORT void SetStoreFlag(int32_t flag) { }
 
-EXPORT void SetTriggerState(int32_t playerNo, int32_t triggerLeft1Down, int32_t triggerLeft2Down, int32_t triggerRight1Down, int32_t triggerRight2Down, int32_t triggerLeft1IsDown, int32_t triggerLeft2IsDown, int32_t triggerRight1IsDown, int32_t triggerRight2IsDown, int32_t crossClick)
-{
-    (void)playerNo;
-    (void)triggerLeft1Down;
-    (void)triggerLeft2Down;
-    (void)triggerRight1Down;
-    (void)triggerRight2Down;
-    (void)triggerLeft1IsDown;
-    (void)triggerLeft2IsDown;
-    (void)triggerRight1IsDown;
-    (void)triggerRight2IsDown;
-    (void)crossClick;
-}
+EXPORT void SetTriggerState(int32_t playerNo, int32_t triggerLeft1Down, int32_t triggerLeft2Down, int32_t triggerRight1Down, int32_t triggerRight2Down, int32_t triggerLeft1IsDown, int32_t triggerLeft2IsDown, int32_t triggerRight1IsDown, int32_t triggerRight2IsDown, int32_t crossClick) { }
 
-EXPORT void SetTutorialA(int32_t page, int32_t value)
-{
-    (void)page;
-    (void)value;
-}
+EXPORT void SetTutorialA(int32_t page, int32_t value) { }
 
-EXPORT void StartWheelSpin(void)
-{
-
-}
+EXPORT void StartWheelSpin(void) { }
 
 EXPORT int32_t TakesCallbackDoHit(void* callback, float point0x, float point0y, float point0z, float point1x, float point1y, float point1z, int32_t includeObjects, int32_t drawHits, int32_t callType)
 {
     callbacks[CB_TakesCallbackDoHit] = (void*)callback;
-    (void)point0x;
-    (void)point0y;
-    (void)point0z;
-    (void)point1x;
-    (void)point1y;
-    (void)point1z;
-    (void)includeObjects;
-    (void)drawHits;
-    (void)callType;
     return 0;
 }
 
 EXPORT void TakesCallbackDrawDebugLine(void* callback, float point0x, float point0y, float point0z, float point1x, float point1y, float point1z, int32_t type)
 {
     callbacks[CB_TakesCallbackDrawDebugLine] = (void*)callback;
-    (void)point0x;
-    (void)point0y;
-    (void)point0z;
-    (void)point1x;
-    (void)point1y;
-    (void)point1z;
-    (void)type;
 }
 
 EXPORT void TakesCallbackDrawDebugSphere(void* callback, float x, float y, float z, float radius)
 {
     callbacks[CB_TakesCallbackDrawDebugSphere] = (void*)callback;
-    (void)x;
-    (void)y;
-    (void)z;
-    (void)radius;
 }
 
 EXPORT void TakesCallbackGetHitAttribute(void* functionPointer, int32_t hitIndex, int32_t* hitAttribute)
 {
     callbacks[CB_TakesCallbackGetHitAttribute] = (void*)functionPointer;
-    (void)hitIndex;
     *hitAttribute = 0;
 }
 
@@ -697,7 +402,6 @@ EXPORT int32_t TakesCallbackGetHitCount(void* callback)
 EXPORT void TakesCallbackGetImpactNormal(void* functionPointer, int32_t hitIndex, float* x, float* y, float* z)
 {
     callbacks[CB_TakesCallbackGetImpactNormal] = (void*)functionPointer;
-    (void)hitIndex;
     *x = 0;
     *y = 0;
     *z = 0;
@@ -706,7 +410,6 @@ EXPORT void TakesCallbackGetImpactNormal(void* functionPointer, int32_t hitIndex
 EXPORT void TakesCallbackGetImpactPoint(void* functionPointer, int32_t hitIndex, float* x, float* y, float* z)
 {
     callbacks[CB_TakesCallbackGetImpactPoint] = (void*)functionPointer;
-    (void)hitIndex;
     *x = 0;
     *y = 0;
     *z = 0;
@@ -715,32 +418,26 @@ EXPORT void TakesCallbackGetImpactPoint(void* functionPointer, int32_t hitIndex,
 EXPORT void TakesCallbackLogPropCollected(void* functionPointer, int32_t monoControlIndex)
 {
     callbacks[CB_TakesCallbackLogPropCollected] = (void*)functionPointer;
-    (void)monoControlIndex;
 }
 
 EXPORT void TakesCallbackMessageRequest(void* callback, int32_t msgNo)
 {
     callbacks[CB_TakesCallbackMessageRequest] = (void*)callback;
-    (void)msgNo;
 }
 
 EXPORT void TakesCallbackMonoGenerate(void* functionPointer, int32_t idx, int32_t u16MonoNameIdx)
 {
     callbacks[CB_TakesCallbackMonoGenerate] = (void*)functionPointer;
-    (void)idx;
-    (void)u16MonoNameIdx;
 }
 
 EXPORT int32_t TakesCallbackMotionEnd(void* functionPointer, int32_t playerNo)
 {
     callbacks[CB_TakesCallbackMotionEnd] = (void*)functionPointer;
-    (void)playerNo;
     return 0;
 }
 
 EXPORT int32_t TakesCallbackOujiState(int32_t playerID, void** stateData, int32_t* dataSize)
 {
-    (void)playerID;
     *stateData = 0;
     *dataSize = 0;
     return 0;
@@ -749,89 +446,40 @@ EXPORT int32_t TakesCallbackOujiState(int32_t playerID, void** stateData, int32_
 EXPORT void TakesCallbackPlayAnimation(void* functionPointer, int32_t playerNo, int32_t animationID, float speed, int32_t repeat)
 {
     callbacks[CB_TakesCallbackPlayAnimation] = (void*)functionPointer;
-    (void)playerNo;
-    (void)animationID;
-    (void)speed;
-    (void)repeat;
 }
 
 EXPORT void TakesCallbackPlaySoundFX(void* functionPointer, int32_t soundID, float volumne, int32_t pan)
 {
     callbacks[CB_TakesCallbackPlaySoundFX] = (void*)functionPointer;
-    (void)soundID;
-    (void)volumne;
-    (void)pan;
 }
 
 EXPORT void TakesCallbackPlayVisualFX(void* functionPointer, int32_t vfxID, float posX, float posY, float posZ, float dirX, float dirY, float dirZ, float scale, int32_t attachID, int32_t playerID)
 {
     callbacks[CB_TakesCallbackPlayVisualFX] = (void*)functionPointer;
-    (void)vfxID;
-    (void)posX;
-    (void)posY;
-    (void)posZ;
-    (void)dirX;
-    (void)dirY;
-    (void)dirZ;
-    (void)scale;
-    (void)attachID;
-    (void)playerID;
 }
 
 EXPORT void TakesCallbackPrint(void* functionPointer, const char* text)
 {
     callbacks[CB_TakesCallbackPrint] = (void*)functionPointer;
-    (void)text;
 }
 
 EXPORT void TakesCallbackSetCamera(void* functionPointer, float xx, float xy, float xz, float yx, float yy, float yz, float zx, float zy, float zz, float tx, float ty, float tz)
 {
     callbacks[CB_TakesCallbackSetCamera] = (void*)functionPointer;
-    (void)xx;
-    (void)xy;
-    (void)xz;
-    (void)yx;
-    (void)yy;
-    (void)yz;
-    (void)zx;
-    (void)zy;
-    (void)zz;
-    (void)tx;
-    (void)ty;
-    (void)tz;
 }
 
 EXPORT void TakesCallbackVibration(void* functionPointer, int32_t playerNo, float ratio, float time, int32_t no)
 {
     callbacks[CB_TakesCallbackVibration] = (void*)functionPointer;
-    (void)playerNo;
-    (void)ratio;
-    (void)time;
-    (void)no;
 }
 
 EXPORT void TakesCallbackVsVolumeDiff(void* functionPointer, int32_t f1, int32_t f2, int32_t f3, float ratio, float time, int32_t recover)
 {
     callbacks[CB_TakesCallbackVsVolumeDiff] = (void*)functionPointer;
-    (void)f1;
-    (void)f2;
-    (void)f3;
-    (void)ratio;
-    (void)time;
-    (void)recover;
 }
 
-EXPORT void Tick(float delta)
-{
-    (void)delta;
-}
+EXPORT void Tick(float delta) { }
 
-EXPORT void TriggerCrumble(int32_t player)
-{
-    (void)player;
-}
+EXPORT void TriggerCrumble(int32_t player) { }
 
-EXPORT void TriggerDash(void)
-{
-
-}
+EXPORT void TriggerDash(void) { }
