@@ -60,6 +60,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
 	void Start()
 	{
+		// Play reads the keyboard as the key config rebinds it; the overworld's start sets the defaults back.
+		MyGame.InputController.Instance.KeyboradInputType = MyGame.InputController.eKeyboradInputType.Game;
 		// The mission's props, in the prop scenes loaded before this one, go to the simulation
 		// that LoadSinglePlayerGame's MonoInitStart began.
 		SimulationNativeMethods.MonoInitUnityPlacements(gWork.playArea);

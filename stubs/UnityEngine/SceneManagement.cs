@@ -29,7 +29,8 @@ namespace UnityEngine.SceneManagement
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name { get { return sceneName; } }
-        public bool IsValid() { return sceneName != null; }
+        /// <summary>A scene is valid while it is loaded or loading, as in Unity; an unloaded one is not.</summary>
+        public bool IsValid() { string n = sceneName; return n != null && (SceneManager.loaded.Contains(n) || SceneManager.queued.Any(q => q.name == n)); }
         public bool isLoaded { get { return sceneName != null && SceneManager.loaded.Contains(sceneName); } }
         public string path { get { return "Assets/Scenes/" + sceneName + ".unity"; } }
         public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
@@ -47,7 +48,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly List<string> loaded = new List<string>();
-        static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> queued = new List<(string, LoadSceneMode, AsyncOperation)>();
+        internal static readonly List<(string name, LoadSceneMode mode, AsyncOperation op)> queued = new List<(string, LoadSceneMode, AsyncOperation)>();
         static string active = "";
 
         public static event UnityAction<Scene> sceneUnloaded;
