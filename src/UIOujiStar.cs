@@ -28,10 +28,18 @@ public class UIOujiStar : MonoBehaviour
 
     private InputStatus.KeyMap _keyMap;
 
+    // The practice mod's records table: it takes the yes/no/cancel guide's place while the menu is up.
+    private PMod.Overworld.StatsTable _statsTable;
+
     // Start is called before the first frame update
     void Start()
     {
         _gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
+        _input = SingletonMonoBehaviour<InputController>.Instance;
+        // The table takes over the guide's hints, which it finds while the guide is up.
+        _go_guide_yesNoCancel.SetActive(true);
+        _statsTable = new PMod.Overworld.StatsTable(this);
+        _statsTable.SetVisbility(false);
         _go_guide_yesNoCancel.SetActive(false);
 
         _text_menuTitle.gameObject.SetActive(false);
@@ -68,6 +76,7 @@ public class UIOujiStar : MonoBehaviour
             _go_guide_yesNoCancel.SetActive(false);
             _text_menuTitle.gameObject.SetActive(false);
         }
+        _statsTable.SetVisbility(false);
 
         // This turns off the whole panel, so OnEnable will show the menu guide and title again the
         // next time it is enabled.
@@ -77,7 +86,19 @@ public class UIOujiStar : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        if (!_go_guide_yesNoCancel.activeSelf)
+        {
+            return;
+        }
+        if (_input.Pad(0).IsDown(PMod.Overworld.StatsTable.ADVANCE_RUN_GROUP))
+        {
+            _statsTable.AdvanceCategory();
+        }
+        float rightStickY = _input.Pad(0).GetAxis(InputStatus.StickMap.StickRight).y;
+        if (Mathf.Abs(rightStickY) > 0.3f)
+        {
+            _statsTable.Scroll(rightStickY);
+        }
     }
 
     /// <summary>
@@ -171,12 +192,18 @@ public class UIOujiStar : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the yes/no/cancel guide every time, so at most one guide is visible.
+    /// Hides the yes/no/cancel guide every time, so at most one guide is visible; with the menu up,
+    /// the stats table shows in that guide instead of the menu guide.
     /// </summary>
     public void SetActiveGuide(bool fg)
     {
         _go_guide_menu.SetActive(fg);
         _go_guide_yesNoCancel.SetActive(false);
+        if (fg)
+        {
+            ShowGuidYesNoCancel();
+        }
+        _statsTable.SetVisbility(fg);
     }
 
     public void SetActiveGuideLRButton(bool fg)

@@ -21,6 +21,28 @@ namespace Game.Tests
             GameObject.Find("GO_oujiStarCharacter").SendMessage("OnTriggerStay", obj.GetComponent<Collider>());
         }
 
+        // The mod's stats table shows on the prince's star's menu: the run group of the last run
+        // played, its runs' rows with a recorded PB in its run's row, and Y moves to the next group.
+        [Fact]
+        public void StatsTable_ShowsARecordedPb_AndYShowsTheNextGroup()
+        {
+            World.Begin();
+            World.Load("UI_MainMenu");
+            var overworld = SingletonMonoBehaviour<PMod.Overworld.PModOverworld>.Instance;
+            for (int i = 0; i < 20 && overworld.ActiveCategoryTag() != PMod.Category.CATEGORY_TAG.ANY; i++) overworld.AdvanceActiveCategory();
+            overworld.ConfirmMission(DefineEnum.GAMEINFO_MIS.MAS4);
+            var pb = PMod.Score.AbstractScore.ParseImport(PMod.Score.SCORE_TAG.TIME, "0:54.32");
+            Assert.True(SingletonMonoBehaviour<PMod.Stats.ScoreRecorder>.Instance.RecordImportedRun(overworld.LastPlayedRun(), pb));
+
+            StandOn(OujiStarRotator.OBJECT_TYPE.HOME);
+            World.Run("frames 5");
+            Assert.Contains("[text Text_Ok(Clone)] Any%\n", World.Screen);
+            Assert.Contains("] " + pb.ToPrimaryString() + "\n", World.Screen);
+            Assert.Contains("] --\n", World.Screen);
+            World.Run("key Y", "frames 2");
+            Assert.Contains("[text Text_Ok(Clone)] Any% (No Boost)\n", World.Screen);
+        }
+
         // HOME opens the save screen: decide, left (yes) and decide save the game into the slot,
         // the notices close it, and the title's slot list reads the saved size back.
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PMod.Overworld;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -29,6 +30,22 @@ namespace Game.Tests
             overworld.AdvanceActiveCategory();
             World.Run("frames 1");
             Assert.Contains(PMod.PModStrings.GetLocalCategoryName(overworld.ActiveRunID()), World.Screen);
+        }
+
+        // E from the Earth flies (backwards, as its flights play) to the cousins' planet, which
+        // loads the versus screen: X shows and hides its play guide, Y opens the controller screen.
+        [Fact]
+        public void FlightToTheCousinsPlanet_LoadsTheVersusScreen()
+        {
+            World.Begin();
+            World.Load("UI_MainMenu");
+            World.Run("frames 60", "key E", "frames 400");
+            Assert.Contains("[scene] UI_Kinoko (additive)", World.Screen);
+            var guide = GameObject.Find("GO_uiKinoko").transform.Find("_go_guidePlay").gameObject;
+            World.Run("key X", "frames 5");
+            Assert.True(guide.activeSelf);
+            World.Run("key X", "frames 5");
+            Assert.False(guide.activeSelf);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's animation module (Animator, AnimatorStateInfo, RuntimeAnimatorController; the
 // Unity engine is not here): the animator keeps its parameters and the state it was told to play,
-// advancing the state's normalized time with the frames; there are no clips, so a state lasts one second.
+// advancing the state's normalized time with the frames, times the controller's speed parameter where it
+// names one; there are no clips, so a state lasts one second.
 using System;
 using System.Collections.Generic;
 
@@ -21,6 +22,8 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object
     {
+        /// <summary>The float parameter that its states' speed is multiplied by, where the controller asset sets one (null: none).</summary>
+        public string speedParameter;
     }
 
     public class Animator : Behaviour
@@ -47,7 +50,7 @@ namespace UnityEngine
         {
             if (lastFrame == Time.frameCount) return;
             if (lastFrame >= 0 && isActiveAndEnabled)
-                stateTime += (Time.frameCount - lastFrame) * (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+                stateTime += (Time.frameCount - lastFrame) * (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed * (runtimeAnimatorController?.speedParameter != null ? GetFloat(runtimeAnimatorController.speedParameter) : 1f);
             lastFrame = Time.frameCount;
         }
 
@@ -63,8 +66,8 @@ namespace UnityEngine
             state = stateNameHash;
             stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
         }
-        public void SetFloat(string name, float value) { parameters[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { parameters[id] = value; }
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public void SetFloat(int id, float value) { Advance(); parameters[id] = value; }
         public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
         public float GetFloat(string name) { return parameters.TryGetValue(StringToHash(name), out var v) && v is float f ? f : 0f; }
         public float GetFloat(int id) { return parameters.TryGetValue(id, out var v) && v is float f ? f : 0f; }
