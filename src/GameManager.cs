@@ -82,8 +82,9 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			gWork.su8StoreFlag = Define.OFF;
 		}
 
-		// The start message ends the demo; the loading's demo state gives way to play.
-		if (demoStep == _DEMO_STEP._DEMO_STEP_MESSAGE && (sMsgSys == null || sMsgSys.gYm_MessageCheckJob() == Define.OFF))
+		// Once the load has finished (the HUD is up), the start message ends the demo; the
+		// loading's demo state gives way to play.
+		if (demoStep == _DEMO_STEP._DEMO_STEP_MESSAGE && !gWork.isInitGameState && (sMsgSys == null || sMsgSys.gYm_MessageCheckJob() == Define.OFF))
 		{
 			demoStep = _DEMO_STEP._DEMO_STEP_WAIT;
 			if (gWork.u8State == DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAYDEMO)

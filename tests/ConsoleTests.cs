@@ -86,6 +86,13 @@ namespace Game.Tests
             World.Run("key BackQuote", "type deletemacro F8", "key Return", "key BackQuote", "key F8", "frames 1");
             Assert.Contains("Deleted the macro temporarily bound to F8: freeze.", World.Screen);
             Assert.Equal(!frozen, gameplay.IsFreezeEnabled());
+
+            // A saved macro is written to the save file, and so is its deletion.
+            World.Run("key BackQuote", "type macro save F9 overlay", "key Return");
+            Assert.Contains("<key>F9</key>", System.IO.File.ReadAllText(PMod.Save.XmlSaveFile.SAVE_FILE_PATH));
+            World.Run("type deletemacro F9", "key Return", "key BackQuote");
+            Assert.Contains("Deleted the macro saved to F9: overlay.", World.Screen);
+            Assert.DoesNotContain("<key>F9</key>", System.IO.File.ReadAllText(PMod.Save.XmlSaveFile.SAVE_FILE_PATH));
         }
     }
 }

@@ -284,9 +284,9 @@ namespace PMod.Save
 			{
 				//	then delete saved
 				var macro = GetSavedMacros()[savedDataIndex].macro;
-				// Removed from the saved list without writing the file, so the deletion reaches
-				// disk only on a later write.
+				// Removed from the saved list and written at once, as SetMacro writes a saved macro.
 				GetSavedMacros().RemoveAt(savedDataIndex);
+				saveFile.WriteSaveFile();
 				return new DeleteMacroResult()
 				{
 					saved = true,
