@@ -13,7 +13,8 @@ namespace Game.Tests
         // The option screen's rows: Down moves over them and Left changes the move type; X opens
         // the quality screen, whose rows Down and Right change, and Escape gives the keys back.
         // Return on the keyboard row opens the key config, where Return on the first row and a free
-        // key rebind the left stick's up; Escape leaves it, and Escape saves the input settings.
+        // key rebind the left stick's up, a held key swaps; Escape leaves it, and Escape saves the
+        // input settings.
         [Fact]
         public void OptionRows_ReachQualityAndTheKeyConfig_AndARebindingIsSaved()
         {
@@ -33,11 +34,15 @@ namespace Game.Tests
 
             World.Run("key DownArrow", "frames 10", "key DownArrow", "frames 10", "key DownArrow", "frames 10", "key Return", "frames 20");
             Assert.NotNull(Object.FindObjectOfType<SubSceneKeyboardConfig>());
-            World.Run("key Return", "frames 5", "key G", "frames 20", "key Escape", "frames 20", "key Escape", "frames 20");
+            World.Run("key Return", "frames 5", "key G", "frames 20");
+            // A key another listed action holds (K, the right stick's down) swaps the two once the window's yes is chosen.
+            World.Run("key Return", "frames 5", "key K", "frames 20", "key Return", "frames 20");
+            Assert.Equal(KeyCode.G, input.GetKeyboardMap(MyGame.InputStatus.KeyMap.StickRightDown));
+            World.Run("key Escape", "frames 20", "key Escape", "frames 20");
             Assert.Null(GameObject.Find("KatamariPause"));
             input.DefaultKeyboardMap();
             Assert.True(input.LoadSetting());
-            Assert.Equal(KeyCode.G, input.GetKeyboardMap(MyGame.InputStatus.KeyMap.StickLeftUp));
+            Assert.Equal(KeyCode.K, input.GetKeyboardMap(MyGame.InputStatus.KeyMap.StickLeftUp));
             input.DefaultKeyboardMap();
         }
 
