@@ -9,6 +9,7 @@ using UnityEngine;
 public class BackgroundHole : MonoBehaviour
 {
     List<string> nameMaterial = new List<string>();
+    List<Material> ownMaterials = new List<Material>();
 
     public bool isReqSetHole = false;
     public bool occluded = false;
@@ -58,6 +59,7 @@ public class BackgroundHole : MonoBehaviour
 
             //新規資源に格納
             var sharedMaterials = new Material[_renderer.sharedMaterials.Length];
+            var created = new List<Material>();
             foreach (var material in _renderer.sharedMaterials)
             {
                 sharedMaterials[i] = _renderer.sharedMaterials[i];
@@ -68,6 +70,7 @@ public class BackgroundHole : MonoBehaviour
                     // Copying the material keeps the stencil change on this renderer instead of on
                     // every object that shares the asset.
                     sharedMaterials[i] = new Material(material);
+                    created.Add(sharedMaterials[i]);
                     sharedMaterials[i].SetFloat("_StencilMask", 7);
                     sharedMaterials[i].renderQueue = 2002;
                 }
@@ -76,6 +79,7 @@ public class BackgroundHole : MonoBehaviour
             // Assigning materials (not sharedMaterials) gives this renderer its own instances, so
             // the edited values stay local.
             _renderer.materials = sharedMaterials;
+            this.ReplaceOwnMaterials(created);
         }
         else
         {
@@ -103,6 +107,7 @@ public class BackgroundHole : MonoBehaviour
         // visible.
         _renderer.enabled = true;
         var j = 0;
+        var created = new List<Material>();
         var sharedMaterials = new Material[_renderer.sharedMaterials.Length];
         foreach (var material in _renderer.sharedMaterials)
         {
@@ -113,6 +118,7 @@ public class BackgroundHole : MonoBehaviour
                 if (check_m.shader.name.IndexOf("Hole") != -1 && check_m.HasProperty("_StencilRef"))
                 {
                     sharedMaterials[j] = new Material(material);
+                    created.Add(sharedMaterials[j]);
                     sharedMaterials[j].SetFloat("_StencilMask", 4);
                     sharedMaterials[j].renderQueue = 2001;
                 }
@@ -120,7 +126,18 @@ public class BackgroundHole : MonoBehaviour
             j++;
         }
         _renderer.materials = sharedMaterials;
+        this.ReplaceOwnMaterials(created);
         i++;
+    }
+
+    private void ReplaceOwnMaterials(List<Material> created)
+    {
+        foreach (var m in this.ownMaterials)
+        {
+            if (m != null)
+                Destroy(m);
+        }
+        this.ownMaterials = created;
     }
 
 
