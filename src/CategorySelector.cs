@@ -183,9 +183,9 @@ public class CategorySelector : Selector
 		}
 		this._frameAnimeEndCount = 0;
 		this._canStartAnimeSync = false;
-		// Slot index is taken from the list index modulo 20, not the slot count.
+		// Slot index is taken from the list index modulo the slot count.
 		int num = this._listCategory.FindIndex((Entity_king_text.CommonContent s) => s.textID.Equals(this._nowSelectedCategoryID));
-		int num2 = num % 20;
+		int num2 = num % this._selectables.Length;
 		// First list index shown on this page, e.g. page 3 with 8 slots starts at 16.
 		int num3 = (nowPage - 1) * this._selectables.Length;
 		for (int i = 0; i < this._selectables.Length; i++)
@@ -227,7 +227,7 @@ public class CategorySelector : Selector
 	{
 		this._categoryCursor.gameObject.SetActive(false);
 		// Each ChageImage raises the count once, so this ends when all slots are done.
-		while (this._frameAnimeEndCount != this._selectables.Length)
+		while (this._frameAnimeEndCount < this._selectables.Length)
 		{
 			yield return null;
 		}

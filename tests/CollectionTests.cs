@@ -32,5 +32,22 @@ namespace Game.Tests
             Assert.Contains("[scene] UI_Collection_Category", World.Screen.Substring(mono));
             Assert.Contains("[scene] UI_Collection_Top", World.Screen.Substring(mono));
         }
+
+        // Back from a list, the category screen puts its cursor on the category chosen before,
+        // also one past the first page of eight (the twelfth), and Return opens it again.
+        [Fact]
+        public void CategoryScreen_RestoresACategoryPastTheFirstPage()
+        {
+            World.Begin();
+            gWork.siGame.u8SwMonoCatch[11] = 1; // mono0012, of OT_CTG_012
+            World.Load("UI_Collection_Top");
+            World.Run("frames 60");
+            gWork.selectedCategoryID = "OT_CTG_012";
+            World.Load("UI_Collection_Category");
+            World.Run("frames 60", "key Return", "frames 120");
+            int mono = World.Screen.IndexOf("[scene] UI_Collection_Mono");
+            Assert.True(mono >= 0);
+            Assert.Contains("[text _text_name] OT_CTG_012", World.Screen.Substring(mono));
+        }
     }
 }
