@@ -168,7 +168,7 @@ public class CharacterCloneController : MonoBehaviour
 		//装飾品干渉対応
 		///////////////////////////////////////////
 		//3Dオブジェクトの透明化
-		if (gWork.player[playerNo].f32Alpha != 1.0f)
+		if (gWork.player[playerNo].f32Alpha != 1.0f || isSetTransparent)
 		{
 			//先に全てのマテリアルをアルファ対応のシェーダーに変更しておく（対戦VSで潜る場合のみ）
 			if (!isSetTransparent)
