@@ -30,7 +30,7 @@ public class EndingEarthController : MonoBehaviour
 			Matrix4x4 mat = Matrix4x4.identity;
 			// The 3x3 roll values from the native simulation fill the matrix in place. The other
 			// entries keep their identity values.
-			SimulationNativeMethods.GetMapRollMatrix(out mat.m00,out mat.m01,out mat.m03,out mat.m10,out mat.m11,out mat.m12,out mat.m20,out mat.m21,out mat.m22);
+			SimulationNativeMethods.GetMapRollMatrix(out mat.m00,out mat.m01,out mat.m02,out mat.m10,out mat.m11,out mat.m12,out mat.m20,out mat.m21,out mat.m22);
 			transform.rotation = MatrixHelper.ExtractRotationFromMatrix(mat);
 		}
 	}
