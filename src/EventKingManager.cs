@@ -207,7 +207,7 @@ public class EventKingManager : MonoBehaviour
 	private IEnumerator StartMovie()
 	{
 		yield return new WaitForSeconds(10f);
-		if (!_speakingKing)
+		if (!_speakingKing && !UIMoviePlayNow())
 		{
 			SingletonMonoBehaviour<SoundController>.Instance.Stop(SoundController.eChannel.BGM);
 			PlayMove();
