@@ -127,13 +127,14 @@ public class FileManager
 	void checkDirectory ( string path ){
 
 		// True for any path whose last '.' is not at index 0, including paths with no dot (-1).
-		// Such a path is treated as a file, and its parent is the text before the last '/', so the
-		// path must contain '/'.
+		// Such a path is treated as a file, and its parent is the text before the last '/'. A
+		// path without '/' has no parent to create.
 		if (path.LastIndexOf('.') != 0) {
 
-			string directory = path.Substring (0, path.LastIndexOf ('/'));
+			int slash = path.LastIndexOf ('/');
+			string directory = slash >= 0 ? path.Substring (0, slash) : string.Empty;
 
-			if (!Directory.Exists (directory)) {
+			if (directory.Length > 0 && !Directory.Exists (directory)) {
 
 				Directory.CreateDirectory (directory);
 			}
