@@ -45,6 +45,7 @@ public class GameDebug : Selector
 		// Makes the first OnSetSelectable call skip moving the cursor, so the cursor keeps its
 		// scene position for the initial selection.
 		_posFG = true;
+		_gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
 		_camera.gameObject.SetActive(false);
 		_canvas.gameObject.SetActive(false);
 	}
