@@ -184,7 +184,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
 
             var catStr = param.CATEGORY_ID;
             var split = catStr.Split('_');
-            if (split.Length >= 2)
+            if (split.Length >= 3)
             {
                 // The category slot is the number in the third underscore-separated part of
                 // CATEGORY_ID.
@@ -845,10 +845,10 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
                 for (int i = 0; i < gWork.objStage.Length; i++)
                 {
                     var obj = gWork.objStage[i];
-                    if (obj == null)
+                    if (obj == null && i < gWork.objStage.Length - 1)
                         continue;
 
-                    if (obj.activeSelf)
+                    if (obj != null && obj.activeSelf)
                     {
                         // A new batch starts after every flush. The vertex count resets with it.
                         if (newMesh)
@@ -896,10 +896,10 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
                     }
 
                     // Save memory by spliting the meshes in batches
-                    if (meshVertexCount > 40000 || i == gWork.objStage.Length - 1)
+                    if (!newMesh && (meshVertexCount > 40000 || i == gWork.objStage.Length - 1))
                     {
                         // The batch is named after the stage object that triggered the flush.
-                        GameObject combineChild = new GameObject("combine" + gWork.objStage[i].name);
+                        GameObject combineChild = new GameObject("combine" + (obj != null ? obj.name : string.Empty));
                         // Marked static so the engine can treat it as unmoving geometry.
                         combineChild.isStatic = true;
                         MeshRenderer renderer = (MeshRenderer)combineChild.AddComponent(typeof(MeshRenderer));
@@ -1783,7 +1783,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
                             {
                                 for (int j = 0; j < ap.subObjects0.Length; j++)
                                 {
-                                    if(ap.subObjects0[j] != ap.subObjects[k])
+                                    if(ap.subObjects0[j] != null && ap.subObjects0[j] != ap.subObjects[k])
                                     {
                                         ap.subObjects0[j].localPosition = dPos;
                                         ap.subObjects0[j].localRotation = ap.subObjects[0].localRotation;
@@ -1982,12 +1982,12 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
 
                     string countstr = string.Empty;
                     // Japanese counts of 10000 or more show the count in units of 10000, rounded
-                    // by "#", and then the count % 1000. For example, 123456 shows 12 followed by
-                    // 456.
+                    // down, and then the count % 10000. For example, 123456 shows 12 followed by
+                    // 3456.
                     if((gWork.sf32CompareCount / 10000f >= 1f) && gWork.language == DefineEnum.LANGUAGE.JAPANESE)
                     {
-                        countstr += "<size=\"90\">" + ((gWork.sf32CompareCount / 10000f).ToString("#")) + "</size>" + "<size=\"36\">万</size>";
-                        countstr += "<size=\"90\">" + (int)gWork.sf32CompareCount % 1000 + "</size>";
+                        countstr += "<size=\"90\">" + (Mathf.Floor(gWork.sf32CompareCount / 10000f).ToString("#")) + "</size>" + "<size=\"36\">万</size>";
+                        countstr += "<size=\"90\">" + (int)gWork.sf32CompareCount % 10000 + "</size>";
                     }
                     else
                     {
@@ -2754,6 +2754,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
     {
         if (isLoadingScene)
             yield break;
+        isLoadingScene = true;
 
         // Fixed that crash where black screen after loading game & can't do anything
         if (sMsgSys != null && sMsgSys.objFade != null)
