@@ -707,9 +707,11 @@ public class GlobalWork : SingletonMonoBehaviour<GlobalWork>
             this.msgAreaChange[1] = this.mission.AREA_CHANGE2;
             this.msgAreaChange[2] = this.mission.AREA_CHANGE3;
             this.msgAreaChange[3] = this.mission.AREA_CHANGE4;
-            // This parses CLEAR_DIAMETER again without the empty check, so a row with an empty
-            // value makes float.Parse throw here.
-            this.f32ClearDiameter = float.Parse(this.mission.CLEAR_DIAMETER, CultureInfo.InvariantCulture);
+            // This parses CLEAR_DIAMETER again, skipping an empty value in the same way as above.
+            if (!this.mission.CLEAR_DIAMETER.Equals(string.Empty))
+            {
+                this.f32ClearDiameter = float.Parse(this.mission.CLEAR_DIAMETER, CultureInfo.InvariantCulture);
+            }
             string clear_TYPE = this.mission.CLEAR_TYPE;
             // A CLEAR_TYPE not in this list leaves u8GameType at the previous mission's value.
             switch (clear_TYPE)
