@@ -1234,8 +1234,9 @@ public class HUDManager : MonoBehaviour {
 				var curGameplayCounter = gameplay.HudCounterValue();
 				// Gameplay counter overrides the catch count when it has a value.
 				int current = curGameplayCounter.HasValue ? (int)curGameplayCounter : gWork.u16CatchCountB;
-				UpdateCounterStarEffect( lastCounterValue != current );
+				bool counterChanged = lastCounterValue != current;
 				lastCounterValue = current;
+				UpdateCounterStarEffect( counterChanged );
 				mKatamariMaxSizeText.text = current.ToString( string.Empty );
 			}
 		}
