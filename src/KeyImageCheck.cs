@@ -189,7 +189,18 @@ public class KeyImageCheck : MonoBehaviour
         ReleaseSprite();
         iconType = SingletonMonoBehaviour<MyGame.InputController>.Instance.Pad(padIndex).IconType;
         padType = SingletonMonoBehaviour<MyGame.InputController>.Instance.Pad(padIndex).PadType;
-        sprite = Sprite.Create(GetTexture(iconKeyType), rect, pivot);
+        if (!changeIconType && visibleType == eVisibleType.GamePad)
+        {
+            sprite = Sprite.Create(GetTexture(iconKeyType, true), rect, pivot);
+        }
+        else if (!changeIconType && visibleType == eVisibleType.Keyboard)
+        {
+            sprite = Sprite.Create(SingletonMonoBehaviour<MyGame.InputController>.Instance.GetIconTextureKeyboard(iconKeyType, keyboradInputType), rect, pivot);
+        }
+        else
+        {
+            sprite = Sprite.Create(GetTexture(iconKeyType), rect, pivot);
+        }
         image.sprite = sprite;
         onOff = OnOff;
     }
