@@ -443,6 +443,7 @@ public class King : MonoBehaviour {
             } else {
                 // キング出現演出あり→演出用タイマーを設定
                 s32BackFrame = 0;
+                s32BackTime = _BACK_TIME_START;
                 objMask.transform.localScale = new Vector3(0, 0, 0);
             }
 
@@ -513,8 +514,7 @@ public class King : MonoBehaviour {
     public void gYm_KingOpenMouth() {
         if (u16Id != 65535) {
             kingFace.u8MouthOpen = Define.ON;
-            // Row 4 exists only in ssMouthPtn. With face 3 this indexes the four-row smile table
-            // out of range.
+            // Row 4 exists only in ssMouthPtn, so sInitMouth takes it from there even with face 3.
             sInitMouth(4);
         }
     }
@@ -1158,7 +1158,7 @@ public class King : MonoBehaviour {
     public void sInitMouth(int type) {
         kingFace.u8MouthType = type;
         kingFace.s16MouthTimer = 0;
-        if (u8Face == 3) {
+        if (u8Face == 3 && type < ssMouthPtnSmile.Length) {
             kingFace.psMouthPtn = ssMouthPtnSmile[type];
         } else {
             kingFace.psMouthPtn = ssMouthPtn[type];
