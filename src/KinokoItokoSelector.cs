@@ -125,9 +125,10 @@ public class KinokoItokoSelector : MonoBehaviour
                 selectCharacter = UIKinoko.selectCharacter2Player != 0;
             }
 
-            if (!stickInput || selectCharacter)
+            var mover = _selectableNow.GetComponent<KinokoMover>();
+            if ((!stickInput || selectCharacter) && mover != null)
             {
-                var cPos = _camera.WorldToScreenPoint(_selectableNow.GetComponent<KinokoMover>()._go_cursorPosition.transform.position);
+                var cPos = _camera.WorldToScreenPoint(mover._go_cursorPosition.transform.position);
                 _funcSetCursor(cPos);
             }
         }
