@@ -378,6 +378,10 @@ public class KinokoRotator : MonoBehaviour
 			return;
 		}
 		_gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
+		if (_gWork.objItoko == null)
+		{
+			_gWork.InitItoko();
+		}
 		for (int i = 1; i <= _gWork.siGame.oujiArray.Length; i++)
 		{
 			if (_gWork.siGame.oujiArray[i - 1] != 1)
@@ -493,10 +497,13 @@ public class KinokoRotator : MonoBehaviour
 			_list_dataOuji.Add(dataOuji);
 		}
 		// The first owned character becomes the main one; it stays hidden until ActiveOuji or
-		// SetPosAndRot turns it on. If nothing is owned, this index throws.
-		_list_dataOuji[0].kinokoMover.gameObject.SetActive(value: false);
-		_list_dataOuji[0].kinokoMover.SetStartPos();
-		_kinokoMoverOuji = _list_dataOuji[0].kinokoMover;
+		// SetPosAndRot turns it on. If nothing is owned, no main character is picked.
+		if (_list_dataOuji.Count > 0)
+		{
+			_list_dataOuji[0].kinokoMover.gameObject.SetActive(value: false);
+			_list_dataOuji[0].kinokoMover.SetStartPos();
+			_kinokoMoverOuji = _list_dataOuji[0].kinokoMover;
+		}
 		_isEndItoko = true;
 	}
 
