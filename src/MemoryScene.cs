@@ -391,8 +391,8 @@ public class MemoryScene : MonoBehaviour
 			_memoryPointSelect.SetPhotoPause();
 			_attachedPhotoIndex = _memoryPointSelect.GetIndex();
 			_attachedNewPhoto = false;
-			// A photo taken from the new row resets the index to -1. Because of that, a later swap
-			// skips ExchangeImageSaveData and a delete leaves the album untouched.
+			// A photo taken from the new row resets the index to -1. Because of that, a delete
+			// leaves the album untouched.
 			if (_memoryPointSelect.IsNew())
 			{
 				_memoryPointSelect.gameObject.SetActive(false);
@@ -512,7 +512,7 @@ public class MemoryScene : MonoBehaviour
 
 	private void ExchangeImageSaveData(int index)
 	{
-		if (_attachedPhotoIndex >= 0)
+		if (_attachedPhotoIndex >= 0 || _attachedWorkPhoto)
 		{
 			//一旦入れ替えて
 			byte[] photoCopy = GetCopy(_siGame.memoryPhoto[index]);
