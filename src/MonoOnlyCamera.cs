@@ -230,8 +230,8 @@ public class MonoOnlyCamera : MonoBehaviour {
 
 		_go_targetMono.transform.localScale *= niceSize;
 
-		vecForward = _camera.transform.forward;
-		// Stored so Update can reproduce this placement: posBase + forward * camMagnitude equals
+		vecForward = -_camera.transform.forward;
+		// Stored so Update can reproduce this placement: posBase + vecForward * camMagnitude equals
 		// the current position.
 		posBase = _camera.transform.position - vecForward * camMagnitude;
 		_camera.enabled = true;
