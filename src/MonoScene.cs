@@ -1739,7 +1739,7 @@ public class MonoScene : MonoBehaviour
                 MonoOnlyCamera moCameraView = cameraObj.GetComponent<MonoOnlyCamera>();
                 moCameraView.SetTargetTexture(renderTexture[i]);
                 frameMono._rImage.texture = renderTexture[i];
-                frameMono._rImage.enabled = false;
+                frameMono._rImage.enabled = _rImage_view.texture != null;
                 _list_mono.Add(moCameraView);
             }
 
@@ -1902,7 +1902,7 @@ public class MonoScene : MonoBehaviour
         }
 
         // 選択時のエフェクトを出す
-        setMonoDetail(_frameMonoS[_frameIndex]);
+        if (_frameMaxIndex > 0) setMonoDetail(_frameMonoS[_frameIndex]);
 
         // The cursor waits one frame, so the frame's layout has settled before its position is
         // read.
