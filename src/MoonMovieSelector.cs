@@ -278,10 +278,13 @@ public class MoonMovieSelector : MonoBehaviour {
 			yield return StartCoroutine(Staffroll());
 		} else {
 
-			// Returns while isPlay is still true and the selector is disabled, so nothing clears
-			// them on this path.
-			if( _uiMoviePlayer.PlayingMovie() )
+			// Returns without playing while a movie is already playing, first clearing isPlay and
+			// re-enabling the selector.
+			if( _uiMoviePlayer.PlayingMovie() ) {
+				isPlay = false;
+				_selector.enabled = true;
 				yield break;
+			}
 
 			string movieName = _nowMoonSelectable.fileName;
 			int o;
