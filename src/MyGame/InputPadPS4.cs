@@ -106,8 +106,10 @@ namespace MyGame
             for (int i = 0; i < InputPadPS4.KeyMapPlatformIndex.Length; ++i)
             {
                 // The table maps each KeyMap bit position to a raw joystick button number. For
-                // example, bit 6 reads button 13 and bit 12 reads button 23.
-                this.keyCodeList.Add((KeyCode)System.Enum.Parse(typeof(KeyCode), "Joystick" + id + "Button" + InputPadPS4.KeyMapPlatformIndex[i], true));
+                // example, bit 6 reads button 13. Button numbers with no joystick key code (such as
+                // 23 for bit 12) map to KeyCode.None and are never read as pressed.
+                string keyName = "Joystick" + id + "Button" + InputPadPS4.KeyMapPlatformIndex[i];
+                this.keyCodeList.Add(System.Enum.IsDefined(typeof(KeyCode), keyName) ? (KeyCode)System.Enum.Parse(typeof(KeyCode), keyName, true) : KeyCode.None);
             }
 
             for (int i = 0; i < this.axisName.Length; ++i)
