@@ -465,7 +465,7 @@ namespace MyGame
 
         void FindOptionNameTexts() {
             var textList = this.transform.GetComponentsInChildren<UnityEngine.UI.Text>(true);
-            optionNameTexts = new Dictionary<int, Text>();
+            optionNameTexts = optionNameTexts ?? new Dictionary<int, Text>();
 
             // The "+ 1" leaves room for exactly one index character after the prefix, so TextItem0
             // through TextItem9 match and TextItem10 does not.
@@ -518,10 +518,9 @@ namespace MyGame
                 group.PositionGroup(optionGroups[0], rootPosition.y + i * yLineSpan); //y- is lower
                 
                 // Neighbours wrap, so moving up from the first row reaches the last and moving
-                // down from the last reaches the first. With a single group, optionGroups[1]
-                // throws.
+                // down from the last reaches the first. A single group is its own neighbour.
                 if (i == 0) {
-                    group.SetAdjacentGroups(optionGroups.Last(), optionGroups[1]);
+                    group.SetAdjacentGroups(optionGroups.Last(), optionGroups.Count > 1 ? optionGroups[1] : group);
                 }
                 else if (i < optionGroups.Count - 1) {
                     group.SetAdjacentGroups(optionGroups[i - 1], optionGroups[i + 1]);
