@@ -282,8 +282,8 @@ public class OujiCameraController : MonoBehaviour
             Transform tranClone = GetChild(tranCanvas3D, "HUD_CharacterClone");
             tranCamera = tranClone.Find("pre_root/pre_13/pre_13_m");
 
-            // An existing child under the hand joint is not reused or assigned, so objHandCamera
-            // stays null if the hand already has a child.
+            // An existing child under the hand joint is reused as the hand camera; otherwise one is
+            // created there.
             if (objHandCamera == null)
             {
                 Transform parent = tranClone.Find("JNT_root" 
@@ -295,7 +295,11 @@ public class OujiCameraController : MonoBehaviour
                     + "/JNT_elbow_R" 
                     + "/JNT_hand_R");
 
-                if (parent.childCount == 0)
+                if (parent.childCount > 0)
+                {
+                    objHandCamera = parent.GetChild(0).gameObject;
+                }
+                else
                 {
                     objHandCamera = Instantiate(_go_GameMain_gameManager.GetComponent<GameManager>().prefabOujiCamera);
                     objHandCamera.transform.SetParent(parent, true);
