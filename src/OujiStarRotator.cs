@@ -397,6 +397,7 @@ public class OujiStarRotator : MonoBehaviour
 
 
     private bool _noInput = true;
+    private int _noInputId;
     /// <summary>
     /// Waits 15 one-second ticks, and any input during them ends the coroutine. After that it
     /// replays the last direction every frame until input returns or the game pauses.
@@ -404,11 +405,12 @@ public class OujiStarRotator : MonoBehaviour
     private IEnumerator NoInputRotation()
     {
         _autoMode = false;
+        int id = ++_noInputId;
         for (int i = 0; i < 15; ++i)
         {
             yield return new WaitForSeconds(1f);
 
-            if (_noInput == false)
+            if (_noInput == false || id != _noInputId)
             {
                 yield break;
             }
