@@ -218,10 +218,9 @@ namespace PMod.Category
 			var isLastPlayed = runId.Equals(overworld.LastPlayedRun());
 
 			var monoNames = GetMonoNameIdxLists();
-			// Returns null rather than an empty list for a mission with no required types. Both
-			// callers pass this result straight on, and the InsertRange in
-			// GetEarthScrollableListData throws on null.
-			if (!monoNames.ContainsKey(mission)) return null;
+			// Returns an empty list for a mission with no required types. Both callers pass this
+			// result straight on.
+			if (!monoNames.ContainsKey(mission)) return listData;
 			var monoNameIdxs = monoNames[mission];
 
 			// For the run just played, list the attached types. The still-missing types are added
