@@ -110,7 +110,7 @@ namespace PMod.Console
         /// Rects and textures are built first, then the saved font size is read. The object is
         /// deactivated so the console starts closed.
         /// </summary>
-        public PModConsole()
+        private void Awake()
         {
             UpdatePositionRects();
             fontSize = consoleSave.GetFontSize();
@@ -262,6 +262,7 @@ namespace PMod.Console
             // The returned text is ignored, so anything typed into the output pane never reaches
             // ConsoleOutput.
             GUI.TextArea(outputViewRect, output.GetString(), GetOutputStyle());
+            GUI.EndScrollView();
 
             // If the console was just toggled on, align scroll to the bottom and focus on the prompt.
             if (justActive)
