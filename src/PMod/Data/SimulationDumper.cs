@@ -40,7 +40,7 @@ namespace PMod.Data {
             var headers = string.Join("\t", columns);
             DebugUtil.Log("name_props_0x30.log", headers + "\n");
 
-            for(int i=0; i<1717; i++) {
+            for(int i=0; i<1718; i++) {
                 // Each record is 0x30 (48) bytes wide, so index 2 starts at 0x8A888 + 0x60 =
                 // 0x8A8E8.
                 var structOffset = 0x8A888 + 0x30 * i;
