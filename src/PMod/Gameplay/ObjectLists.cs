@@ -122,7 +122,7 @@ namespace PMod.Gameplay {
             if (!routeOrder) {
                 // move all objects you don't have to the end of the list
                 requiredObjects = requiredObjects.OrderBy(
-                                        idx => gameplay.HasObjectTypeAttached(idx) ? 1 : 0
+                                        idx => gameplay.HasObjectTypeAttached(idx) ? 0 : 1
                                     );
             }
 
