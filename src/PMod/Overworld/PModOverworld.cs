@@ -108,9 +108,9 @@ namespace PMod.Overworld {
                 return;
             }
             
-            // Builds the replacement only once; later calls do nothing while outerCousin is set,
-            // even if innerCousin was the one assigned.
-            if (outerCousin == null) {
+            // Builds the replacement only once; later calls do nothing while either outerCousin
+            // or innerCousin is set.
+            if (outerCousin == null && innerCousin == null) {
                 var baseOuji = GameObject.Find("OUJI01");
                 var baseOujiTransform = baseOuji.transform;
                 var baseOujiAnimator = baseOuji.GetComponent<Animator>();
