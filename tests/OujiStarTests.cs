@@ -41,6 +41,10 @@ namespace Game.Tests
             Assert.Contains("] --\n", World.Screen);
             World.Run("key Y", "frames 2");
             Assert.Contains("[text Text_Ok(Clone)] Any% (No Boost)\n", World.Screen);
+
+            // The quit prompt hides the table and "no" shows it again, with one overall-stats hint.
+            World.Run("key Tab", "frames 30", "key Return", "frames 30");
+            Assert.Single(Object.FindObjectsOfType<UnityEngine.UI.Text>(), text => text.name == "Text_Back2(Clone)");
         }
 
         // HOME opens the save screen: decide, left (yes) and decide save the game into the slot,

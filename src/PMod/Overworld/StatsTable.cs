@@ -103,13 +103,13 @@ namespace PMod.Overworld
 				                          }.Select(h => h * baseRowHeight).ToArray();
 
 			float baseColWidth = (boundaries.topRight.x - boundaries.bottomLeft.x) / 8.2666667f;
-			// Scaling happens in place on the shared array, and SyncText later hands the same
-			// array to SetColumnWidths, so the katagami widths stay scaled while the no-katagami
-			// ones are not.
+			// Scaling happens in place on the shared arrays, and SyncText later hands the same
+			// arrays to SetColumnWidths, so both the katagami and no-katagami widths stay scaled.
 			float[] widths = COL_WIDTHS_KATAGAMI;
 			for (int i = 0; i < widths.Length; i++)
 			{
 				widths[i] *= baseColWidth;
+				COL_WIDTHS_NO_KATAGAMI[i] *= baseColWidth;
 			}
 
 			Text text = ui.CreateOverworldText();
@@ -358,6 +358,8 @@ namespace PMod.Overworld
 			{
 				UnityEngine.Object.DestroyImmediate(categoryUi);
 				categoryUi = null;
+				UnityEngine.Object.DestroyImmediate(overallStatsHint);
+				overallStatsHint = null;
 			}
 		}
 
