@@ -25,6 +25,8 @@ namespace Game.Tests
             Assert.Null(AbstractScore.ParseImport(SCORE_TAG.TIME, "1:2x"));
             var score = AbstractScore.ParseImport(SCORE_TAG.TIME, "1:23.45");
             Assert.NotNull(score);
+            // 57 frames show as typed, not a hundredth less.
+            Assert.Equal("1.90", AbstractScore.ParseImport(SCORE_TAG.TIME, "1.90").ToString());
 
             Assert.True(SingletonMonoBehaviour<ScoreRecorder>.Instance.RecordImportedRun(runId, score));
             Assert.Equal(0, score.CompareTo(SingletonMonoBehaviour<ILStatsSave>.Instance.PbScore(runId)));

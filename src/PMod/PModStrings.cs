@@ -281,7 +281,7 @@ namespace PMod
             }
             else if (format == TIMER_FORMAT_TAG.TENTHS)
             {
-                seconds = Math.Floor(seconds * 10.0) / 10.0;
+                seconds = (frames % MINUTE_FRAMES) / 3 / 10.0;
                 deci = ".0";
             }
             else
@@ -289,7 +289,7 @@ namespace PMod
                 // Seconds are truncated rather than rounded, so a time never shows faster than it
                 // was. Example: 1.999 seconds shows as 1.99, not 2.00.
                 deci = ".00";
-                seconds = Math.Floor(seconds * 100.0) / 100.0;
+                seconds = (frames % MINUTE_FRAMES) * 10 / 3 / 100.0;
             }
             // Seconds are zero-padded to two digits only when a minute field comes before them.
             // Example: 1845 frames gives "1:01.50" when padded, while 45 frames gives "1.50".
