@@ -194,8 +194,9 @@ namespace PMod.Recording {
         void OnIsKeySkip() {
             if (recordingMode == RECORDING_MODE.RECORD) {
                 // Stores milliseconds since the baseline, not a tick index, despite the list's
-                // name.
-                recordingData.keySkipTicks.Add(RelativeKeySkipTime());
+                // name. A skip before the baseline is set in this attempt stores 0, so playback
+                // fires it as soon as skips are allowed.
+                recordingData.keySkipTicks.Add(AttemptSimulationTicks() <= TICKS_BEFORE_KEYSKIP_ALLOWED ? 0 : RelativeKeySkipTime());
             }
         }
 
