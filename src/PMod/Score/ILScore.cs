@@ -71,9 +71,9 @@ namespace PMod.Score
 		{
 			try {
 				var nums = str.Split(',').Select(new System.Func<string, int>(int.Parse)).ToArray();
-				// Only elements 0 and 2 are read, so a two-field string fails parsing and returns
-				// null.
-				return new GameTime(nums[0], nums[2]);
+				// The control frames are read from the last field: ToString writes two fields, and
+				// the legacy splits that this parses were read from the third.
+				return new GameTime(nums[0], nums[nums.Length - 1]);
 			} catch { return null; }
 		}
 	}
