@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace PMod.Score
 {
@@ -115,7 +116,7 @@ namespace PMod.Score
         /// </summary>
         public override string Serialize()
         {
-            return $"{cm},{frames},{lastMmFrames}";
+            return $"{cm.ToString(CultureInfo.InvariantCulture)},{frames},{lastMmFrames}";
         }
 
         public static SizeScore Parse(string str)
@@ -125,7 +126,7 @@ namespace PMod.Score
             // throw FormatException.
             int? parsedFrames = parts[1] == "" ? (int?) null : int.Parse(parts[1]);
             int? parsedLastMmFrames = parts[2] == "" ? (int?) null : int.Parse(parts[2]);
-            SizeScore result = new SizeScore(float.Parse(parts[0]), parsedFrames, parsedLastMmFrames);
+            SizeScore result = new SizeScore(float.Parse(parts[0], CultureInfo.InvariantCulture), parsedFrames, parsedLastMmFrames);
             return result;
         }
 
