@@ -163,7 +163,7 @@ namespace PMod.Simulation {
             }
             var motionIDActions = new List<MotionIDActions>();
             byte[] motionIDActionsData = simulationMemory.Read(SimulationValues.MOTION_ID_ACTIONS);
-            for (int ii = 0; ii < (motionIDActionsData.Length - 4); ii += 4) {
+            for (int ii = 0; ii < (motionIDActionsData.Length - 3); ii += 4) {
                 motionIDActions.Add(new MotionIDActions {
                     motionID=ii/4, 
                     motionAction=System.BitConverter.ToInt16(motionIDActionsData, ii),
