@@ -172,7 +172,7 @@ namespace PMod.Simulation {
                     // There is no group count. The list ends only when the value read one byte
                     // before the next group equals 0x97; if that never happens, the reads run past
                     // the array and BitConverter throws.
-                    int lastByte = (int)BitConverter.ToChar(monoData, nextTriangleGroupIdentifier - 1);
+                    int lastByte = (int)monoData[nextTriangleGroupIdentifier - 1];
                     if (lastByte == 0x97) {
                         break;
                     }
