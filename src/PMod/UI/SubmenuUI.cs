@@ -104,11 +104,11 @@ namespace PMod.UI {
 		}
 
 		/// <summary>
-		/// The parameter indexes categoryGroups by position, while ModOptionsUI passes the saved
-		/// field value. The two agree only while positions and enum values coincide.
+		/// The parameter is the saved field value that ModOptionsUI passes, which is the group's
+		/// enum value.
 		/// </summary>
 		public override Color ValueColor(int choiceIdx) {
-			var tag = categoryGroups[choiceIdx];
+			var tag = (CATEGORY_GROUP_TAG)choiceIdx;
 			var enabled = saveFile.saveData.modOptions.enabledCategoryGroups.FindIndex(
 				t => t == tag
 			) >= 0;
@@ -621,11 +621,10 @@ namespace PMod.UI {
 		}
 
 		/// <summary>
-		/// Integer division drops a trailing partial row. Example: 7 values in 2 columns count as 3
-		/// rows, so the 7th value is only shown when the cursor reaches it through the display
-		/// loop.
+		/// A trailing partial row counts as a full row. Example: 7 values in 2 columns count as 4
+		/// rows.
 		/// </summary>
-		int AllRows() => allValues.Length / cols;
+		int AllRows() => (allValues.Length + cols - 1) / cols;
 
 		/// <summary>
 		/// Two rows are taken by the arrow markers when arrows are shown, so rows must be at least
