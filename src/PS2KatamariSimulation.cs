@@ -290,9 +290,9 @@ public class PS2KatamariSimulation : MonoBehaviour
         }
 
         //row1
-        propMatricies.m00 = 0; i++;
-        propMatricies.m01 = 0; i++;
-        propMatricies.m02 = 0; i++;
+        propMatricies.m00 = destination[i++];
+        propMatricies.m01 = destination[i++];
+        propMatricies.m02 = destination[i++];
         i++;
 
         propMatricies.m03 = 0;
