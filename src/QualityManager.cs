@@ -96,8 +96,8 @@ public class QualityManager : MonoBehaviour {
 			SoundController.Instance.Play(SoundController.eChannel.SE, SoundData.eClipGroup.CommonBank, (int)SoundDefineCommon.SE.CURSOR, false, 1.0f, 0.0f, 1.0f);
 			StartCoroutine(ISetup(cursorLine, 1));
 		}
-		else if (input.Pad(0).IsDown(InputStatus.KeyMap.A)) {
-			// A cycles mod options values even with the quality list shown.
+		else if (useModOptions && input.Pad(0).IsDown(InputStatus.KeyMap.A)) {
+			// A cycles mod options values only while mod options are shown.
 			modOptionsUI.AdvanceSelectedValue(cursorLine);
 			shouldRedraw = true;
 		}
