@@ -347,7 +347,7 @@ public class QualitySetting
 					Application.targetFrameRate = 60;
 					break;
 				case 3:
-					QualitySettings.masterTextureLimit = 0;
+					QualitySettings.masterTextureLimit = statusNo[i];
 					QualitySettings.anisotropicFiltering = AnisotropicFiltering.Enable;
 					break;
 				case 4:
@@ -516,5 +516,5 @@ public class QualitySetting
 	}
 
 	// Window styles
-	private const int WS_TILEDWINDOW = 0xC70000;
+	private const int WS_TILEDWINDOW = 0xCF0000;
 }
