@@ -1003,10 +1003,10 @@ public class ResultController : MonoBehaviour
 		{
 			window = go_oldStarWindow;
 			Text nameText = go_oldStarWindow.transform.Find("Text_name").GetComponent<Text>();
+			nameText.text = _gWork.localKingText.GetLocaliseText("OT_STR_" + mission.u32CatchRanking[0].ToString("000"), (int)_gWork.language);
 			if (_gWork.language == DefineEnum.LANGUAGE.JAPANESE)
 			{
-				// The name text is appended to, not replaced, so calling this twice would add the
-				// suffix twice.
+				// The suffix is appended to the name set just above.
 				nameText.text += "星";
 			}
 			if (_gWork.playMission == DefineEnum.GAMEINFO_MIS.MTM)
