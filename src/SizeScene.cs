@@ -193,6 +193,7 @@ public class SizeScene : MonoBehaviour {
 					// カーソルの座標と、盆栽の座標を保存しておく
 					decidePos = _cursor.localPosition;
 					savePosTrees = _go_trees.transform.position;
+					uvRect = _rawImage_uvScroll.uvRect;
 					StartCoroutine(StartSceneChange());
                 }else{
                     // Selecting on empty space only clears the input, so the press is not handled
