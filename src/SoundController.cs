@@ -102,6 +102,11 @@ public class SoundController : SingletonMonoBehaviour<SoundController>
     ///</summary>
     void OnDestroy()
     {
+        // A duplicate destroyed in Awake never ran Setup, so it has nothing to release.
+        if (audioSource == null)
+        {
+            return;
+        }
         ReleaseResources();
     }
     ///<summary>
