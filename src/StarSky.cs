@@ -432,6 +432,7 @@ public class StarSky : MonoBehaviour
 				}
 			}
 			_starSkyCursor.Enable = true;
+			_meteorMaker.gameObject.SetActive(true);
 			if (_coroutine != null)
 			{
 				StopCoroutine(_coroutine);
