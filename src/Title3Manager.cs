@@ -527,7 +527,10 @@ public class Title3Manager : MonoBehaviour
 		// After 50 s with no input the Title3 scene reloads, replaying the opening movie. A scene
 		// change also ends this coroutine.
 		yield return new WaitForSeconds( 50f );
-		SceneManager.LoadScene( "Title3" );
+		if ( _isEnd == true )
+		{
+			SceneManager.LoadScene( "Title3" );
+		}
 		yield break;
 	}
 
