@@ -186,7 +186,7 @@ public class TutorialJoypad : MonoBehaviour
         {
             for(int i = 0;i < status.Length;i++)
             {
-                // Pages that are neither the left nor the right one are not touched on this path.
+                // Pages that are neither the left nor the right one are hidden on this path.
                 if(pageIndex[0] != pageIndex[1])
                 {
                     if(i == pageIndex[0])
@@ -196,6 +196,10 @@ public class TutorialJoypad : MonoBehaviour
                     else if(i == pageIndex[1])
                     {
                         status[i].Visible(false, true);
+                    }
+                    else
+                    {
+                        status[i].Visible(false, false);
                     }
                 }
                 else
