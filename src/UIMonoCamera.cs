@@ -65,6 +65,7 @@ public class UIMonoCamera : MonoBehaviour
 
     public void SetMono(GameObject go, string monoID)
     {
+        isOuji = false;
         Define.SetLayer(go, LayerMask.NameToLayer("MainMenu"), true);
 
         float cameraY = 0;
