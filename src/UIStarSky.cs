@@ -304,7 +304,7 @@ public class UIStarSky : MonoBehaviour
 		{
 			StopCoroutine(fadeCoroutine);
 		}
-		StartCoroutine(ieShowWindow( false ));
+		fadeCoroutine = StartCoroutine(ieShowWindow( false ));
 	}
 
 	/// <summary>
