@@ -30,40 +30,40 @@ public class CategorySelector : Selector
 		this._nowSelectedCategoryID = this._listCategory[0].textID;
 		this._text_Name.text = this._listCategory[0].content;
 		CategorySelector._selectedCategoryID = this._gWork.selectedCategoryID;
-		int num = 1;
-		int num2 = 0;
+		int page = 1;
+		int slot = 0;
 		// Restores the last selected category. With 8 slots and index 11, the slot is 11 % 8 = 3
 		// and the page is 11 / 8 + 1 = 2.
 		if (!CategorySelector._selectedCategoryID.Equals(string.Empty))
 		{
 			this._nowSelectedCategoryID = CategorySelector._selectedCategoryID;
-			int num3 = this._selectables.Length;
-			int num4 = this._listCategory.FindIndex((Entity_king_text.CommonContent s) => s.textID.Equals(this._nowSelectedCategoryID));
-			num2 = num4 % num3;
-			num = num4 / num3 + 1;
-			this._text_Name.text = this._listCategory[num4].content;
+			int slotCount = this._selectables.Length;
+			int listIndex = this._listCategory.FindIndex((Entity_king_text.CommonContent s) => s.textID.Equals(this._nowSelectedCategoryID));
+			slot = listIndex % slotCount;
+			page = listIndex / slotCount + 1;
+			this._text_Name.text = this._listCategory[listIndex].content;
 		}
 		this._text_title.text = "<size=36>" + this._gWork.localKingText.GetLocaliseText("UI_NIC_004", (int)this._gWork.language) + "</size>・<size=46>" + this._gWork.localKingText.GetLocaliseText("UI_NIC_001", (int)this._gWork.language) + "</size>";
 		// Index i must line up between monoName.list and u8SwMonoCatch; a value of 1 counts as
 		// found.
 		for (int i = 0; i < this._gWork.monoName.list.Count; i++)
 		{
-			string cATEGORY_ID = this._gWork.monoName.list[i].CATEGORY_ID;
-			if (!this._dic_data.ContainsKey(cATEGORY_ID))
+			string categoryId = this._gWork.monoName.list[i].CATEGORY_ID;
+			if (!this._dic_data.ContainsKey(categoryId))
 			{
-				this._dic_data.Add(cATEGORY_ID, new CategorySelector.Data());
+				this._dic_data.Add(categoryId, new CategorySelector.Data());
 			}
-			CategorySelector.Data data = this._dic_data[cATEGORY_ID];
+			CategorySelector.Data data = this._dic_data[categoryId];
 			data.maxCount++;
 			if (this._gWork.siGame.u8SwMonoCatch[i] == 1)
 			{
 				data.nowCount++;
 			}
 		}
-		this._pageEffecter.SetPageCount(num, 4);
-		this.PageChanged(num);
+		this._pageEffecter.SetPageCount(page, 4);
+		this.PageChanged(page);
 		// Delayed a frame before placing the cursor on the restored slot.
-		base.StartCoroutine(this.SetFirstPosition(num2));
+		base.StartCoroutine(this.SetFirstPosition(slot));
 	}
 
 	private IEnumerator SetFirstPosition(int frameIndex)
@@ -162,8 +162,8 @@ public class CategorySelector : Selector
 		}
 		// A category with maxCount 0 has no entry in _dic_data, so this ratio always has a
 		// positive divisor. The rate is truncated: 2 of 3 shows 66.
-		float num = (float)data.nowCount / (float)data.maxCount;
-		this._text_Rate.text = ((int)(num * 100f)).ToString() + this._gWork.localKingText.GetLocaliseText("UI_SYS_074", (int)this._gWork.language);
+		float rate = (float)data.nowCount / (float)data.maxCount;
+		this._text_Rate.text = ((int)(rate * 100f)).ToString() + this._gWork.localKingText.GetLocaliseText("UI_SYS_074", (int)this._gWork.language);
 	}
 
 	public void PageChanged(int nowPage)
@@ -184,22 +184,22 @@ public class CategorySelector : Selector
 		this._frameAnimeEndCount = 0;
 		this._canStartAnimeSync = false;
 		// Slot index is taken from the list index modulo the slot count.
-		int num = this._listCategory.FindIndex((Entity_king_text.CommonContent s) => s.textID.Equals(this._nowSelectedCategoryID));
-		int num2 = num % this._selectables.Length;
+		int listIndex = this._listCategory.FindIndex((Entity_king_text.CommonContent s) => s.textID.Equals(this._nowSelectedCategoryID));
+		int slot = listIndex % this._selectables.Length;
 		// First list index shown on this page, e.g. page 3 with 8 slots starts at 16.
-		int num3 = (nowPage - 1) * this._selectables.Length;
+		int firstIndex = (nowPage - 1) * this._selectables.Length;
 		for (int i = 0; i < this._selectables.Length; i++)
 		{
 			// The list must cover every slot on the last page, or this index runs past its end.
-			this._selectables[i].categoryId = this._listCategory[num3 + i].textID;
-			this._selectables[i].CategoryName = this._listCategory[num3 + i].content;
+			this._selectables[i].categoryId = this._listCategory[firstIndex + i].textID;
+			this._selectables[i].CategoryName = this._listCategory[firstIndex + i].content;
 			CategorySelector.Data data = this._dic_data[this._selectables[i].categoryId];
 			Sprite sprite = this._sprite_hatena;
 			if (data.nowCount > 0)
 			{
 				// _sprite_mono is indexed in the same order as _listCategory.
-				int num4 = this._selectables.Length * (nowPage - 1) + i;
-				sprite = this._sprite_mono[num4];
+				int spriteIndex = this._selectables.Length * (nowPage - 1) + i;
+				sprite = this._sprite_mono[spriteIndex];
 			}
 			// The first call from Start sets sprites directly; later page changes animate them.
 			if (this._canAnimation)
@@ -211,7 +211,7 @@ public class CategorySelector : Selector
 				this._selectables[i]._image_category.sprite = sprite;
 			}
 		}
-		this.SetMySelectable(this._selectables[num2]);
+		this.SetMySelectable(this._selectables[slot]);
 		// Released only after every slot coroutine has been started, so all slots animate in step.
 		this._canStartAnimeSync = true;
 		if (!this._canAnimation)
