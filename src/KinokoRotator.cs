@@ -625,16 +625,16 @@ public class KinokoRotator : MonoBehaviour
 				// the last frame, and Mathf.Lerp clamps it to the target.
 				timer += 1f * Time.deltaTime;
 				float t = _kinokoXAngle[beforeIndex];
-				float num = _kinokoXAngle[_indexKinokoXAngle];
+				float target = _kinokoXAngle[_indexKinokoXAngle];
 				// Going forward past the last entry wraps to a smaller angle, so 360 is added to
 				// keep the sweep moving the same way; e.g. from 300 to 0 it lerps 300 to 360
 				// instead of back down through 150.
 				if (_kinokoXAngle[_indexKinokoXAngle] < _kinokoXAngle[beforeIndex])
 				{
-					num = 360f + _kinokoXAngle[_indexKinokoXAngle];
+					target = 360f + _kinokoXAngle[_indexKinokoXAngle];
 				}
-				float num2 = Mathf.Lerp(t, num, timer);
-				_go_kinokoXRotation.transform.rotation = Quaternion.Euler(num2, 0f, 0f);
+				float angle = Mathf.Lerp(t, target, timer);
+				_go_kinokoXRotation.transform.rotation = Quaternion.Euler(angle, 0f, 0f);
 			}
 			_canInput = true;
 		}
@@ -658,15 +658,15 @@ public class KinokoRotator : MonoBehaviour
 				yield return null;
 				timer += 1f * Time.deltaTime;
 				float t = _kinokoXAngle[beforeIndex];
-				float num = _kinokoXAngle[_indexKinokoXAngle];
+				float target = _kinokoXAngle[_indexKinokoXAngle];
 				// Mirror of the forward case: when stepping backwards lands on a larger angle, the
 				// start is lifted by 360, so going from 0 to 300 lerps 360 down to 300.
 				if (_kinokoXAngle[_indexKinokoXAngle] > _kinokoXAngle[beforeIndex])
 				{
 					t = 360f + _kinokoXAngle[beforeIndex];
 				}
-				float num2 = Mathf.Lerp(t, num, timer);
-				_go_kinokoXRotation.transform.rotation = Quaternion.Euler(num2, 0f, 0f);
+				float angle = Mathf.Lerp(t, target, timer);
+				_go_kinokoXRotation.transform.rotation = Quaternion.Euler(angle, 0f, 0f);
 			}
 			_canInput = true;
 		}

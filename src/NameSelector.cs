@@ -103,13 +103,13 @@ public class NameSelector : Selector
 		}
 		// Rows on a page map to consecutive sorted names, so page 2 with 10 rows starts at index
 		// 10.
-		int num = (nowPage - 1) * this._list_selectables.Count;
+		int listIndex = (nowPage - 1) * this._list_selectables.Count;
 		using (List<NameSelectable>.Enumerator enumerator = this._list_selectables.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
 				NameSelectable nameSelectable = enumerator.Current;
-				string personID = this._list_commonContent[num].textID;
+				string personID = this._list_commonContent[listIndex].textID;
 				// Matched by prefix, so the first person whose ID starts with the text ID wins.
 				Entity_person.Param param = this._gWork.personName.list.Find((Entity_person.Param person) => person.PERSON_ID.StartsWith(personID));
 				int index = this._gWork.monoName.list.FindIndex((Entity_mononame.Param one) => one.MONO_ID.StartsWith(param.MONO_ID));
@@ -123,9 +123,9 @@ public class NameSelector : Selector
 				if (this._gWork.siGame.u8SwMonoCatch[trueIndex] == 1)
 				{
 					nameSelectable.monoID = param.MONO_ID;
-					nameSelectable.SetName(this._list_commonContent[num].content, true);
+					nameSelectable.SetName(this._list_commonContent[listIndex].content, true);
 				}
-				num++;
+				listIndex++;
 			}
 		}
 		// Changing page always moves the selection and preview back to the first row.
@@ -218,8 +218,8 @@ public class NameSelector : Selector
 			if (component != null)
 			{
 				// Each selection plays one of the four clips picked at random.
-				int num = UnityEngine.Random.Range(0, array.Length);
-				component.Play(array[num]);
+				int clip = UnityEngine.Random.Range(0, array.Length);
+				component.Play(array[clip]);
 			}
 		}
 		this._monoOnlyCamera.SetMono(this._gWork, SingletonMonoBehaviour<GlobalManager>.Instance, this._viewerModel, nameSelectable.monoID, 0, forceOrange, null, null);

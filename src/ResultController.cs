@@ -617,179 +617,179 @@ public class ResultController : MonoBehaviour
 	public static Vector2 GetNormalStarSize(DefineEnum.GI_CLEVEL level, GlobalWork gWork)
 	{
 		DefineEnum.GAMEINFO_MIS playMission = gWork.playMission;
-		float num = 30f;
+		float size = 30f;
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS1)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 30f;
+				size = 30f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 35f;
+				size = 35f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 40f;
+				size = 40f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 45f;
+				size = 45f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS2)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 40f;
+				size = 40f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 45f;
+				size = 45f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 50f;
+				size = 50f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 55f;
+				size = 55f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS3)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 45f;
+				size = 45f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 50f;
+				size = 50f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 75f;
+				size = 75f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 100f;
+				size = 100f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS4 || playMission == DefineEnum.GAMEINFO_MIS.ETERNAL1)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 75f;
+				size = 75f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 100f;
+				size = 100f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 150f;
+				size = 150f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 200f;
+				size = 200f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS5)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 150f;
+				size = 150f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 200f;
+				size = 200f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 250f;
+				size = 250f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 300f;
+				size = 300f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS6)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 250f;
+				size = 250f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 300f;
+				size = 300f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 350f;
+				size = 350f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 400f;
+				size = 400f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS7)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 350f;
+				size = 350f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 400f;
+				size = 400f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 450f;
+				size = 450f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 500f;
+				size = 500f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS8 || playMission == DefineEnum.GAMEINFO_MIS.ETERNAL2)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 450f;
+				size = 450f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 500f;
+				size = 500f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 550f;
+				size = 550f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 600f;
+				size = 600f;
 			}
 		}
 		if (playMission == DefineEnum.GAMEINFO_MIS.MAS9)
 		{
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_A)
 			{
-				num = 550f;
+				size = 550f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_B)
 			{
-				num = 600f;
+				size = 600f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_C)
 			{
-				num = 650f;
+				size = 650f;
 			}
 			if (level == DefineEnum.GI_CLEVEL.GI_CLEVEL_D)
 			{
-				num = 700f;
+				size = 700f;
 			}
 		}
-		Vector2 result = new Vector2(num, num);
+		Vector2 result = new Vector2(size, size);
 		return result;
 	}
 
