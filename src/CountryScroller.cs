@@ -99,7 +99,7 @@ public class CountryScroller : MonoBehaviour
 			{
 				// Only attached props whose index is not yet in _list_countryMonoIndex are taken;
 				// IndexOf returns -1 for a new one.
-				if ((UnityEngine.Object)prop != (UnityEngine.Object)null && prop.IsAttachedToKatamari && -1 >= this._list_countryMonoIndex.IndexOf((int) prop.u16MonoNameIdx) && !Mono.Contains((int) prop.u16MonoNameIdx))
+				if (prop != null && prop.IsAttachedToKatamari && -1 >= this._list_countryMonoIndex.IndexOf((int) prop.u16MonoNameIdx) && !Mono.Contains((int) prop.u16MonoNameIdx))
 				{
 					Mono.Add((int) prop.u16MonoNameIdx);
 				}

@@ -675,8 +675,7 @@ public class GlobalWork : SingletonMonoBehaviour<GlobalWork>
                 this.cameraDelayY = this.mission.FOCAL_LENGTH[2];
                 this.cameraDelayZ = this.mission.CAMERA_FOV[2];
             }
-            int num = (int)this.playMission;
-            this.mission = this.missionData.GetMissionParam(num);
+            this.mission = this.missionData.GetMissionParam((int)this.playMission);
             this.stageID = this.mission.STAGE_ID;
             this.areaID = this.mission.AREA_ID;
             // An empty CLEAR_DIAMETER skips the size, clear-check and area-count parses. Those
