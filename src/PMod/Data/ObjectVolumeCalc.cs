@@ -15,7 +15,7 @@ namespace PMod.Data {
         /// </summary>
         SimulationValue name_props_0x30 = new SimulationValue {
             offset = 0x8A888,
-            bytes = 48 * 1718, 
+            bytes = STRUCT_WIDTH * MAX_PROP_IDX, 
         };
 
         private const int MAX_PROP_IDX = 1718;

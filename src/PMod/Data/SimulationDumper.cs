@@ -40,7 +40,7 @@ namespace PMod.Data {
             var headers = string.Join("\t", columns);
             DebugUtil.Log("name_props_0x30.log", headers + "\n");
 
-            for(int i=0; i<1718; i++) {
+            for(int i=0; i<Define.MONO_IDX_COUNT; i++) {
                 // Each record is 0x30 (48) bytes wide, so index 2 starts at 0x8A888 + 0x60 =
                 // 0x8A8E8.
                 var structOffset = 0x8A888 + 0x30 * i;
@@ -143,7 +143,7 @@ namespace PMod.Data {
             
             // A negative 16-bit entry means the name index has no subobject offsets and is
             // skipped.
-            for(int i=0; i < 1718; i++) {
+            for(int i=0; i < Define.MONO_IDX_COUNT; i++) {
                 var indicesOffset = BitConverter.ToInt16(indexBytes, i * 2);
                 if(indicesOffset < 0) continue;
                 var loggedIndex = PModStrings.GetLocalPropUniqueName(i);
