@@ -163,7 +163,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
     /// </summary>
     public void SetLocalized()
     {
-        int num = 0;
+        int index = 0;
 
         gWork.strNameMono = new string[Define.MONO_IDX_MAX + 1];
         gWork.strNameCategory = new string[Define.CATEGORY_IDX_MAX + 1];
@@ -172,15 +172,15 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
 
         // Categories start empty, so the Equals(string.Empty) test below fills each slot only from
         // the first mono that refers to it.
-        for (num = 0; num < gWork.strNameCategory.Length; num++)
+        for (index = 0; index < gWork.strNameCategory.Length; index++)
         {
-            gWork.strNameCategory[num] = string.Empty;
+            gWork.strNameCategory[index] = string.Empty;
         }
 
-        num = 0;
+        index = 0;
         foreach (Entity_mononame.Param param in gWork.monoName.list)
         {
-            gWork.strNameMono[num] = gWork.localKingText.GetLocaliseText(param.TEXT_ID1, (int)gWork.language);
+            gWork.strNameMono[index] = gWork.localKingText.GetLocaliseText(param.TEXT_ID1, (int)gWork.language);
 
             var catStr = param.CATEGORY_ID;
             var split = catStr.Split('_');
@@ -196,27 +196,27 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
 
             }
 
-            num++;
+            index++;
         }
 
         // Person names are stored by list order, not by any ID in the row.
-        num = 0;
+        index = 0;
         foreach (Entity_person.Param param2 in gWork.personName.list)
         {
-            gWork.strNamePerson[num++] = gWork.localKingText.GetLocaliseText(param2.PERSON_ID, (int)gWork.language);
+            gWork.strNamePerson[index++] = gWork.localKingText.GetLocaliseText(param2.PERSON_ID, (int)gWork.language);
         }
 
         // Slot 0 is always overwritten with a fixed placeholder, after the loop, so no mono entry
         // can set it.
         gWork.strNameCategory[0] = "・・・・・・・・";
 
-        num = 0;
+        index = 0;
         foreach (Entity_twinsname.Param param in gWork.twinsName.list)
         {
-            // Twins names are stored by TWINS_ID, so gaps in the IDs leave null slots. num is
+            // Twins names are stored by TWINS_ID, so gaps in the IDs leave null slots. index is
             // counted but never read.
             gWork.strNameTwins[param.TWINS_ID] = gWork.localKingText.GetLocaliseText(param.TEXT_ID, (int)gWork.language);
-            num++;
+            index++;
         }
     }
     /// <summary>
@@ -661,10 +661,10 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
             }
         }
 
-        int num = gWork.listProp.Length;
+        int propCount = gWork.listProp.Length;
 
         // エリアによってプロップの配置を切り替え
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < propCount; i++)
         {
             // Inactive control slots are skipped, so listProp is only read for active entries.
             if (!gWork.activeProp[i])
@@ -2172,16 +2172,16 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
         gYm_GameClearUpdateSize();
         gYm_GameClearUpdateTime();
 
-        int num = 0;
+        int catchCount = 0;
         // Total catches in player 1's dictionary, leaving out key 0.
         foreach (KeyValuePair<int, int> elem in gWork.dicCollectedProps[0])
         {
             if (elem.Key != 0)
             {
-                num += elem.Value;
+                catchCount += elem.Value;
             }
         }
-        miss.u32ClearCatchCount = num;
+        miss.u32ClearCatchCount = catchCount;
         miss.u16CatchCount_B = SimulationNativeMethods.GetKatamariCatchCountB();
 
         // とちくるミッションに周回時出現のモノを設定
@@ -2767,7 +2767,6 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
         isLoadingScene = true;
         // The mod is set up for every mission, also one loaded without passing the overworld.
         SingletonMonoBehaviour<PModInit>.Instance.InitModObjects();
-        int num = 0;
         // The PLAYDEMO state blocks input while the scenes load.
         gWork.u8State = DefineEnum.GAMEINFO_STATE.GAMEINFO_STATE_PLAYDEMO; // 画面読込み前に入力を受け付けないようポーズ状態にしておく
         gWork.isInitGameState = true;
@@ -2948,7 +2947,7 @@ public class GlobalManager : SingletonMonoBehaviour<GlobalManager>
             yield return sceneLoad;
         }
 
-        var scene = SceneManager.GetSceneByName(mScenesToLoad[num++]);
+        var scene = SceneManager.GetSceneByName(mScenesToLoad[0]);
         SceneManager.SetActiveScene(scene);
         // Stage roots are read while the stage scene is active. Later area setup works only on
         // these objects.
