@@ -905,26 +905,26 @@ public class GlobalWork : SingletonMonoBehaviour<GlobalWork>
                 {
                     continue;
                 }
-                int num2 = 0;
+                int mode = 0;
                 if (material.HasProperty("_Mode"))
                 {
                     // A _Mode value of 3 is treated as transparent, in the same way as a shader
                     // name that contains "Transparent".
-                    num2 = (int)material.GetFloat("_Mode");
+                    mode = (int)material.GetFloat("_Mode");
                 }
-                bool flag = false;
+                bool isAdditive = false;
                 if (material.shader.name.Equals("CustomParticleAdd") || material.shader.name.StartsWith("Particles/Additive"))
                 {
-                    flag = true;
+                    isAdditive = true;
                 }
 
-                if (num2 == 3 || material.shader.name.IndexOf("Transparent") != -1 || flag)
+                if (mode == 3 || material.shader.name.IndexOf("Transparent") != -1 || isAdditive)
                 {
                     material = new Material(renderer.sharedMaterials[j]);
-                    material.shader = ((!flag) ? shaderNiceCollectionMonoTransparent : shaderNiceCollectionMonoTransparentAdd);
+                    material.shader = ((!isAdditive) ? shaderNiceCollectionMonoTransparent : shaderNiceCollectionMonoTransparentAdd);
                     // Additive copies have depth writes turned off when the shader exposes
                     // _ZWrite.
-                    if (flag && material.HasProperty("_ZWrite"))
+                    if (isAdditive && material.HasProperty("_ZWrite"))
                     {
                         material.SetFloat("_ZWrite", 0f);
                     }
