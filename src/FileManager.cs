@@ -204,8 +204,8 @@ public class FileManager
 
 		bool ret = true;
 
-		// OpenOrCreate does not truncate, so bytes past the written range keep their old contents.
-		System.IO.FileMode	fileMode = System.IO.FileMode.OpenOrCreate;
+		// A write from the start replaces the file; a write at a seek keeps the bytes around its range.
+		System.IO.FileMode	fileMode = seek == 0 ? System.IO.FileMode.Create : System.IO.FileMode.OpenOrCreate;
 
 		// 0 means the whole array. Example: 100 bytes, offset 10, length 0 gives 10 + 100 > 100,
 		// so false.

@@ -16,6 +16,8 @@ namespace Game.Tests
             var input = SingletonMonoBehaviour<InputController>.Instance;
             int slot = (int)MyGame.InputStatus.KeyMap.Y;
             KeyCode before = input.GetKeyboardMap(slot);
+            // An earlier settings file, longer than the one saved now.
+            Assert.True(FileManager.Instance.Write(FileManager.SaveTemporaryPath, "Setting/input.setting", new byte[4096]));
             input.SetKeyboardMap(slot, KeyCode.K);
             Assert.True(input.SaveSetting());
 
