@@ -112,10 +112,14 @@ namespace Game.Tests
             var edited = new RouteRBA();
             edited.GetRunRoute(RUN.RUN_UMBRELLA)[DefineEnum.GAMEINFO_MIS.TAURUS] = new[] { 7 };
             File.WriteAllText("routes/rba.txt", edited.Serialize());
+            File.WriteAllText("routes/1438.txt", "RUN_1\tMAS1\n\t45\t");
 
             var read = new GameObject("routes").AddComponent<RouteLoader>();
             Assert.Equal(edited.Serialize(), read.routeRba.Serialize());
             Assert.NotEqual(written.routeRba.Serialize(), read.routeRba.Serialize());
+            // The edited 1438 route is the reading loader's alone: the built-in one stays.
+            Assert.Equal(new Route1438().Serialize(), written.route1438.Serialize());
+            Assert.NotEqual(written.route1438.Serialize(), read.route1438.Serialize());
         }
 
         // A route's text form reads back to the same route (what RouteLoader writes and reads).

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 
@@ -302,11 +303,9 @@ namespace PMod.Routes {
         };
 
         /// <summary>
-        /// These static dictionaries reach the base without copying, and readonly only fixes the
-        /// fields. A LoadInput on any Route1438 therefore clears and refills RUN_1, RUN_2,
-        /// RUN_KINTARO and RUN_HOLY themselves. Every instance shares that data, and the built-in
-        /// lists stay gone for the rest of the process. Only the runs listed here can appear in a
-        /// loaded file; GetRunRoute throws for any other.
+        /// Each Route1438 gets its own copy of these, so a LoadInput changes that instance alone and
+        /// the built-in lists stay. Only the runs listed here can appear in a loaded file;
+        /// GetRunRoute throws for any other.
         /// </summary>
         public static readonly Dictionary<RUN, Dictionary<DefineEnum.GAMEINFO_MIS, int[]>> defaultRoute = new Dictionary<RUN, Dictionary<DefineEnum.GAMEINFO_MIS, int[]>>() {
             {
@@ -323,6 +322,6 @@ namespace PMod.Routes {
             }
         };
 
-        public Route1438() : base(defaultRoute) {}
+        public Route1438() : base(defaultRoute.ToDictionary(run => run.Key, run => new Dictionary<DefineEnum.GAMEINFO_MIS, int[]>(run.Value))) {}
     }
 }
