@@ -73,5 +73,22 @@ namespace Game.Tests
             World.Run("key Return", "frames 60", "key Return", "frames 300");
             Assert.Contains("[scene] UI_MainMenu", World.Screen.Substring(gameOver));
         }
+
+        // The pause menu's state machine: a state that moves on in its Enter hands over at the next
+        // frame, after its Exit.
+        [Fact]
+        public void PauseStateMachine_EntersTheStateAskedForInAnEnter()
+        {
+            var machine = new MyGame.MiniStateMachine();
+            var seen = new System.Collections.Generic.List<string>();
+            machine.ChangeState(process =>
+            {
+                seen.Add("first " + process);
+                if (process == MyGame.MiniStateMachine.StateProcess.Enter) machine.ChangeState(next => seen.Add("second " + next));
+            });
+            machine.Execute();
+            machine.Execute();
+            Assert.Equal(new[] { "first Enter", "first Exit", "second Enter" }, seen);
+        }
     }
 }

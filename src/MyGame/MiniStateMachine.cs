@@ -55,11 +55,11 @@ namespace MyGame
 
 				playState = nextState;
 
+				// Cleared before Enter, so a ChangeState made inside Enter is entered on the next call.
+				nextState = null;
+
 				//処理始まり
 				playState(StateProcess.Enter);
-
-				// Cleared after Enter, so a ChangeState made inside Enter is lost.
-				nextState = null;
 			}
 			else
 			{
