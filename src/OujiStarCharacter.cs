@@ -855,10 +855,10 @@ public class OujiStarCharacter : MonoBehaviour
 		if( go.GetComponentInChildren<Animator>().enabled == true )
 		{
 			go.GetComponentInChildren<Animator>().enabled = false;
-			yield return null;
-
-			SetColor( go.transform, color );
 		}
+		yield return null;
+
+		SetColor( go.transform, color );
 	}
 
 	private void ClearMaterial()

@@ -9,13 +9,14 @@ namespace Game.Tests
         static GlobalWork gWork { get { return SingletonMonoBehaviour<GlobalWork>.Instance; } }
 
         /// <summary>The prince's star after its first visit, and the object the prince stands on, chosen as its trigger leaves it.</summary>
-        static void StandOn(OujiStarRotator.OBJECT_TYPE type)
+        static void StandOn(OujiStarRotator.OBJECT_TYPE type, System.Action<OujiStarCharacter> scene = null)
         {
             World.Begin();
             gWork.siGame.firstOujiStar = 1;
             SingletonMonoBehaviour<PMod.Overworld.PModOverworld>.Instance.startingPlanet = StartsMover.STAR_KIND.OUJI_STAR;
             World.Load("UI_MainMenu");
             World.Run("frames 200");
+            scene?.Invoke(Object.FindObjectOfType<OujiStarCharacter>());
             var obj = new GameObject(type.ToString(), typeof(SphereCollider), typeof(OujiStarObject)) { tag = "OujiStarObject" };
             obj.GetComponent<OujiStarObject>().type = type;
             GameObject.Find("GO_oujiStarCharacter").SendMessage("OnTriggerStay", obj.GetComponent<Collider>());
@@ -45,6 +46,30 @@ namespace Game.Tests
             // The quit prompt hides the table and "no" shows it again, with one overall-stats hint.
             World.Run("key Tab", "frames 30", "key Return", "frames 30");
             Assert.Single(Object.FindObjectsOfType<UnityEngine.UI.Text>(), text => text.name == "Text_Back2(Clone)");
+        }
+
+        static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        }
+
+        // Standing on the constellation lights it once its animator is off, while the other
+        // objects (the constellation among them) are dimmed.
+        [Fact]
+        public void Star_ChosenOnTheConstellation_IsLit()
+        {
+            GameObject star = null;
+            StandOn(OujiStarRotator.OBJECT_TYPE.STAR, character =>
+            {
+                star = new GameObject("star", typeof(Animator), typeof(MeshRenderer));
+                star.GetComponent<MeshRenderer>().material = new Material((Shader)null);
+                SetField(character, "_go_star", star);
+                SetField(character, "_go_oujiStarObjects", new[] { star });
+                SetField(character, "_color_enable", Color.red);
+            });
+            World.Run("frames 2");
+            Assert.False(star.GetComponent<Animator>().enabled);
+            Assert.Equal(Color.red, star.GetComponent<MeshRenderer>().material.GetColor("_Color"));
         }
 
         // HOME opens the save screen: decide, left (yes) and decide save the game into the slot,
