@@ -52,6 +52,12 @@ namespace Game.Tests
             World.Run("frames 10");
             Assert.Equal(ticks + 3, gameplay.CurrentPhysicsTicks());
             Assert.False(gameplay.CurrentRunState().dq);
+
+            // Drawing the katamari's collision hides the katamari, its attached objects with it.
+            console.ExecuteString("draw katamaricollision");
+            Assert.Equal(0f, AttachableProp.overrideAttachedAlpha);
+            console.ExecuteString("draw katamaricollision");
+            Assert.Equal(1f, AttachableProp.overrideAttachedAlpha);
         }
 
         // Outside an Endless category, a practice command disqualifies the attempt.

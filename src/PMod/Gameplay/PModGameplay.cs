@@ -675,7 +675,7 @@ namespace PMod.Gameplay
         {
             gWork.player[0].objOuji.SetActive(!isKatamariMeshVisible);
             gWork.player[0].katamari.SetActive(!isKatamariMeshVisible);
-            AttachableProp.overrideAttachedAlpha = isKatamariMeshVisible ? 1f : 1f;
+            AttachableProp.overrideAttachedAlpha = isKatamariMeshVisible ? 0f : 1f;
         }
 
         public GameObject GetPlayerCamera()
