@@ -165,11 +165,11 @@ public class KeyImage : MonoBehaviour
             }
             else if (SingletonMonoBehaviour<MyGame.InputController>.Instance.KeyboardLayout == MyGame.InputController.eKeyboardLayout.AZERTY)
             {
-                setTexture = DE;
+                setTexture = EN;
             }
             else if (SingletonMonoBehaviour<MyGame.InputController>.Instance.KeyboardLayout == MyGame.InputController.eKeyboardLayout.QWERTZ)
             {
-                setTexture = EN;
+                setTexture = DE;
             }
 
             int index;
@@ -310,8 +310,8 @@ public class KeyImage : MonoBehaviour
 
     /// <summary>
     /// Returns null for keys that are not in the pad map. For Switch icons, SwitchProcon uses the
-    /// PadJoycon sprites and every other pad type uses the PadSwitch sprites. Any icon type other
-    /// than Switch or PS4 falls back to XInput.
+    /// PadSwitch sprites and every other pad type uses the PadJoycon sprites, as GetPadTexture does.
+    /// Any icon type other than Switch or PS4 falls back to XInput.
     /// </summary>
     public Sprite GetPadSprite(MyGame.InputStatus.IconType type, MyGame.InputStatus.KeyMap key, MyGame.InputStatus.PadType padType = MyGame.InputStatus.PadType.End)
     {
@@ -323,11 +323,11 @@ public class KeyImage : MonoBehaviour
                 case MyGame.InputStatus.IconType.Switch:
                     if (padType == MyGame.InputStatus.PadType.SwitchProcon)
                     {
-                        return PadJoyconSprite[index];
+                        return PadSwitchSprite[index];
                     }
                     else
                     {
-                        return PadSwitchSprite[index];
+                        return PadJoyconSprite[index];
                     }
                 case MyGame.InputStatus.IconType.PS4:
                     return PadPSSprite[index];
