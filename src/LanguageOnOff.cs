@@ -6,13 +6,13 @@ public class LanguageOnOff : MonoBehaviour {
 
 	void Start () {
 		// The object stays active when Japanese is the chosen language and this item is marked
-		// Japanese, or when this item is marked English whatever the language.
+		// Japanese, or when another language is chosen and this item is marked English.
 		bool flag = false;
 		if (SingletonMonoBehaviour<GlobalWork>.Instance.language == DefineEnum.LANGUAGE.JAPANESE && Japanese)
 		{
 			flag = true;
 		}
-		if (English)
+		if (SingletonMonoBehaviour<GlobalWork>.Instance.language != DefineEnum.LANGUAGE.JAPANESE && English)
 		{
 			flag = true;
 		}
