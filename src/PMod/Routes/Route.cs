@@ -9,8 +9,8 @@ namespace PMod.Routes {
         public readonly Dictionary<DefineEnum.GAMEINFO_MIS, RUN> runsUnlockingEternal;
 
         /// <summary>
-        /// Stored by reference, not copied. LoadInput clears and refills these inner dictionaries,
-        /// so the caller's dictionaries change too.
+        /// A copy of the given runs, so that LoadInput, which clears and refills these inner
+        /// dictionaries, leaves the caller's dictionaries as they are.
         /// </summary>
         private Dictionary<RUN, Dictionary<DefineEnum.GAMEINFO_MIS, int[]>> route;
 
@@ -21,7 +21,7 @@ namespace PMod.Routes {
             runsUnlockingEternal.Add(DefineEnum.GAMEINFO_MIS.MAS8, RUN.RUN_1);
             runsUnlockingEternal.Add(DefineEnum.GAMEINFO_MIS.MTM, RUN.RUN_1);
 
-            this.route = route;
+            this.route = route.ToDictionary(run => run.Key, run => new Dictionary<DefineEnum.GAMEINFO_MIS, int[]>(run.Value));
         }
 
         public Dictionary<DefineEnum.GAMEINFO_MIS, int[]> GetRunRoute(RUN run) {

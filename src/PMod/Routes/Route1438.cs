@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 
@@ -303,9 +302,9 @@ namespace PMod.Routes {
         };
 
         /// <summary>
-        /// Each Route1438 gets its own copy of these, so a LoadInput changes that instance alone and
-        /// the built-in lists stay. Only the runs listed here can appear in a loaded file;
-        /// GetRunRoute throws for any other.
+        /// Each Route1438 gets its own copy of these (Route's constructor), so a LoadInput changes
+        /// that instance alone and the built-in lists stay. Only the runs listed here can appear in
+        /// a loaded file; GetRunRoute throws for any other.
         /// </summary>
         public static readonly Dictionary<RUN, Dictionary<DefineEnum.GAMEINFO_MIS, int[]>> defaultRoute = new Dictionary<RUN, Dictionary<DefineEnum.GAMEINFO_MIS, int[]>>() {
             {
@@ -322,6 +321,6 @@ namespace PMod.Routes {
             }
         };
 
-        public Route1438() : base(defaultRoute.ToDictionary(run => run.Key, run => new Dictionary<DefineEnum.GAMEINFO_MIS, int[]>(run.Value))) {}
+        public Route1438() : base(defaultRoute) {}
     }
 }

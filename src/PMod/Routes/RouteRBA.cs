@@ -1,22 +1,17 @@
 using System.Collections.Generic;
-using System.Linq;
 
 namespace PMod.Routes {
     /// <summary>
     /// The RBA route. The first commit holds no data of its own for it, so its runs start as
-    /// copies of the 1438 route's, and the umbrella run is TAURUS to the umbrella (object 882);
+    /// the 1438 route's, and the umbrella run is TAURUS to the umbrella (object 882);
     /// rba.txt in the routes folder replaces them (RouteLoader).
     /// </summary>
     public class RouteRBA : Route {
-        private static Dictionary<DefineEnum.GAMEINFO_MIS, int[]> Copy(Dictionary<DefineEnum.GAMEINFO_MIS, int[]> run) {
-            return run.ToDictionary(entry => entry.Key, entry => (int[])entry.Value.Clone());
-        }
-
         public RouteRBA() : base(new Dictionary<RUN, Dictionary<DefineEnum.GAMEINFO_MIS, int[]>>() {
-            { RUN.RUN_1, Copy(Route1438.RUN_1) },
-            { RUN.RUN_2, Copy(Route1438.RUN_2) },
-            { RUN.RUN_KINTARO, Copy(Route1438.RUN_KINTARO) },
-            { RUN.RUN_HOLY, Copy(Route1438.RUN_HOLY) },
+            { RUN.RUN_1, Route1438.RUN_1 },
+            { RUN.RUN_2, Route1438.RUN_2 },
+            { RUN.RUN_KINTARO, Route1438.RUN_KINTARO },
+            { RUN.RUN_HOLY, Route1438.RUN_HOLY },
             { RUN.RUN_UMBRELLA, new Dictionary<DefineEnum.GAMEINFO_MIS, int[]>() {
                 { DefineEnum.GAMEINFO_MIS.TAURUS, new int[] { 882 } },
             } },
