@@ -53,8 +53,8 @@ namespace Game.Tests
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
         }
 
-        // Standing on the constellation lights it once its animator is off, while the other
-        // objects (the constellation among them) are dimmed.
+        // Standing on the constellation dims every object, the constellation among them, then
+        // lights the constellation once its animator is off.
         [Fact]
         public void Star_ChosenOnTheConstellation_IsLit()
         {
